@@ -1,0 +1,10 @@
+namespace Spine
+{
+	public interface IConstraint : IUpdatable
+	{
+		/// <summary>
+		/// Adds an Order to the Update inherited from IUpdatable.
+		/// </summary>
+		int Order { get; }
+	}
+}
