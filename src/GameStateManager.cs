@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Google2u;
-using GameDelegate;
+using static GameDelegate;
 
 /// <summary>
 /// Base stats for the character in a run. SetupHamster overwrites them and UpdateUpgradesState adds

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using GameDelegate;
+using static GameDelegate;
 
 public class GameTimeManager : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using Google2u;
 using UnityEngine;
-using GameGlobal;
+using static GameGlobal;
 /// <summary>
 /// Shop package cell; SetPrice and SetTitle also switch to the font for the current language.
 /// </summary>

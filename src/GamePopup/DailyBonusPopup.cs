@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using GameGlobal;
+using static GameGlobal;
 
 namespace GamePopup
 {

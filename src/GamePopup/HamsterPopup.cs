@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using GameGlobal;
+using static GameGlobal;
 
 namespace GamePopup
 {

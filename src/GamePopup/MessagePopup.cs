@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using GameGlobal;
+using static GameGlobal;
 
 namespace GamePopup
 {
