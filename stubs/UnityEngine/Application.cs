@@ -2,7 +2,7 @@
 // Settings that point at this machine:
 //   GAME_PERSISTENT_DATA_PATH  Application.persistentDataPath (default: a folder under the temp folder);
 //   GAME_INTERNET              "none" makes Application.internetReachability NotReachable (default: reachable).
-// Both can also be set from code. Application.Quit sets Application.QuitRequested; OpenURL prints
+// Both can also be set from code. Application.Quit sends OnApplicationQuit and sets Application.QuitRequested; OpenURL prints
 // "OpenURL <url>" and keeps it in Application.LastOpenedURL. Input.SimulateKeyDown and
 // Input.SimulateMouseButtonDown make GetKeyDown / GetMouseButtonDown true during the next frame.
 using System;
@@ -33,7 +33,11 @@ namespace UnityEngine
 		public static bool QuitRequested { get; private set; }
 		public static string LastOpenedURL { get; private set; }
 
-		public static void Quit() { QuitRequested = true; }
+		public static void Quit()
+		{
+			QuitRequested = true;
+			Engine.ApplicationQuit();
+		}
 		public static void OpenURL(string url)
 		{
 			Console.WriteLine("OpenURL " + url);

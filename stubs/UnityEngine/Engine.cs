@@ -8,6 +8,7 @@
 //   Engine.Asset(build)      builds a GameObject tree as an asset (a prefab): it is in no scene, gets no messages,
 //                            is not found by Find, survives LoadScene; nothing wakes while it is built.
 //   Engine.SceneName         the scene last loaded by SceneManager.LoadScene.
+//   Engine.ApplicationPause(paused)  sends OnApplicationPause, as when the device sends the game to the background.
 // A frame: the pending SceneManager.LoadScene, Start of new components, FixedUpdate, 2D triggers, Update,
 // coroutines, LateUpdate, then the objects given to Destroy. Awake/OnEnable/OnDisable/OnDestroy run when a
 // component is added, activated, enabled, disabled or destroyed. Messages are found by name, by reflection.
@@ -114,10 +115,14 @@ namespace UnityEngine
 
 		static IEnumerable<MonoBehaviour> Behaviours() { return objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()); }
 
-		static void Message(string name)
+		static void Message(string name, object arg = null)
 		{
-			foreach (MonoBehaviour m in Behaviours()) if (m.live) Call(m, name);
+			foreach (MonoBehaviour m in Behaviours()) if (m.live) Call(m, name, arg);
 		}
+
+		// The device sends the game to the background (true) or brings it back (false).
+		public static void ApplicationPause(bool paused) { Message("OnApplicationPause", paused); }
+		internal static void ApplicationQuit() { Message("OnApplicationQuit"); }
 
 		static MethodInfo Find(Type type, string name)
 		{
@@ -303,7 +308,7 @@ namespace UnityEngine
 			}
 			if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
 			foreach (FieldInfo f in Fields(from.GetType()))
-				if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(to, Remap(f.GetValue(from), map));
+				if (!f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(to, Remap(f.GetValue(from), map));
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)
@@ -330,7 +335,7 @@ namespace UnityEngine
 			foreach (FieldInfo f in Fields(c.GetType()))
 			{
 				Type t = f.FieldType;
-				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.GetValue(c) != null) continue;
+				if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
 				if (t != typeof(GameObject) && t != typeof(Transform) && !(typeof(Component).IsAssignableFrom(t) && t.IsDefined(typeof(StandInAttribute), false))) continue;
 				var g = new GameObject(f.Name);
 				g.transform.SetParent(c.transform, false);
