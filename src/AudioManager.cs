@@ -37,6 +37,11 @@ public class AudioManager : MonoBehaviour
 		GOT_REWARD
 	}
 
+	public static class SFXClips
+	{
+		public const int BUTTON_CLICK = (int)MenuSFXIdx.NEXT, BUTTON_CLOSE = (int)MenuSFXIdx.BACK, SHOP_BUY = (int)MenuSFXIdx.PURCHASE;
+	}
+
 	public  enum InGameSFXIdx
 	{
 		JUMP,

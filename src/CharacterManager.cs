@@ -181,7 +181,7 @@ public class CharacterManager : MonoBehaviour
 		Debug.Log ("UpgradeHamster:" + id + " level:" + level);
 		if (level == 0) {
 			var iRow = GamePrepareManager.Instance.CharacterManager.priceStats.GetRow (id);
-			GameCurrency gc = useGem ? GameCurrency.Gem : iRow.CostType.ParseTo<GameCurrency> ();
+			GameCurrency gc = useGem ? GameCurrency.GEM : iRow.CostType.ParseTo<GameCurrency> ();
 			int gVal = useGem ? iRow.Gem : iRow.CostVal;
 			Debug.Log ("UpgradeHamster:" + id + " cost:" + gVal + " currency:" + gc.GetName ());
 			// Balance is checked before spending; GameSave levels up only after the currency is
@@ -206,7 +206,7 @@ public class CharacterManager : MonoBehaviour
 			
 				string retId = GetHamsterLevelID (id, level);
 				var statsRow = GamePrepareManager.Instance.CharacterManager.hamsterStats.GetRow (retId);
-				GameCurrency gc = useGem ? GameCurrency.Gem : statsRow.CostType.ParseTo<GameCurrency> ();
+				GameCurrency gc = useGem ? GameCurrency.GEM : statsRow.CostType.ParseTo<GameCurrency> ();
 				// Cost is read from the current level's row, so going from 2 to 3 uses the "_02"
 				// row.
 				int gVal = useGem ? statsRow.GemUpgrade : statsRow.UpgradeCost;
@@ -346,7 +346,7 @@ public class CharacterManager : MonoBehaviour
 		Debug.Log ("UpgradeSideKick level:" + level);
 		if (level == 0) {
 			var iRow = GamePrepareManager.Instance.CharacterManager.priceStats.GetRow (id);
-			GameCurrency gc = useGem ? GameCurrency.Gem : iRow.CostType.ParseTo<GameCurrency> ();
+			GameCurrency gc = useGem ? GameCurrency.GEM : iRow.CostType.ParseTo<GameCurrency> ();
 			int gVal = useGem ? iRow.Gem : iRow.CostVal;
 			Debug.Log ("UpgradeHamster:" + id + " cost:" + gVal + " currency:" + gc.GetName ());
 			if (GameSave.GetInstance ().GetCurrency (gc) >= gVal) {
@@ -368,7 +368,7 @@ public class CharacterManager : MonoBehaviour
 			if (IsSideKickDefined (id, level + 1)) {
 				string retId = GetSideKickLevelID (id, level);
 				var statsRow = GamePrepareManager.Instance.CharacterManager.sidekickStats.GetRow (retId);
-				GameCurrency gc = useGem ? GameCurrency.Gem : statsRow.CostType.ParseTo<GameCurrency> ();
+				GameCurrency gc = useGem ? GameCurrency.GEM : statsRow.CostType.ParseTo<GameCurrency> ();
 				int gVal = useGem ? statsRow.GemUpgrade : statsRow.UpgradeCost;
 
 				Debug.Log ("UpgradeHamster:" + id + " cost:" + gVal + " currency:" + gc.GetName ());

@@ -84,7 +84,7 @@ public class CharacterTableCell :UIPopupTableCell
 			if(val == 0){
 				lb_price.SetTextAndLocalizeFont(Localization.Get("FREE"));
 			}
-			else if(type == GameCurrency.Coin){
+			else if(type == GameCurrency.COIN){
 				lb_price.SetTextAndLocalizeFont("<COIN> "+val.ToString("N0"));
 			}
 			else{

@@ -4,7 +4,7 @@ using UnityEngine;
 public class CollisionTransfer : MonoBehaviour {
 	public BoxCollider2D cachedCollider;
 
-	public GameGlobal.GameLayer targetLayer = GameGlobal.GameLayer.None;
+	public GameGlobal.GameLayer targetLayer = GameGlobal.GameLayer.NONE;
 
 	# region - delegates -  
 	public event GameDelegate.Collider2DDelegate OnAnyColliderEnter;
@@ -19,10 +19,10 @@ public class CollisionTransfer : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D (Collider2D coll) {
-		// GameLayer.None turns layer filtering off. Any other value is compared with the
+		// GameLayer.NONE turns layer filtering off. Any other value is compared with the
 		// collider's layer index. Nothing is sent while checkCollision is false or no listener is
 		// attached.
-		if (this.checkCollision && this.OnAnyColliderEnter != null && (this.targetLayer == GameGlobal.GameLayer.None ||
+		if (this.checkCollision && this.OnAnyColliderEnter != null && (this.targetLayer == GameGlobal.GameLayer.NONE ||
 			coll.gameObject.layer == ((int)this.targetLayer))) {
 			this.OnAnyColliderEnter (coll);
 		}

@@ -985,7 +985,7 @@ public class GameSave : MonoBehaviour
         }
     }
 
-    public static void AddStamina(int num, ServerIntDelegate callback)
+    public static void AddStamina(int num, ServerIntDelegate callback = null)
     {
         int currentStamina = 0;
         currentStamina = Convert.ToInt32(LoadPlayerData(DATAKEY_STAMINA));

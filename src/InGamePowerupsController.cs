@@ -62,7 +62,7 @@ public class InGamePowerupsController : MonoBehaviour
         raindropPool.CreatePrefabPool(itemPool);
     }
 
-    public void MakeItRain(float time, PowerUps.PowerUpsType rainType, GameDelegate.VoidDelegate callback)
+    public void MakeItRain(float time, PowerUps.PowerUpsType rainType, GameDelegate.VoidDelegate callback = null)
     {
         StartCoroutine(ProduceRaindrop(time,20,0.2f, callback));
     }

@@ -59,7 +59,7 @@ public class InGameTutorialManager : MonoBehaviour
 
 		// Saves before the kata mode change follow the normal player's distance, later ones the
 		// kata player's.
-		if (tutState < GameSave.InGameTutState.CHANGE_KATA_MODE)
+		if (tutState < GameSave.InGameTutState.KATA_MODE)
 			InGameManager.Instance.currentPlayer.OnPlayerMove += HandleOnPlayerMove;
 		else
 		{

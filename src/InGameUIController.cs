@@ -604,7 +604,7 @@ public class InGameUIController : MonoBehaviour {
     {
     }
 
-    public void UpdateKataTimerBar(float timeVal, float exVal)
+    public void UpdateKataTimerBar(float timeVal, float exVal = 0)
     {
         kataTimerBar.UpdateTime(timeVal, exVal);
     }

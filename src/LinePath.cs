@@ -24,7 +24,7 @@ public static class LinePath
         return Line.Interp(Wrap(pts), t);
     }
 
-    static float Ease(float t, EasingType ease = EasingType.linear, bool easeIn = true, bool easeOut = true)
+    internal static float Ease(float t, EasingType ease = EasingType.linear, bool easeIn = true, bool easeOut = true)
     {
         t = Mathf.Clamp01(t);
         if (easeIn && easeOut)

@@ -189,7 +189,7 @@ public class MenuUIController : MonoBehaviour
                     board_btn.ChangeMode(false);
                 }
             }
-            else if (GamePrepareManager.Instance.PopupController.GetLastPopupType() != GamePopup.PopupType.Loading) //loading不關
+            else if (GamePrepareManager.Instance.PopupController.GetLastPopupType() != GamePopup.PopupType.Basic) //loading不關
             {
                 if (GameSave.GetInstance().MenuTutorialProcess == GameSave.MenuTutorialState.END)
                 {
@@ -515,7 +515,7 @@ public class MenuUIController : MonoBehaviour
     public void ShowTips()
     {
         OnSceneDebug.Log("menuUIController.ShowTips() InGameTutorialProcess=" + GameSave.GetInstance().InGameTutorialProcess);
-        if (GameSave.GetInstance().InGameTutorialProcess == GameSave.InGameTutorialState.START)
+        if (GameSave.GetInstance().InGameTutorialProcess == GameSave.InGameTutState.STARTED)
         {
             ShowPlayTips();
         }

@@ -283,7 +283,7 @@ public class PowerUps : SpriteTile
 
 	public void MoveOnPath(GameDelegate.VoidDelegate callback)
 	{
-		if(moveType!= PathMoveManager.PathType.NO_SPECIAL_PATH)
+		if(moveType!= PathMoveManager.PathType.NONE)
 			StartCoroutine(UpdatePosOnPath(moveType, callback));
 	}
 

@@ -148,9 +148,9 @@ namespace GamePopup
 
             packageDataList = GamePrepareManager.Instance.IAPManager.GetPackageStatsRowList(string.Empty, packageType);
             bool showSspecialDebu = false;
-            // The special-deal message shows only for the Shop type, and only if at least one row
+            // The special-deal message shows only for the SPECIAL type, and only if at least one row
             // is highlighted.
-            if (packageType == IAPManager.PackageType.Shop)
+            if (packageType == IAPManager.PackageType.SPECIAL)
             {
                 for (int i = 0; i < packageDataList.Length; i++)
                 {
