@@ -9,7 +9,8 @@
 //                            is not found by Find, survives LoadScene; nothing wakes while it is built.
 //   Engine.SceneName         the scene last loaded by SceneManager.LoadScene.
 //   Engine.ApplicationPause(paused)  sends OnApplicationPause, as when the device sends the game to the background.
-// A frame: the pending SceneManager.LoadScene, Start of new components, FixedUpdate, 2D triggers, Update,
+// A frame: the pending SceneManager.LoadScene, Start of new components, FixedUpdate and 2D triggers (once for
+// each 1/30 s of scaled time, so not while paused), Update,
 // coroutines, LateUpdate, then the objects given to Destroy. Awake/OnEnable/OnDisable/OnDestroy run when a
 // component is added, activated, enabled, disabled or destroyed. Messages are found by name, by reflection.
 using System;
@@ -79,8 +80,11 @@ namespace UnityEngine
 					m.started = true;
 					if (Call(m, "Start") is IEnumerator routine) StartCoroutine(m, routine, null);
 				}
-			for (fixedTime += Time.deltaTime; fixedTime > FrameTime - 1e-5f; fixedTime -= FrameTime) Message("FixedUpdate");
-			Collider2D.StepTriggers();
+			for (fixedTime += Time.deltaTime; fixedTime > FrameTime - 1e-5f; fixedTime -= FrameTime)
+			{
+				Message("FixedUpdate");
+				Collider2D.StepTriggers();
+			}
 			Message("Update");
 			foreach (Coroutine c in coroutines.ToList())
 			{
@@ -96,7 +100,9 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) Kill(g);
+			for (int i = 0; i < 3 && objects.Count > 0; i++) // OnDestroy may make new objects
+				foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList()) Kill(g);
+			foreach (GameObject g in objects) g.destroyed = true;
 			objects.Clear();
 			coroutines.Clear();
 			doomed.Clear();
