@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		internal static void Later(Action answer)
 		{
-			if (!live)
+			if (!live || !live.gameObject)
 			{
 				live = new GameObject("ServiceObject").AddComponent<ServiceObject>();
 				DontDestroyOnLoad(live);
