@@ -545,7 +545,7 @@ public class GameSave : MonoBehaviour
 
     void ReportPlayedBefore()
     {
-        if (LoadPlayerData(DATAKEY_IS_PLAYED_BEFORE, false))
+        if (LoadPlayerData(DATAKEY_IS_PLAYED_BEFORE) != "true")
         {
             SetSaveAsDefault();
             SavePlayerData(DATAKEY_IS_PLAYED_BEFORE, "true");
@@ -931,14 +931,12 @@ public class GameSave : MonoBehaviour
             Debug.Log("LoadStamina IsNullOrEmpty = " + str);
             GetInstance().SetAndSaveStamina(DEFAULT_STAMINA);
             GameSave.GetInstance().LoadExStaminaSlot(callback);
-            callback(DEFAULT_STAMINA, true);
         }
 
         else if (int.TryParse(str, out intValue))
         {
             GetInstance().SetAndSaveStamina(intValue);
             GameSave.GetInstance().LoadExStaminaSlot(callback);
-            callback(intValue, true);
         } else
         {
             callback(intValue, false);
