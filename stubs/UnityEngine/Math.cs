@@ -96,6 +96,7 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; }
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+		public Vector3 max { get { return center + size * 0.5f; } }
 	}
 
 	public static class Mathf

@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal virtual float round { get { return 0; } }
 
 		Vector3 center { get { Vector3 s = transform.lossyScale; return transform.position + new Vector3(offset.x * s.x, offset.y * s.y, 0); } }
+		public Bounds bounds { get { Vector2 e = extents; return new Bounds(center, new Vector3(2 * (e.x + round), 2 * (e.y + round), 0)); } }
 
 		static bool Overlap(Collider2D a, Collider2D b)
 		{

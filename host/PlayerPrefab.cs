@@ -1,0 +1,46 @@
+// The Player prefab (Resources "Prefabs/Player"), built from the game's own classes as the prefab holds them:
+// the runner (layer Player) with its hamster skill, body box and Spine placeholder; the attract box
+// (LAYER.PlayerAttract) and the magnet circle (LAYER.CharacterMagnetRange) as children; the sidekick's follow point.
+// The start sets InGameManager.playerPreab to Resources.Load("Prefabs/Player", typeof(Player)).
+using UnityEngine;
+
+public static class PlayerPrefab
+{
+	public static void Register()
+	{
+		Resources.RegisterPrefab("Prefabs/Player", Build);
+	}
+
+	static GameObject Build()
+	{
+		var root = new GameObject("Player") { layer = (int)LAYER.Player };
+		Player player = root.AddComponent<Player>();
+		// AddComponent gave the Transform field a placeholder; the runner's own transform is meant.
+		Object.DestroyImmediate(player.cachedTransform.gameObject);
+		player.cachedTransform = root.transform;
+		player.sideKickPoint.localPosition = new Vector3(-1.5f, 2.5f, 0);
+		player.hamsterSkill = root.AddComponent<HamsterSkill>();
+
+		// The feet are at the pivot; the boxes reach 0.1 below them so that they touch the ground stood on.
+		player.bodyCollider = Box(root);
+		player.attractCollider = Box(Child(root, "Attract", LAYER.PlayerAttract));
+		player.magnetCollider = Child(root, "MagnetRange", LAYER.CharacterMagnetRange).AddComponent<CircleCollider2D>();
+		player.magnetCollider.radius = 2;
+		return root;
+	}
+
+	static GameObject Child(GameObject parent, string name, LAYER layer)
+	{
+		var child = new GameObject(name) { layer = (int)layer };
+		child.transform.SetParent(parent.transform, false);
+		return child;
+	}
+
+	static BoxCollider2D Box(GameObject target)
+	{
+		var box = target.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(0.8f, 1.5f);
+		box.offset = new Vector2(0, 0.65f);
+		return box;
+	}
+}
