@@ -8,6 +8,7 @@
 //   Engine.Asset(build)      builds a GameObject tree as an asset (a prefab): it is in no scene, gets no messages,
 //                            is not found by Find, survives LoadScene; nothing wakes while it is built.
 //   Engine.SceneName         the scene last loaded by SceneManager.LoadScene.
+//   Engine.Objects           the GameObjects now in the scenes (not the assets).
 //   Engine.ApplicationPause(paused)  sends OnApplicationPause, as when the device sends the game to the background.
 // A frame: the pending SceneManager.LoadScene, Start of new components, FixedUpdate and 2D triggers (once for
 // each 1/30 s of scaled time, so not while paused), Update,
@@ -47,6 +48,7 @@ namespace UnityEngine
 		public static int FrameCount { get; private set; }
 		public static string SceneName { get; internal set; }
 		public static event Action Resetting;
+		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();

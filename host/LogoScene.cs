@@ -1,0 +1,13 @@
+// The Logo scene: the company logos fade in and out, then Title loads.
+using UnityEngine;
+
+public static class LogoScene
+{
+	public static void Build()
+	{
+		GameObject root = Scenes.Root("LogoScene");
+		LogoSceneController logo = root.AddComponent<LogoSceneController>();
+		foreach (UITexture t in Scenes.Parts<UITexture>(logo, "logos", 2)) t.alpha = 0;
+		Scenes.Wake(root);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class OpeningScene
+{
+	public static void Build()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class StartLevelScene
+{
+	public static void Build()
+	{
+	}
+}
