@@ -6,7 +6,7 @@ public static class LogoScene
 	public static void Build()
 	{
 		GameObject root = Scenes.Root("LogoScene");
-		LogoSceneController logo = root.AddComponent<LogoSceneController>();
+		LogoSceneController logo = Scenes.On<LogoSceneController>(root);
 		foreach (UITexture t in Scenes.Parts<UITexture>(logo, "logos", 2)) t.alpha = 0;
 		Scenes.Wake(root);
 	}

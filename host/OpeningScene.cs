@@ -1,8 +1,20 @@
+// The Opening scene: the storyboard (the prefab Prefabs/Opening) plays, then Menu; a tap skips it.
 using UnityEngine;
 
 public static class OpeningScene
 {
 	public static void Build()
 	{
+		Scenes.Wake(Scenes.Root<OpeningController>("OpeningController").gameObject);
+	}
+
+	// The storyboard: its skeleton plays the story once its music starts.
+	public static GameObject Storyboard()
+	{
+		StoryboardController story = Scenes.Root<StoryboardController>("Opening");
+		var skeleton = Scenes.Get<Spine.Unity.SkeletonAnimation>(story, "animation");
+		skeleton.AnimationName = "animation";
+		skeleton.enabled = false;
+		return story.gameObject;
 	}
 }

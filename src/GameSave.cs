@@ -545,10 +545,10 @@ public class GameSave : MonoBehaviour
 
     void ReportPlayedBefore()
     {
-        if (LoadPlayerData(DATAKEY_IS_PLAYED_BEFORE, false))
+        if (!LoadPlayerData(DATAKEY_IS_PLAYED_BEFORE, false))
         {
             SetSaveAsDefault();
-            SavePlayerData(DATAKEY_IS_PLAYED_BEFORE, "true");
+            SavePlayerData(DATAKEY_IS_PLAYED_BEFORE, true);
         }
     }
 

@@ -125,6 +125,8 @@ namespace Spine.Unity
 			}
 		}
 
+		// A copy (Instantiate) starts the animation that its original was set to.
+		void Awake() { if (animationName != null && state.GetCurrent(0) == null) state.SetAnimation(0, animationName, loop); }
 		void Update() { state.Update(Time.deltaTime * timeScale); }
 	}
 }
