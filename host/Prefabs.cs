@@ -17,7 +17,12 @@ public static class Prefabs
 		Scenes.Prefab("Prefabs/Opening", OpeningScene.Storyboard);
 		Scenes.Prefab("Prefabs/UIScoreCell", () => Scenes.Root<UIScoreCell>("UIScoreCell").gameObject);
 		Scenes.Prefab("Prefabs/UIButtonStruct", () => Button<UIButtonStruct>(Scenes.Root("UIButtonStruct")).gameObject);
-		Scenes.Prefab("Prefabs/UIIconButtonStruct", () => Button<UIIconButtonStruct>(Scenes.Root("UIIconButtonStruct")).gameObject);
+		Scenes.Prefab("Prefabs/UIIconButtonStruct", () =>
+		{
+			UIIconButtonStruct button = Button<UIIconButtonStruct>(Scenes.Root("UIIconButtonStruct"));
+			Scenes.On<UILocalize>(button.lb_name.gameObject);
+			return button.gameObject;
+		});
 		Scenes.Prefab("Prefabs/PackageTableCell", () => Cell<PackageTableCell>(Scenes.Root("PackageTableCell")).gameObject);
 		Scenes.Prefab("Prefabs/HamsterTableCell", () => Cell<HamsterTableCell>(Scenes.Root("HamsterTableCell")).gameObject);
 		Scenes.Prefab("Prefabs/SideKickTableCell", () => Cell<SideKickTableCell>(Scenes.Root("SideKickTableCell")).gameObject);
@@ -31,6 +36,7 @@ public static class Prefabs
 		GameObject root = Scenes.Root("GameManager");
 		GamePrepareManager manager = Scenes.On<GamePrepareManager>(root);
 		manager.gameDataHolder = root;
+		manager.inGameTutorialPrefab = Scenes.Load<InGameTutorialManager>("Prefabs/InGameTutorial");
 		Scenes.On<InGameSettingStats>(root);
 		Manager<CharacterManager>(root, typeof(HamsterStats), typeof(SkillStats), typeof(SideKickStats), typeof(PriceStats));
 		Manager<PowerupsManager>(root, typeof(UpgradesStats), typeof(ConsumablesStats), typeof(InGamePupsStats));
@@ -54,7 +60,7 @@ public static class Prefabs
 	static readonly PopupType[] Popups = ((PopupType[])Enum.GetValues(typeof(PopupType))).Where(t => t != PopupType.Purchase && t != PopupType.Tutorial).ToArray();
 
 	// A popup: its panel and transform on its own object; its buttons, cells and counters as it reads them.
-	static BasicPopup Popup(PopupType type)
+	public static BasicPopup Popup(PopupType type)
 	{
 		Type[] classes = { typeof(BasicPopup), typeof(MessagePopup), typeof(ConfirmPopup), typeof(MissionPopup), typeof(HamsterPopup), typeof(SideKickPopup),
 			typeof(PurchasePopup), typeof(UpgradeHamsterPopup), typeof(UpgradeSideKickPopup), typeof(ShopPopup), typeof(CollectionPopup), typeof(DailyBonusPopup),
