@@ -1,6 +1,5 @@
-// HELD OUT of the test build (Game.Tests.csproj: Compile Remove) until FBManager, IAPManager and GameSave
-// compile (they wait on NGUI, DOTween and the game's other files). To the lead: enable it once they do;
-// the IAP test also needs the start's prefab table (host/) for Prefabs/GameManager, as the scenes load it.
+// The game's Facebook and in-app purchase managers on a fresh save; the IAP test takes Prefabs/GameManager
+// from the start's prefab table.
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -12,6 +11,7 @@ public class ServiceGameTests
 	{
 		Engine.Reset();
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		Scenes.Register();
 		return new GameObject("GameSave").AddComponent<GameSave>();
 	}
 

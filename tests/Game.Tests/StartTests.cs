@@ -1,0 +1,53 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The game as the start joins it: its scene and prefab table, driven through its command runner.
+public class StartTests
+{
+	static Commands Boot()
+	{
+		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		Scenes.Register();
+		var game = new Commands(TextWriter.Null);
+		game.Boot();
+		return game;
+	}
+
+	// A first run passes through Logo and Title (video, logo, ad SDK, save loaded) into Menu: the save
+	// file is made with the starting values, which the account board shows.
+	[Fact]
+	public void FirstRunBootsIntoMenuWithTheStartingSave()
+	{
+		Commands game = Boot();
+
+		game.Run("wait 20");
+
+		Assert.Equal("Menu", Engine.SceneName);
+		Assert.Equal(3000.ToString("N0"), Commands.Text("coinNumber"));
+		Assert.Equal(3000, GameSave.GetInstance().Coins);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "playerData.dat")));
+	}
+
+	// Through the menu tutorial to Play: Loading shows one of the tips, then StartLevel starts the run.
+	[Fact]
+	public void PlayGoesThroughLoadingIntoTheRun()
+	{
+		Commands game = Boot();
+		game.Run("wait 8");
+		for (int i = 0; i < 9; i++)
+		{
+			game.Run("click btn_tipNext");
+			game.Run("wait 1");
+		}
+
+		game.Run("click btn_play");
+		for (int i = 0; i < 60 && Engine.SceneName != "Loading"; i++) Engine.Step();
+		Assert.Contains(Commands.Text("lb_tips"), Enumerable.Range(1, 5).Select(i => Localization.Get("TIPS_" + i)));
+		game.Run("wait 1");
+
+		Assert.Equal("StartLevel", Engine.SceneName);
+		Assert.NotNull(InGameManager.Instance.currentPlayer);
+	}
+}
