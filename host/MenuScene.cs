@@ -14,6 +14,7 @@ public static class MenuScene
 		Scenes.On<UICamera>(camera.gameObject);
 		MenuUIController menu = Scenes.Add<MenuUIController>(ui, "MenuUIController");
 		Scenes.Set(menu, "uiCamera", camera);
+		Scenes.Get<UIButton>(menu, "btn_debugCheat").gameObject.SetActive(false);
 		Scenes.On<UIPanel>(menu.DimBackground).gameObject.SetActive(false);
 		Scenes.Set(menu, "upgradesBtnSeq", Enum.GetValues(typeof(UpgradesType)));
 		Scenes.Set(menu, "consumablesBtnSeq", Enum.GetValues(typeof(ConsumablesType)));
@@ -47,10 +48,13 @@ public static class MenuScene
 		ChestBoard chests = Scenes.Part<ChestBoard>(menu, "board_chest");
 		chests.buttonPrefab = Scenes.Load<UIIconButtonStruct>("Prefabs/UIIconButtonStruct");
 		Scenes.Part<UISpriteSwitcher>(chests, "spMenuBg");
+		Scenes.Get<UIButton>(chests, "btnMenu").name = "btn_chestMenu";
 
 		SideMenuBoard side = Scenes.Part<SideMenuBoard>(menu, "board_sideMenu");
-		Scenes.Set(side, "buttons", Enum.GetNames(typeof(SideMenuBoard.SideMenuButtonName)).Select(n => Prefabs.Button<UIButtonStruct>(side.gameObject, "btn_" + n)).ToArray());
-		Scenes.Get<GameObject>(side, "goBtnGroup").SetActive(false);
+		Scenes.Get<UIButton>(side, "btnMenu").name = "btn_sideMenu";
+		GameObject group = Scenes.Get<GameObject>(side, "goBtnGroup");
+		Scenes.Set(side, "buttons", Enum.GetNames(typeof(SideMenuBoard.SideMenuButtonName)).Select(n => Prefabs.Button<UIButtonStruct>(group, "btn_" + n)).ToArray());
+		group.SetActive(false);
 
 		TipsBoard tips = Scenes.Part<TipsBoard>(menu, "tipsBoard");
 		tips.tipsContainer = Enum.GetValues(typeof(TipsBoard.TipAct)).Cast<TipsBoard.TipAct>().Select(act => Tip(tips, act)).ToArray();
