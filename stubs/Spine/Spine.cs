@@ -3,7 +3,8 @@
 // AnimationState.Duration (1 s) of time scaled by SkeletonAnimation.timeScale and AnimationState.TimeScale,
 // advanced by SkeletonAnimation's Update; a non-looping one then fires Complete once and holds its end, a
 // looping one fires Complete at the end of each cycle. SkeletonAnimation.AnimationName plays the animation
-// that the scene sets on track 0 (with loop), as the renderer's inspector does.
+// that the scene sets on track 0 (with loop), as the renderer's inspector does; a copy (Instantiate) starts
+// it when it wakes.
 // Keyed events: only those that the game's giant mode (KataPlayer) waits for to go on, fired at a fraction of
 // the animation: the hands open and close while eating ("R_Eat_Start"/"R_Eat_End" in R_Eat_Layer1,
 // "L_Eat_Start"/"L_Eat_End" in L_Eat_Layer1) and the building is hit while shaking ("Building_Shake" in
