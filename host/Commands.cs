@@ -1,6 +1,7 @@
 // The start's command language, standing in for the touch screen; one command a line:
 //   wait SECONDS     run frames for that long (1/30 s a frame)
-//   click NAME       a tap on the active object of that name: press, release, click, as NGUI delivers it
+//   click NAME [N]   a tap on the active object of that name (the Nth of them): press, release, click, as NGUI delivers it;
+//                    an object whose collider is off takes no tap
 //   press NAME / release NAME
 //   key escape       the Escape key, down during the next frame (which runs)
 //   show             the scene, the active labels with their text, and the clickable objects
@@ -40,8 +41,10 @@ public class Commands
 			case "click":
 			case "press":
 			case "release":
-				GameObject target = GameObject.Find(arg);
+				string[] nth = arg.Split(' ');
+				GameObject target = nth.Length == 2 && int.TryParse(nth[1], out int n) ? Engine.Objects.Where(g => g.name == nth[0] && g.activeInHierarchy).ElementAtOrDefault(n - 1) : GameObject.Find(arg);
 				if (target == null) output.WriteLine("no active object named " + arg);
+				else if (target.GetComponent<Collider>() is Collider c && !c.enabled) output.WriteLine(arg + " takes no tap (its collider is off)");
 				else
 				{
 					if (words[0] != "release") UICamera.Notify(target, "OnPress", true);

@@ -36,6 +36,9 @@ public static class MenuScene
 
 		LeaderBoard leader = Scenes.Part<LeaderBoard>(menu, "board_leader");
 		foreach (UISprite unit in Scenes.Parts<UISprite>(Scenes.Part<UIGate>(leader, "gate"), "gateUnits", 3)) Scenes.On<Collider>(unit.gameObject);
+		// The info panel holds the item's name, icon, text, price and buy button; the login panel the login button and the local best.
+		foreach (string name in new[] { "lb_name", "sp_icon", "lb_desc", "sp_btnIcon", "lb_price", "lb_qty", "btn_buy" }) Scenes.Get<Component>(leader, name).transform.SetParent(Scenes.Get<UIPanel>(leader, "infoPanel").transform, false);
+		foreach (string name in new[] { "btn_login", "lb_score" }) Scenes.Get<Component>(leader, name).transform.SetParent(Scenes.Get<UIPanel>(leader, "loginPanel").transform, false);
 		UIScorePanel scores = Scenes.Part<UIScorePanel>(leader, "scorePanel");
 		Scenes.Own(scores, "cachedGameObject");
 		Scenes.Set(scores, "cellPrefab", Scenes.Load<UIScoreCell>("Prefabs/UIScoreCell"));
@@ -49,6 +52,7 @@ public static class MenuScene
 		chests.buttonPrefab = Scenes.Load<UIIconButtonStruct>("Prefabs/UIIconButtonStruct");
 		Scenes.Part<UISpriteSwitcher>(chests, "spMenuBg");
 		Scenes.Get<UIButton>(chests, "btnMenu").name = "btn_chestMenu";
+		chests.btnGrid.gameObject.SetActive(false);
 
 		SideMenuBoard side = Scenes.Part<SideMenuBoard>(menu, "board_sideMenu");
 		Scenes.Get<UIButton>(side, "btnMenu").name = "btn_sideMenu";

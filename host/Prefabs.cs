@@ -104,6 +104,7 @@ public static class Prefabs
 			case ResultPopup result:
 				foreach (string name in new[] { "lb_score", "lb_coin", "lb_exp" }) Scenes.Part<PulsateNumber>(result, name);
 				Scenes.Parts<UISprite>(result, "pplIcons", 7);
+				result.btn_doubleReward.gameObject.SetActive(false);
 				break;
 			case OptionPopup option:
 				foreach (UIButton b in Scenes.Parts<UIButton>(option, "btn_Options", Enum.GetNames(typeof(OptionPopup.OptionBtnIndex)).Select(n => "btn_" + n).ToArray())) Scenes.On<UIEventListener>(b.gameObject);

@@ -110,15 +110,15 @@ public class DailyBonusManager : MonoBehaviour {
 		// Grants one bonus per unclaimed play day, so 2 claimed and 5 played grants three.
 		for (;(playDay - bonusCount) > 0 ; bonusCount++) {
 			/// [type]_[week]_[day]
-			week = bonusCount / BonusWeekLength + 1;
-			// The day index starts at 2, so count 0 maps to day 02 and count 6 maps to day 08.
-			string id = GetDailyBonusID (week, (bonusCount % BonusWeekLength) + 2);
+			// The day claimed is bonusCount + 1: count -1 maps to week 1 day 01, count 6 to week 2 day 01.
+			week = (bonusCount + 1) / BonusWeekLength + 1;
+			string id = GetDailyBonusID (week, ((bonusCount + 1) % BonusWeekLength) + 1);
 			Debug.Log ("GetDailyBonus :" + id);
 
 			if (IsDailyBonusDefined (id)) {
 				ReceiveBonus (id);
 			} else {
-				id = GetDailyBonusID ((bonusCount % BonusWeekLength) + 2);
+				id = GetDailyBonusID (((bonusCount + 1) % BonusWeekLength) + 1);
 				Debug.Log ("GetDailyBonus :" + id);
 				// If neither ID exists that day is skipped, but it still counts as claimed.
 				if (IsDailyBonusDefined (id)) {

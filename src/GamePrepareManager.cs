@@ -399,6 +399,7 @@ public class GamePrepareManager : MonoBehaviour {
 					
 					GameSave.AddCurrency(GameCurrency.COIN, row.RewardCoin, (int intVal, bool success) =>{
 					});
+					GameSave.AddCurrency(GameCurrency.GEM, row.RewardGem);
 					LoadRankPopup (level -1);
 				}else if(state == PopupState.EventTrigged) {
 					

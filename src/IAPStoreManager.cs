@@ -129,7 +129,7 @@ public class IAPStoreManager : Singleton<IAPStoreManager>, IStoreListener {
       validPurchase = false;
     }
     if (iapCallback != null) {
-      iapCallback(new TransactionEventArgs(validPurchase, "Success", args));
+      iapCallback(new TransactionEventArgs(validPurchase, validPurchase ? "Success" : "UnableToPurchase", args));
     }
     return PurchaseProcessingResult.Complete;
   }

@@ -2,8 +2,11 @@
 // The text comes from Resources/Localization.csv: the first column the key, then one column per language,
 // the header naming the languages by upper-case code (KEY,EN,ZH-CN,...); a cell may be quoted ("a, ""b""").
 // A missing key reads as the key itself. Setting language sends OnLocalize to every active object, so
-// UILocalize labels take the new language. Engine.Reset forgets the loaded text and the language.
+// UILocalize labels take the new language. As NGUI keeps the chosen language in PlayerPrefs, it is kept in the
+// file Language under Application.persistentDataPath and read again on the next start; Engine.Reset forgets
+// the loaded text.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -37,6 +40,7 @@ public static class Localization
 			int index = System.Array.IndexOf(mLanguages, value);
 			if (index < 0 || index == mIndex) return;
 			mIndex = index;
+			File.WriteAllText(Remembered, value);
 			foreach (GameObject root in Engine.objects.Where(g => g.transform.parent == null && g.activeInHierarchy).ToList())
 				root.BroadcastMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
 		}
@@ -67,6 +71,8 @@ public static class Localization
 		return font;
 	}
 
+	static string Remembered { get { return Path.Combine(Application.persistentDataPath, "Language"); } }
+
 	static void Load()
 	{
 		if (mDictionary != null) return;
@@ -76,6 +82,7 @@ public static class Localization
 		mLanguages = rows.Count == 0 ? new string[0] : rows[0].Skip(1).ToArray();
 		foreach (string[] row in rows.Skip(1))
 			if (row[0].Length > 0) mDictionary[row[0]] = row.Skip(1).ToArray();
+		mIndex = System.Math.Max(0, System.Array.IndexOf(mLanguages, File.Exists(Remembered) ? File.ReadAllText(Remembered) : null));
 	}
 
 	// Rows of cells; a quoted cell may hold commas, line breaks and doubled quotes.
