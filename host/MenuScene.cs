@@ -64,7 +64,7 @@ public static class MenuScene
 
 		GameObject manager = Prefabs.GameManager();
 		Scenes.Set(manager.GetComponent<GamePrepareManager>(), "menuUIController", menu);
-		Scenes.Wake(ui, manager, Prefabs.Audio());
+		Scenes.Wake(ui, manager, Prefabs.Audio(typeof(AudioManager.MenuSFXIdx)));
 	}
 
 	// A step of the menu tutorial: its panel, shown while the step lasts, with the tap that goes on.

@@ -148,12 +148,12 @@ public static class Prefabs
 	}
 
 	// The sound manager of a scene: five music tracks (three themes, giant mode, bonus) and a clip for
-	// each of the game's sound effects.
-	public static GameObject Audio()
+	// each of the scene's sound effects, named by their index enum (the menu's or the run's).
+	public static GameObject Audio(Type sounds)
 	{
 		AudioManager audio = Scenes.Root<AudioManager>("AudioManager");
 		audio.musicList = Enum.GetNames(typeof(AudioManager.GameBGM)).Select(n => new AudioClip { name = n }).ToArray();
-		audio.sfxList = Enum.GetNames(typeof(AudioManager.InGameSFXIdx)).Select(n => new AudioClip { name = n }).ToArray();
+		audio.sfxList = Enum.GetNames(sounds).Select(n => new AudioClip { name = n }).ToArray();
 		return audio.gameObject;
 	}
 }

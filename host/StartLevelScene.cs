@@ -88,7 +88,7 @@ public static class StartLevelScene
 		game.pupsController.raindropBox.size = new Vector2(10, 1);
 		game.missionRecorder = Scenes.Part<MissionRecorder>(game, "missionRecorder", "MissionRecorder");
 
-		Scenes.Wake(ui, cameraObject, game.gameObject, Prefabs.Audio());
+		Scenes.Wake(ui, cameraObject, game.gameObject, Prefabs.Audio(typeof(AudioManager.InGameSFXIdx)));
 	}
 
 	// A track: its spawner (named for its own pool) and the root that its tiles go under.

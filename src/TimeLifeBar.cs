@@ -70,7 +70,7 @@ public class TimeLifeBar : MonoBehaviour
 			valSp.width = (int)(timeVal * barMaxWidth);
             if(barEffect)
             {
-                valEffectSp.fillAmount = (int)(timeVal * barMaxWidth);
+                valEffectSp.width = (int)(timeVal * barMaxWidth);
 
             }
 			cursorPos.x = valSp.width;

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's inventory example scripts, which src's example scripts use: item definitions kept
 // in databases (InvDatabase.list holds the enabled ones), items made from them, and an equipment that
-// holds one item per slot. UIItemSlot is the base of a slot view that src fills in.
+// holds one item per slot. UIItemSlot is the base of a slot view that src fills in: its label shows the
+// name of the item that it observes.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -10,6 +11,7 @@ public class InvBaseItem
 	public enum Slot { None, Weapon, Body }
 
 	public int id;
+	public string name;
 	public Slot slot;
 	public int minItemLevel, maxItemLevel;
 }
@@ -69,6 +71,10 @@ public class InvEquipment : MonoBehaviour
 
 public abstract class UIItemSlot : MonoBehaviour
 {
+	public UILabel label;
+
 	protected abstract InvGameItem observedItem { get; }
 	protected abstract InvGameItem Replace(InvGameItem item);
+
+	void Update() { label.text = observedItem?.baseItem.name ?? ""; }
 }

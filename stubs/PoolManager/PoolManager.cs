@@ -3,8 +3,10 @@
 // A PrefabPool makes its preloadAmount instances at once, inactive under the pool's object. Spawn takes a
 // despawned instance or makes a new one (a prefab spawned without a PrefabPool gets one), puts it under the
 // given parent (else the pool's object), activates it, so that its OnEnable runs again, and sends it
-// OnSpawned(pool). With limitInstances, at most limitAmount instances are spawned at once: a further spawn
-// despawns and reuses the oldest one with limitFIFO, and returns null without. Despawn sends OnDespawned(pool),
+// OnSpawned(pool). A spawned AudioSource plays and goes back to its pool once its clip has played, a spawned
+// ParticleSystem once it is no longer alive (blank clips and particles: on the next frame). With
+// limitInstances, at most limitAmount instances are spawned at once: a further spawn despawns and reuses the
+// oldest one with limitFIFO, and returns null without. Despawn sends OnDespawned(pool),
 // deactivates the instance and puts it back under the pool's object. Engine.Reset drops every pool.
 using System.Collections;
 using System.Collections.Generic;
@@ -111,8 +113,28 @@ namespace PathologicalGames
 
 		public Transform Spawn(Transform prefab) { return Spawn(prefab, Vector3.zero, Quaternion.identity, transform); }
 		public Transform Spawn(Transform prefab, Transform parent) { return Spawn(prefab, Vector3.zero, Quaternion.identity, parent); }
-		public AudioSource Spawn(AudioSource prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab.transform, pos, rot, transform)?.GetComponent<AudioSource>(); }
-		public ParticleSystem Spawn(ParticleSystem prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab.transform, pos, rot, transform)?.GetComponent<ParticleSystem>(); }
+
+		public AudioSource Spawn(AudioSource prefab, Vector3 pos, Quaternion rot)
+		{
+			AudioSource source = Spawn(prefab.transform, pos, rot, transform)?.GetComponent<AudioSource>();
+			if (source == null) return null;
+			source.Play();
+			Despawn(source.transform, source.clip ? source.clip.length : 0);
+			return source;
+		}
+
+		public ParticleSystem Spawn(ParticleSystem prefab, Vector3 pos, Quaternion rot)
+		{
+			ParticleSystem particles = Spawn(prefab.transform, pos, rot, transform)?.GetComponent<ParticleSystem>();
+			if (particles != null) StartCoroutine(DespawnWhenDead(particles));
+			return particles;
+		}
+
+		IEnumerator DespawnWhenDead(ParticleSystem particles)
+		{
+			do yield return null; while (particles.IsAlive(true));
+			Despawn(particles.transform);
+		}
 
 		Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot, Transform parent)
 		{

@@ -6,12 +6,12 @@ using Xunit;
 // The game as the start joins it: its scene and prefab table, driven through its command runner.
 public class StartTests
 {
-	static Commands Boot()
+	internal static Commands Boot(string scene = "Logo")
 	{
 		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
 		Scenes.Register();
 		var game = new Commands(TextWriter.Null);
-		game.Boot();
+		game.Boot(scene);
 		return game;
 	}
 
