@@ -61,7 +61,7 @@ public class BackgroundJobTests
 	}
 
 	// Menu plays the first theme and its own sounds (an index past them plays nothing); while an ad plays
-	// the music is paused, and it plays on after.
+	// the music is paused, and it plays on after. A change of music (to the giant's) fades out, then in.
 	[Fact]
 	public void MenuMusicAndSoundsArePausedDuringAnAd()
 	{
@@ -80,6 +80,13 @@ public class BackgroundJobTests
 
 		Assert.False(musicDuringAd);
 		Assert.True(music.isPlaying);
+
+		AudioManager.ChangeBGM((int)AudioManager.GameBGM.KATA, 0.5f);
+		game.Run("wait 0.4");
+		Assert.Equal("THEME01", music.clip.name);
+		Assert.InRange(music.volume, 0.1f, 0.4f);
+		game.Run("wait 0.7");
+		Assert.Equal(new object[] { "KATA", 1f }, new object[] { music.clip.name, music.volume });
 	}
 
 	// The level list loads with the start's tile prefabs: the levels by index (none past the last), the
