@@ -487,7 +487,7 @@ public class GameStateManager : MonoBehaviour
                     GamePrepareManager.Instance.CollectionManager.SetPeopleCollected(pplDict);
 
                     // The saved record is cleared, or resultSaved reset, only after the collection
-                    // save returns. With no people collected, neither happens.
+                    // save returns.
                     GameSave.GetInstance().SaveCollectionData(success =>
                         {
                             if(fromRecord) 
@@ -505,7 +505,8 @@ public class GameStateManager : MonoBehaviour
                 }
                 else
                 {
-                    // No people collected, so callback runs right away.
+                    // No people collected, so the result is marked paid and callback runs right away.
+                    if(fromRecord) GameStateManager.Instance.ClearGameRecord(); else Instance.ResultStates.resultSaved = false;
                     callback(levelUp); 
                 }
              

@@ -180,12 +180,17 @@ public class MenuTests
 		Assert.Equal(5, Save.Stamina);
 	}
 
-	// M6: a gem pack bought with money ends unpaid with the store's reason; a paid one whose receipt
-	// the game refuses gives nothing and says so.
+	// M6: a special deal and a gem pack bought with money end unpaid with the store's reason; a paid one
+	// whose receipt the game refuses gives nothing and says so.
 	[Fact]
 	public void M06_InAppPurchaseEndsUnpaidWithTheFailureMessage()
 	{
 		Menu();
+		Run("click btn_chestMenu", "click UIIconButtonStruct(Clone) 1", "wait 1", "click openChestBtn", "wait 1");
+		Assert.Equal(Localization.Get("PaymentDeclined"), Message());
+		Assert.Equal(0, Save.GetSidekickLevel("sk06"));
+
+		Run("click btn_close", "wait 1");
 		Run("click btn_addgem", "wait 1", "click btn_select 2", "wait 1");
 		Assert.Equal(Localization.Get("PaymentDeclined"), Message());
 		Assert.Equal(0, Save.Gems);
@@ -321,6 +326,8 @@ public class MenuTests
 		Assert.True(Save.LikedFansPage);
 
 		Result(1234, 0, 0);
+		Run("click btn_share", "wait 1");
+		Assert.IsType<ResultPopup>(Top());
 		Run("click btn_close", "wait 2");
 		Assert.Equal(new[] { "1", "1,234", "Local Player" }, Commands.Labels().Where(l => l.transform.parent.name == "001").Select(l => l.text).OrderBy(t => t));
 	}
@@ -402,6 +409,21 @@ public class MenuTests
 		Assert.Equal(3400 + 400, Save.Coins);
 		Assert.Equal(5, Save.Gems);
 		Assert.IsType<MissionPopup>(Top());
+	}
+
+	// A result without people collected is paid once: Menu again shows no result.
+	[Fact]
+	public void M16_ResultIsPaidOnce()
+	{
+		Menu();
+		Result(100, 50, 0);
+		Run("click btn_close", "wait 2");
+		Assert.Equal(3250, Save.Coins);
+
+		Reenter();
+		Run("wait 3");
+		Assert.IsNotType<ResultPopup>(Top());
+		Assert.Equal(3250, Save.Coins);
 	}
 
 	// M17: the side and chest menus open; Escape closes the top popup, and on the main page asks to
