@@ -108,6 +108,7 @@ public static class Prefabs
 				break;
 			case OptionPopup option:
 				foreach (UIButton b in Scenes.Parts<UIButton>(option, "btn_Options", Enum.GetNames(typeof(OptionPopup.OptionBtnIndex)).Select(n => "btn_" + n).ToArray())) Scenes.On<UIEventListener>(b.gameObject);
+				option.btn_Options[(int)OptionPopup.OptionBtnIndex.Restore].transform.SetParent(Scenes.Get<GameObject>(option, "restoreLable").transform, false);
 				break;
 			case LanguagesPopup languages:
 				foreach (UIButton b in Scenes.Parts<UIButton>(languages, "btn_Languages", 4)) Scenes.On<UIEventListener>(b.gameObject);
