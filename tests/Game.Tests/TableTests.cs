@@ -41,4 +41,33 @@ public class TableTests
 			Directory.Delete(root, true);
 		}
 	}
+
+	// The shipped tables as the managers that the start places read them: every hamster and sidekick has
+	// its rows, each hamster's skill is a skill row, their names are localized, and every package's items
+	// are package item rows.
+	[Fact]
+	public void ManagersFindEveryRowTheyLookUp()
+	{
+		StartTests.Boot().Run("wait 20");
+		CharacterManager characters = GamePrepareManager.Instance.CharacterManager;
+		IAPManager shop = GamePrepareManager.Instance.IAPManager;
+
+		HamsterStatsRow[] hamsters = characters.GetHamsterStatsRowList();
+		SideKickStatsRow[] sidekicks = characters.GetSideKickStatsRowList();
+		Assert.NotEmpty(hamsters);
+		Assert.NotEmpty(sidekicks);
+		foreach (HamsterStatsRow row in hamsters)
+		{
+			Assert.NotNull(characters.GetSkillStatsRow(row.Skill));
+			Assert.NotEqual(row.Name, Localization.Get(row.Name));
+		}
+		foreach (SideKickStatsRow row in sidekicks)
+		{
+			Assert.NotEqual(row.Name, Localization.Get(row.Name));
+		}
+		foreach (PackageStatsRow row in shop.iapPackageStats.Rows)
+		{
+			Assert.All(row.Items, item => Assert.NotNull(shop.packageItemStats.GetRow(item)));
+		}
+	}
 }
