@@ -2,7 +2,8 @@
 // Resources/LevelData names by path, built from the game's own Tile classes, with blank art.
 // Geometry, in tile units from the tile's position: a ground cell fills x..x+1 below it (y -1..0);
 // a pit is a gap in the ground with its region below (y -4..-2); obstacles stand on the ground
-// from x to x+1 and arm on a trigger ahead of them; a power-up is a circle around its position; a
+// from x to x+1 (a static one placed at y 1 hangs over the ground: the runner slides under it) and
+// arm on a trigger ahead of them; a power-up is a circle around its position; a
 // tunnel's entrance is at x, its path relative to it; a building is 6 wide and 10 high.
 using System.Reflection;
 using UnityEngine;
@@ -70,8 +71,8 @@ public static class LevelPrefabs
 			building.approachPpl = 1;
 			building.ReleaseTime = 1;
 			building.shakeLevel = 0.3f;
-			// One exit point for each PeopleStats Type.
-			building.exitPoints = new Vector3[] { new Vector3(1, 0, 0), new Vector3(3, 0, 0), new Vector3(5, 0, 0) };
+			// One exit point for each PeopleStats Type, behind the building (people run on ahead of the giant).
+			building.exitPoints = new Vector3[] { new Vector3(6, 0, 0), new Vector3(7, 0, 0), new Vector3(8, 0, 0) };
 			typeof(Building).GetField("smokeSpIDs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(building, new int[] { 0, 1 });
 			return building.gameObject;
 		});

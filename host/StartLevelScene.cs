@@ -75,6 +75,7 @@ public static class StartLevelScene
 
 		game.peopleManager = Scenes.Part<PeopleManager>(game, "peopleManager", "PeopleManager");
 		game.peopleManager.charPrefab = Scenes.Load<People>("Prefabs/People");
+		game.peopleManager.groundLevel = -30; // people come out onto the giant's track
 		game.pathMoveManager = Scenes.Part<PathMoveManager>(game, "pathMoveManager", "PathMoveManager");
 		game.pathMoveManager.drawPath = PathMoveManager.PathType.CIRCLE;
 		game.pathMoveManager.pathMoveDatas = new[]
@@ -85,7 +86,11 @@ public static class StartLevelScene
 		game.pupsController = Scenes.Part<InGamePowerupsController>(game, "pupsController", "InGamePowerupsController");
 		game.pupsController.raindropPrefab = game.pupsPrefab;
 		game.pupsController.raindropBox = Scenes.On<BoxCollider2D>(game.pupsController.raindropBoxTrans.gameObject);
-		game.pupsController.raindropBox.size = new Vector2(10, 1);
+		game.pupsController.raindropBox.size = new Vector2(6, 1);
+		// Rain falls from above the view ahead of the player: coins that drop down a path (type 3).
+		game.pupsController.raindropBoxTrans.SetParent(cameraObject.transform, false);
+		game.pupsController.raindropBoxTrans.localPosition = new Vector3(-1, 6, 10);
+		game.pupsController.raindropData = new TileData(0, 0, 0, new tk2dRuntime.TileMap.TileInfo { intVal = 30201, stringVal = "COIN_1" });
 		game.missionRecorder = Scenes.Part<MissionRecorder>(game, "missionRecorder", "MissionRecorder");
 
 		Scenes.Wake(ui, cameraObject, game.gameObject, Prefabs.Audio(typeof(AudioManager.InGameSFXIdx)));
@@ -103,8 +108,9 @@ public static class StartLevelScene
 		return new PathMoveData { isCurve = curve, movePath = points, easingType = EasingType.Linear };
 	}
 
-	// The giant: its body (layer Player, which buildings take), its hands that catch people (Hook), the
-	// hand that shakes buildings (Shake) and the feet that crush people (Foot); two skeleton layers.
+	// The giant: its body (layer Player, which buildings take), its hands that catch people (Hook) ahead of
+	// it down to the ground, the hand that shakes buildings (Shake) and the feet that crush people (Foot);
+	// two skeleton layers.
 	static GameObject KataPlayer()
 	{
 		KataPlayer kata = Scenes.Root<KataPlayer>("KataPlayer");
@@ -114,8 +120,8 @@ public static class StartLevelScene
 		kata.accTime = 1;
 		kata.speedDownWhenHook = 0.5f;
 		Box(kata.gameObject, (int)GameGlobal.GameLayer.Player, 3, 6, 0, 3);
-		kata.rightHandCollider = Box(kata.rightHandTrans.gameObject, (int)GameGlobal.GameLayer.Hook, 2, 2, 3, 3);
-		kata.leftHandCollider = Box(kata.leftHandTrans.gameObject, (int)GameGlobal.GameLayer.Hook, 2, 2, 3, 5);
+		kata.rightHandCollider = Box(kata.rightHandTrans.gameObject, (int)GameGlobal.GameLayer.Hook, 4, 2, 4, 1);
+		kata.leftHandCollider = Box(kata.leftHandTrans.gameObject, (int)GameGlobal.GameLayer.Hook, 4, 4, 4, 2);
 		kata.shakeHandCollider = Box(new GameObject("shakeHand"), (int)GameGlobal.GameLayer.Shake, 2, 4, 3, 4);
 		kata.shakeHandCollider.transform.SetParent(kata.transform, false);
 		kata.shakeHandCollider.enabled = false;

@@ -60,6 +60,7 @@ public class Player : MonoBehaviour
 	int maxJump;
 	float dashSpeed;
 	float dashTime;
+	float magnetSize;
 
 	int jumpCount;
 	bool grounded;
@@ -141,7 +142,7 @@ public class Player : MonoBehaviour
 		maxJump = hamsterData.maxJump;
 		dashSpeed = hamsterData.dashSpeed;
 		dashTime = hamsterData.dashTime;
-		magnetCollider.transform.localScale = Vector3.one * hamsterData.magnetSize;
+		magnetSize = hamsterData.magnetSize;
 
 		skeletonAnimation.skeleton.SetSkin(hamsterData.skin);
 		skeletonAnimation.skeleton.SetSlotsToSetupPose();
@@ -166,6 +167,8 @@ public class Player : MonoBehaviour
 	void ChangeStateEvent()
 	{
 		magnetCollider.enabled = MagnetActived;
+		// The magnet power-up pulls from as far as the magnet upgrade's size, a dash from the hamster's.
+		magnetCollider.transform.localScale = Vector3.one * (magnetTimer > 0 ? InGameManager.Instance.CurrentGameStates.magnetSize : magnetSize);
 		dashEffect.SetActive(Dashing && dashEffectOn);
 		magnetEffect.SetActive(magnetTimer > 0 && magnetEffectOn);
 		skeletonAnimation.state.SetAnimation(0, Dashing ? dashAnimation : CurrentState.ToString(), true);
@@ -238,8 +241,9 @@ public class Player : MonoBehaviour
 		}
 		else if (CurrentState != GameGlobal.PlayerState.TUNNELING) // in a tunnel it moves only on its paths
 		{
-			// Stands while expired or changing into the giant; a dash runs faster and holds its height.
-			if (CurrentState != GameGlobal.PlayerState.EXPIRE && CurrentState != GameGlobal.PlayerState.KATA)
+			// Stands while expired, reviving (the game takes no input then) or changing into the giant; a
+			// dash runs faster and holds its height.
+			if (CurrentState != GameGlobal.PlayerState.EXPIRE && CurrentState != GameGlobal.PlayerState.REVIVE && CurrentState != GameGlobal.PlayerState.KATA)
 				speed = Dashing ? currentDashSpeed : runSpeed;
 			nextPos.x += speed * deltaTime;
 
@@ -439,9 +443,13 @@ public class Player : MonoBehaviour
 		AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DEATH);
 	}
 
+	/// <summary>
+	/// A hit that has just ended the time (or any hit while busy) leaves the state as it is.
+	/// </summary>
 	public void Hit()
 	{
-		SetState(GameGlobal.PlayerState.HIT, hitTime);
+		if (!Busy)
+			SetState(GameGlobal.PlayerState.HIT, hitTime);
 	}
 
 	/// <summary>

@@ -118,6 +118,7 @@ namespace UnityEngine
 			Resources.Reset();
 			SceneManager.pending = null;
 			Collider2D.touching.Clear();
+			Collider2D.turnedOff.Clear();
 			Resetting?.Invoke();
 		}
 

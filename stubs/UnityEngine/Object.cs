@@ -159,7 +159,7 @@ namespace UnityEngine
 		public bool enabled
 		{
 			get { return isEnabled; }
-			set { if (isEnabled == value) return; isEnabled = value; if (!gameObject.asset) Engine.Sync(gameObject); }
+			set { if (isEnabled == value) return; isEnabled = value; if (!value && this is Collider2D collider) Collider2D.turnedOff.Add(collider); if (!gameObject.asset) Engine.Sync(gameObject); }
 		}
 	}
 
