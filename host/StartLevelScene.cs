@@ -153,6 +153,7 @@ public static class StartLevelScene
 			target.SetActive(false);
 			return new InGameTutorialManager.TutorialStep { targetDistance = distances[i], targetObject = target, state = state, msgKey = "TUT_" + state };
 		}).ToArray();
+		tutorial.eventTrigger.transform.SetParent(tutorial.bgDim.transform, false); // the dim takes the tap that goes on
 		tutorial.bgDim.SetActive(false);
 		return tutorial.gameObject;
 	}

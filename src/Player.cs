@@ -149,6 +149,8 @@ public class Player : MonoBehaviour
 
 		// SetSkill subscribes to OnPlayerChangeState on every call, so Init runs once per run.
 		hamsterSkill.SetSkill(this, hamsterData.skillData);
+		// The time skill's extra life time joins the run's extra life (which the game sets up after Init).
+		InGameManager.Instance.CurrentGameStates.additionalTimeLife += hamsterSkill.GetTimeEx();
 
 		// The start position is above the ground, so the run begins with a short fall.
 		Falling();

@@ -295,7 +295,8 @@ public class RunTests
 	}
 
 	// R9: pause stops the run and Play resumes it after a count of three, as does Escape twice; Exit ends
-	// the run and goes back to Menu, which shows the run's result and pays its coins.
+	// the run and goes back to Menu with its result (stage reached; score, coins and its distance as exp
+	// shown), which pays its coins and keeps the best score.
 	[Fact]
 	public void R09_PauseResumeAndExitBackToMenuWithTheResult()
 	{
@@ -318,14 +319,16 @@ public class RunTests
 		Run("wait 1");
 		Assert.Equal(x, X);
 		Run("key escape");
-		Until(() => X > x + 1);
+		Until(() => X > 61);
 
-		int coins = Game.currentCoin, score = (int)Game.currentScore;
+		int coins = Game.currentCoin, score = (int)Game.currentScore, distance = (int)X;
 		Run("click btnPauseEventListener", "click UIButtonStruct(Clone) 2", "wait 1");
 		Assert.Equal("Menu", Engine.SceneName);
+		Assert.Equal(1, GameStateManager.Instance.ResultStates.stateReach);
 		Run("wait 2");
 		Assert.Equal(coins.ToString(), Commands.Text("lb_coin"));
 		Assert.Equal(score.ToString(), Result().lb_score.numText.text);
+		Assert.Equal(distance.ToString(), Result().lb_exp.numText.text);
 		Run("click btn_close", "wait 2");
 		Assert.Equal(saved + coins, Save.Coins);
 		Assert.Equal(score, Save.HighestGameScoreAllTime);
@@ -376,22 +379,25 @@ public class RunTests
 			}
 			return Save.InGameTutorialProcess == GameSave.InGameTutState.END;
 		});
-		string[] states = { "HP_BAR", "JUMP", "DJUMP", "SLIDE", "KATA_BAR", "KATA_MODE", "KATA_BUILDING", "KATA_ACTING" };
-		Assert.Equal(states.Select(k => Localization.Get("TUT_" + k)), steps);
+		Assert.Equal(new[] { "HP_BAR", "JUMP", "DJUMP", "SLIDE", "KATA_BAR", "KATA_MODE", "KATA_BUILDING", "KATA_ACTING" }.Select(k => Localization.Get("TUT_" + k)), steps);
 		Assert.Equal(new[] { "HP_BAR", "JUMP", "DJUMP", "SLIDE", "KATA_MODE", "KATA_MODE", "KATA_BUILDING", "END" }, saved.Select(s => s.ToString()));
 		Assert.Null(GameObject.Find("eventTrigger"));
 	}
 
-	// Life drains from the extra life (a bought consumable) first; with none left the time is over: the
-	// runner stops and the game offers the revive ad, which revives it with full life that does not drain
-	// while it revives.
+	// Life drains from the extra life (a bought consumable's, with the time skill's of a hamster that has
+	// it) first; with none left the time is over: the runner stops and the game offers the revive ad, which
+	// revives it with full life that does not drain while it revives.
 	[Fact]
 	public void LifeDrainsFromTheExtraLifeFirstAndTimeOverWaitsForTheReviveAd()
 	{
-		Start(inMenu: () => Run("click btn_powerUp", "wait 1", "click btn_consumables1", "wait 1", "click btn_buy", "wait 1"));
+		Start(inMenu: () =>
+		{
+			Save.SelectedHamster = "hs04";
+			Run("click btn_powerUp", "wait 1", "click btn_consumables1", "wait 1", "click btn_buy", "wait 1");
+		});
 		GameStates states = Game.CurrentGameStates;
 		float extra = Game.exTimeLife;
-		Assert.True(extra > 1);
+		Assert.InRange(extra, 10 + 1 - 0.1f, 10 + 1);
 		Run("wait 1");
 		Assert.Equal(states.maxTimeLife, Game.currentTimeLife);
 		Assert.InRange(Game.exTimeLife, extra - states.lifeConsumeSpeed - 0.1f, extra - states.lifeConsumeSpeed + 0.1f);
