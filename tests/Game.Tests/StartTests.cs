@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // The game as the start joins it: its scene and prefab table, driven through its command runner.
@@ -49,5 +50,29 @@ public class StartTests
 
 		Assert.Equal("StartLevel", Engine.SceneName);
 		Assert.NotNull(InGameManager.Instance.currentPlayer);
+	}
+
+	// Options replay the opening (the storyboard, or the video where the start is set to hold it): it plays,
+	// then Menu comes back.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void OptionsReplayTheOpeningThenMenu(bool video)
+	{
+		Commands game = Boot();
+		if (video) SceneManager.Register("Opening", OpeningScene.BuildVideo);
+		game.Run("wait 20");
+		game.Run("click btn_setting");
+		game.Run("wait 1");
+		game.Run("click btn_Opening");
+		game.Run("wait 1");
+
+		game.Run("click btn_ok");
+		for (int i = 0; i < 30 && Engine.SceneName != "Opening"; i++) Engine.Step();
+		Assert.Equal("Opening", Engine.SceneName);
+		Engine.Step();
+		Assert.True(video ? Object.FindObjectOfType<OpeningVideoController>() : Object.FindObjectOfType<StoryboardController>());
+		game.Run("wait 5");
+		Assert.Equal("Menu", Engine.SceneName);
 	}
 }
