@@ -1,9 +1,6 @@
 /// <summary>
-/// Which end of an ease is smoothed, as Easing.EaseIn, EaseOut and EaseInOut do.
+/// Which end of an ease is smoothed: the type of a DynamicObstacle setting that nothing reads.
 /// </summary>
 public enum EasingMode
 {
-	In,
-	Out,
-	InOut
 }

@@ -5,7 +5,7 @@
 // with formData score (kept in memory), GET /me/scores and /app/scores (the kept score with its user),
 // GET /<id>/picture (no network here: a picture with an empty url), anything else an error. App requests
 // and feed shares answer cancelled. Every callback runs on a following frame. Engine.Reset logs out and
-// forgets the init, the permissions and the scores.
+// forgets the permissions and the scores.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,14 +56,13 @@ namespace Facebook.Unity
 		static readonly HashSet<string> granted = new HashSet<string>();
 		static long? score;
 
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
 
 		static FB()
 		{
 			Engine.Resetting += () =>
 			{
-				IsInitialized = IsLoggedIn = false;
+				IsLoggedIn = false;
 				granted.Clear();
 				score = null;
 			};
@@ -79,7 +78,6 @@ namespace Facebook.Unity
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
-			IsInitialized = true;
 			if (onInitComplete != null) ServiceObject.Later(() => onInitComplete());
 		}
 

@@ -19,7 +19,7 @@ public class InvBaseItem
 public class InvGameItem
 {
 	// The callers draw qualities 0 to 11.
-	public enum Quality { Lowest, Highest = 11 }
+	public enum Quality { }
 
 	public readonly int id;
 	public readonly InvBaseItem baseItem;

@@ -45,13 +45,10 @@ public static class NGUITools
 	}
 }
 
-// Lays its active children out in cells of cellWidth x cellHeight, in a row or a column.
+// Lays its active children out in a row, cellWidth apart; cellHeight is the cells' height.
 [StandIn]
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement;
 	public float cellWidth = 200, cellHeight = 200;
 	public bool repositionNow { get; set; }
 
@@ -64,7 +61,7 @@ public class UIGrid : MonoBehaviour
 		int i = 0;
 		foreach (Transform child in Children(transform))
 		{
-			child.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(i * cellWidth, 0, 0) : new Vector3(0, -i * cellHeight, 0);
+			child.localPosition = new Vector3(i * cellWidth, 0, 0);
 			i++;
 		}
 	}
@@ -76,11 +73,10 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-// Lays its active children out one after another by their size, in a row (columns 0) or in rows of columns.
+// Lays its active children out in a row, one after another by their size.
 [StandIn]
 public class UITable : MonoBehaviour
 {
-	public int columns;
 	public Vector2 padding;
 	public bool repositionNow { get; set; }
 
@@ -90,21 +86,11 @@ public class UITable : MonoBehaviour
 	public virtual void Reposition()
 	{
 		repositionNow = false;
-		float x = 0, y = 0, rowHeight = 0;
-		int column = 0;
+		float x = 0;
 		foreach (Transform child in UIGrid.Children(transform))
 		{
-			Vector3 size = NGUITools.Bounds(child, child).size;
-			child.localPosition = new Vector3(x + padding.x, y - padding.y, 0);
-			x += size.x + 2 * padding.x;
-			rowHeight = Mathf.Max(rowHeight, size.y + 2 * padding.y);
-			if (columns > 0 && ++column == columns)
-			{
-				column = 0;
-				x = 0;
-				y -= rowHeight;
-				rowHeight = 0;
-			}
+			child.localPosition = new Vector3(x + padding.x, -padding.y, 0);
+			x += NGUITools.Bounds(child, child).size.x + 2 * padding.x;
 		}
 	}
 }
@@ -128,20 +114,19 @@ public class UIScrollView : MonoBehaviour
 	}
 }
 
-// Sizes the widget on its object around the widgets under targetRoot, with padding.
+// Sizes the widget on its object around the widgets under targetRoot.
 [StandIn]
 public class EnvelopContent : MonoBehaviour
 {
 	public Transform targetRoot;
-	public int padLeft, padRight, padBottom, padTop;
 
 	public void Execute()
 	{
 		UIWidget widget = GetComponent<UIWidget>();
 		if (widget == null || targetRoot == null) return;
 		Vector3 size = NGUITools.Bounds(targetRoot, transform).size;
-		widget.width = (int)size.x + padLeft + padRight;
-		widget.height = (int)size.y + padBottom + padTop;
+		widget.width = (int)size.x;
+		widget.height = (int)size.y;
 	}
 }
 

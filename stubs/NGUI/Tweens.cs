@@ -1,6 +1,6 @@
 // Stand-in for NGUI: tweens. An enabled tween runs from `from` to `to` over `duration` seconds in the frame
-// loop (unscaled time unless ignoreTimeScale is off): once, looping or ping-pong. A tween run once
-// disables itself at the end, so enabling it again plays it again. RealTime is unscaled time.
+// loop (unscaled time unless ignoreTimeScale is off), once: it disables itself at the end, so enabling it
+// again plays it again. RealTime is unscaled time.
 using UnityEngine;
 
 public static class RealTime
@@ -10,9 +10,6 @@ public static class RealTime
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
-	public Style style;
 	public float duration = 1;
 	public bool ignoreTimeScale = true;
 	float mFactor;
@@ -25,16 +22,14 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		mFactor += duration > 0 ? (ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime) / duration : 1;
-		if (style == Style.Once && mFactor >= 1)
+		if (mFactor >= 1)
 		{
 			OnUpdate(1);
 			mFactor = 0;
 			enabled = false;
 			return;
 		}
-		if (style == Style.Loop) mFactor %= 1;
-		else if (style == Style.PingPong) mFactor %= 2;
-		OnUpdate(mFactor > 1 ? 2 - mFactor : mFactor);
+		OnUpdate(mFactor);
 	}
 }
 
@@ -87,7 +82,6 @@ public class TweenColor : UITweener
 		tc.from = tc.value;
 		tc.to = color;
 		tc.duration = duration;
-		tc.style = Style.Once;
 		tc.Restart();
 		tc.enabled = duration > 0;
 		if (duration <= 0) tc.value = color;

@@ -1,5 +1,5 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity), a skeletal-animation renderer: nothing is drawn.
-// A skeleton keeps its skin and colour. AnimationState plays named animations on tracks: each animation lasts
+// A skeleton takes a skin and a colour and shows nothing. AnimationState plays named animations on tracks: each animation lasts
 // AnimationState.Duration (1 s) of time scaled by SkeletonAnimation.timeScale and AnimationState.TimeScale,
 // advanced by SkeletonAnimation's Update; a non-looping one then fires Complete once and holds its end, a
 // looping one fires Complete at the end of each cycle. SkeletonAnimation.AnimationName plays the animation
@@ -32,12 +32,9 @@ namespace Spine
 
 	public class Skeleton
 	{
-		string skin;
-		Color color = Color.white;
-
-		public void SetSkin(string skinName) { skin = skinName; }
+		public void SetSkin(string skinName) { }
 		public void SetSlotsToSetupPose() { }
-		public void SetColor(Color color) { this.color = color; }
+		public void SetColor(Color color) { }
 	}
 
 	public class TrackEntry

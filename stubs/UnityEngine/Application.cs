@@ -3,8 +3,8 @@
 //   GAME_PERSISTENT_DATA_PATH  Application.persistentDataPath (default: a folder under the temp folder);
 //   GAME_INTERNET              "none" makes Application.internetReachability NotReachable (default: reachable).
 // Both can also be set from code. Application.Quit sends OnApplicationQuit and sets Application.QuitRequested; OpenURL prints
-// "OpenURL <url>" and keeps it in Application.LastOpenedURL. Input.SimulateKeyDown and
-// Input.SimulateMouseButtonDown make GetKeyDown / GetMouseButtonDown true during the next frame.
+// "OpenURL <url>" and keeps it in Application.LastOpenedURL. Input.SimulateKeyDown makes GetKeyDown true
+// during the next frame.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,23 +56,20 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 
 		internal static void Advance(float step)
 		{
 			unscaledDeltaTime = step;
-			realtimeSinceStartup += step;
 			deltaTime = step * timeScale;
 			time += deltaTime;
 		}
-		internal static void Reset() { timeScale = 1; deltaTime = time = unscaledDeltaTime = realtimeSinceStartup = 0; }
+		internal static void Reset() { timeScale = 1; deltaTime = time = unscaledDeltaTime = 0; }
 	}
 
 	public static class Input
 	{
 		static HashSet<object> down = new HashSet<object>(), next = new HashSet<object>();
 		public static void SimulateKeyDown(KeyCode key) { next.Add(key); }
-		public static void SimulateMouseButtonDown(int button) { next.Add(button); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
 		public static int touchCount { get { return 0; } }

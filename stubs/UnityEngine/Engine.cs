@@ -9,7 +9,6 @@
 //                            is not found by Find, survives LoadScene; nothing wakes while it is built.
 //   Engine.SceneName         the scene last loaded by SceneManager.LoadScene.
 //   Engine.Objects           the GameObjects now in the scenes (not the assets).
-//   Engine.ApplicationPause(paused)  sends OnApplicationPause, as when the device sends the game to the background.
 // A frame: the pending SceneManager.LoadScene, Start of new components, FixedUpdate and 2D triggers (once for
 // each 1/30 s of scaled time, so not while paused), Update,
 // coroutines, LateUpdate, then the objects given to Destroy. Awake/OnEnable/OnDisable/OnDestroy run when a
@@ -129,8 +128,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour m in Behaviours()) if (m.live) Call(m, name, arg);
 		}
 
-		// The device sends the game to the background (true) or brings it back (false).
-		public static void ApplicationPause(bool paused) { Message("OnApplicationPause", paused); }
 		internal static void ApplicationQuit() { Message("OnApplicationQuit"); }
 
 		static MethodInfo Find(Type type, string name)

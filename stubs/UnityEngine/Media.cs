@@ -50,8 +50,7 @@ namespace UnityEngine
 
 	public class WWW : IDisposable
 	{
-		public readonly string url;
-		public WWW(string url) { this.url = url; }
+		public WWW(string url) { }
 		public Texture2D texture { get { return new Texture2D(); } }
 		public void Dispose() { }
 	}

@@ -20,7 +20,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 	}
 
 	public static class Resources
@@ -51,7 +50,7 @@ namespace UnityEngine
 			if (systemTypeInstance == typeof(TextAsset))
 			{
 				file = Directory.Exists(Path.GetDirectoryName(file)) ? Directory.GetFiles(Path.GetDirectoryName(file), Path.GetFileName(path) + ".*").FirstOrDefault() : null;
-				if (file != null) asset = new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+				if (file != null) asset = new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 			}
 			else if (File.Exists(file))
 			{

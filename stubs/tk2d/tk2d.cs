@@ -2,8 +2,8 @@
 // A sprite collection is plain data, a ScriptableObject (read by Resources from JSON) listing its sprite
 // definitions; a sprite keeps its collection, current sprite, colour and sorting order. SetSprite by name or
 // id takes the collection's definition, or, for art the collection lacks, a blank definition of that name
-// (an id's name is the id). An animator, which brings its own sprite, keeps the clip that it plays; no clip
-// is timed, as nothing in the game waits for one to end. A tile map keeps its data.
+// (an id's name is the id). An animator, which brings its own sprite, plays nothing; no clip is timed, as
+// nothing in the game waits for one to end. A tile map keeps its data.
 // src holds tk2dTileFlags and tk2dRuntime.ISpriteCollectionForceBuild.
 using System;
 using System.Linq;
@@ -73,10 +73,9 @@ public class tk2dSpriteAnimationClip
 [RequireComponent(typeof(tk2dSprite))]
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-	public tk2dSpriteAnimationClip CurrentClip { get; private set; }
 	public tk2dBaseSprite Sprite { get { return GetComponent<tk2dBaseSprite>(); } }
 
-	public void Play(string name) { CurrentClip = new tk2dSpriteAnimationClip { name = name }; }
+	public void Play(string name) { }
 }
 
 public class tk2dTileMapData : ScriptableObject { }
