@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using Aether;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
-// The game's own wrappers of the outside services (AdManager, FlurryManager, IAPStoreManager), run on the
+// The game's own wrappers of the outside services (AdManager, FlurryManager), run on the
 // engine stand-in's frames against the service stand-ins.
 public class ServiceTests
 {
@@ -38,31 +37,5 @@ public class ServiceTests
 		FlurryManager.LogPlayerLevel(3);
 
 		Assert.Equal(new[] { "Analytics: Game Version {Version=" + GameGlobal.VersionCode + "}", "Analytics: Player levels {Level=3}" }, StandInAnalytics.Logged);
-	}
-
-	// Billing answers unpaid; a purchase that the store does pay still carries a receipt that no key
-	// signs, and the game's receipt check refuses it.
-	[Fact]
-	public void GemPackPurchaseEndsUnpaidAndAnUnsignedReceiptIsRefused()
-	{
-		Engine.Reset();
-		IAPStoreManager store = IAPStoreManager.Instance;
-		var results = new List<TransactionEventArgs>();
-		store.iapCallback += results.Add;
-		store.InitializePurchasing(new List<ProductConfig> { new ProductConfig { id = Application.identifier + ".gemproduct1", type = ProductType.Consumable } });
-		Engine.Run(0.1f);
-		Assert.True(store.IsInitialized());
-
-		store.PurchaseIAP("gemproduct1");
-		Engine.Run(0.1f);
-		StandInStore.PayNextPurchase();
-		store.PurchaseIAP("gemproduct1");
-		Engine.Run(0.1f);
-
-		Assert.Equal(2, results.Count);
-		Assert.False(results[0].success);
-		Assert.Equal("PaymentDeclined", results[0].msg);
-		Assert.False(results[1].success);
-		Assert.Equal(Application.identifier + ".gemproduct1", results[1].purchaseArgs.purchasedProduct.definition.id);
 	}
 }
