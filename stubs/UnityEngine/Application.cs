@@ -68,12 +68,12 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<object> down = new HashSet<object>(), next = new HashSet<object>();
+		static HashSet<KeyCode> down = new HashSet<KeyCode>(), next = new HashSet<KeyCode>();
 		public static void SimulateKeyDown(KeyCode key) { next.Add(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
+		public static bool GetMouseButtonDown(int button) { return false; }
 		public static int touchCount { get { return 0; } }
-		internal static void NextFrame() { down = next; next = new HashSet<object>(); }
+		internal static void NextFrame() { down = next; next = new HashSet<KeyCode>(); }
 		internal static void Reset() { down.Clear(); next.Clear(); }
 	}
 

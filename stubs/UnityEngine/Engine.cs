@@ -54,6 +54,7 @@ namespace UnityEngine
 		internal static readonly List<Object> doomed = new List<Object>();
 		internal static int building;
 		static float fixedTime;
+		static bool unstarted; // a behaviour turned live that has not had its Start yet
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 		static readonly Type[] engineTypes = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform) };
 
@@ -75,12 +76,16 @@ namespace UnityEngine
 			Time.Advance(FrameTime);
 			Input.NextFrame();
 			SceneManager.LoadPending();
-			foreach (MonoBehaviour m in Behaviours())
-				if (m.live && !m.started)
-				{
-					m.started = true;
-					if (Call(m, "Start") is IEnumerator routine) StartCoroutine(m, routine, null);
-				}
+			if (unstarted)
+			{
+				unstarted = false;
+				foreach (MonoBehaviour m in Behaviours(objects))
+					if (m.live && !m.started)
+					{
+						m.started = true;
+						if (Call(m, "Start") is IEnumerator routine) StartCoroutine(m, routine, null);
+					}
+			}
 			for (fixedTime += Time.deltaTime; fixedTime > FrameTime - 1e-5f; fixedTime -= FrameTime)
 			{
 				Message("FixedUpdate");
@@ -121,11 +126,11 @@ namespace UnityEngine
 			Resetting?.Invoke();
 		}
 
-		static IEnumerable<MonoBehaviour> Behaviours() { return objects.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()); }
+		static IEnumerable<MonoBehaviour> Behaviours(IEnumerable<GameObject> of) { return of.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()); }
 
 		static void Message(string name, object arg = null)
 		{
-			foreach (MonoBehaviour m in Behaviours()) if (m.live) Call(m, name, arg);
+			foreach (MonoBehaviour m in Behaviours(objects)) if (m.live) Call(m, name, arg);
 		}
 
 		internal static void ApplicationQuit() { Message("OnApplicationQuit"); }
@@ -151,7 +156,7 @@ namespace UnityEngine
 		internal static void Send(IEnumerable<GameObject> targets, string name, object arg, SendMessageOptions options)
 		{
 			bool received = false;
-			foreach (MonoBehaviour m in targets.ToList().SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()))
+			foreach (MonoBehaviour m in Behaviours(targets))
 				if (!m.destroyed && Find(m.GetType(), name) != null)
 				{
 					received = true;
@@ -178,6 +183,7 @@ namespace UnityEngine
 					if (live != m.live)
 					{
 						m.live = live;
+						if (live && !m.started) unstarted = true;
 						Call(m, live ? "OnEnable" : "OnDisable");
 					}
 					if (!active) m.StopAllCoroutines();
@@ -295,9 +301,9 @@ namespace UnityEngine
 			foreach (Transform child in source.transform.children) Clone(child.gameObject, g.transform, map);
 		}
 
-		static IEnumerable<FieldInfo> Fields(Type type)
+		internal static IEnumerable<FieldInfo> Fields(Type type)
 		{
-			for (Type t = type; !engineTypes.Contains(t); t = t.BaseType)
+			for (Type t = type; t != null && !engineTypes.Contains(t); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					yield return f;
 		}

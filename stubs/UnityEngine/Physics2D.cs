@@ -56,8 +56,8 @@ namespace UnityEngine
 
 		static void Tell((Collider2D a, Collider2D b) p, string message)
 		{
-			if (p.a.gameObject) Engine.Send(new[] { p.a.gameObject }, message, p.b, SendMessageOptions.DontRequireReceiver);
-			if (p.b.gameObject) Engine.Send(new[] { p.b.gameObject }, message, p.a, SendMessageOptions.DontRequireReceiver);
+			if (p.a.gameObject) p.a.gameObject.SendMessage(message, p.b, SendMessageOptions.DontRequireReceiver);
+			if (p.b.gameObject) p.b.gameObject.SendMessage(message, p.a, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

@@ -28,6 +28,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
 		static readonly Dictionary<string, GameObject> built = new Dictionary<string, GameObject>();
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
+		static readonly JsonSerializerOptions valueOptions = new JsonSerializerOptions { Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
 		public static void RegisterPrefab(string path, Func<GameObject> build)
 		{
@@ -79,11 +80,10 @@ namespace UnityEngine
 				foreach (object o in list) result.Add(o);
 				return result;
 			}
-			if (json.ValueKind != JsonValueKind.Object) return json.Deserialize(type, new JsonSerializerOptions { Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } });
+			if (json.ValueKind != JsonValueKind.Object) return json.Deserialize(type, valueOptions);
 			object obj = Activator.CreateInstance(type, true);
-			for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (json.TryGetProperty(f.Name, out JsonElement value)) f.SetValue(obj, FromJson(value, f.FieldType));
+			foreach (FieldInfo f in Engine.Fields(type))
+				if (json.TryGetProperty(f.Name, out JsonElement value)) f.SetValue(obj, FromJson(value, f.FieldType));
 			return obj;
 		}
 	}

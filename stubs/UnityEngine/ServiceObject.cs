@@ -4,7 +4,6 @@
 // "ServiceObject" that it makes when needed; an answer that throws is logged and the others still run. Engine.Reset destroys that object with the answers not yet run.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -25,8 +24,9 @@ namespace UnityEngine
 
 		void Update()
 		{
-			List<KeyValuePair<int, Action>> due = answers.Where(a => a.Key < Engine.FrameCount).ToList();
-			answers.RemoveAll(due.Contains);
+			int now = Engine.FrameCount;
+			List<KeyValuePair<int, Action>> due = answers.FindAll(a => a.Key < now);
+			answers.RemoveAll(a => a.Key < now);
 			foreach (KeyValuePair<int, Action> a in due)
 			{
 				try { a.Value(); }
