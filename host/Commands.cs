@@ -77,7 +77,7 @@ public class Commands
 	// The active objects that take a tap: with a button, listener or trigger, or an OnClick handler.
 	public static IEnumerable<GameObject> Clickables()
 	{
-		return Active<MonoBehaviour>().Where(m => m is UIButton || m is UIEventListener || m is UIEventTrigger
+		return Active<MonoBehaviour>().Where(m => Scenes.TakesTap(m.gameObject)
 			|| m.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null)
 			.Select(m => m.gameObject).Distinct();
 	}

@@ -5,7 +5,6 @@
 // from x to x+1 (a static one placed at y 1 hangs over the ground: the runner slides under it) and
 // arm on a trigger ahead of them; a power-up is a circle around its position; a
 // tunnel's entrance is at x, its path relative to it; a building is 6 wide and 10 high.
-using System.Reflection;
 using UnityEngine;
 using tk2dRuntime.TileMap;
 
@@ -22,19 +21,19 @@ public static class LevelPrefabs
 		Resources.RegisterPrefab("Prefabs/Tiles/Ground", () =>
 		{
 			SpriteTile ground = NewTile<SpriteTile>("Ground", GameGlobal.GameLayer.Ground, true, 80, 40);
-			Box(ground.gameObject.AddComponent<BoxCollider2D>(), 1, 1, 0.5f, -0.5f);
+			Scenes.Box(ground.gameObject.AddComponent<BoxCollider2D>(), 1, 1, 0.5f, -0.5f);
 			return ground.gameObject;
 		});
 		Resources.RegisterPrefab("Prefabs/Tiles/Pit", () =>
 		{
 			RegionBlock pit = NewTile<RegionBlock>("Pit", GameGlobal.GameLayer.Region, true, 20, -1);
-			Box(pit.gameObject.AddComponent<BoxCollider2D>(), 1, 2, 0.5f, -3);
+			Scenes.Box(pit.gameObject.AddComponent<BoxCollider2D>(), 1, 2, 0.5f, -3);
 			return pit.gameObject;
 		});
 		Resources.RegisterPrefab("Prefabs/Tiles/BonusExit", () =>
 		{
 			RegionBlock exit = NewTile<RegionBlock>("BonusExit", GameGlobal.GameLayer.Region, false, 10, -1);
-			Box(exit.gameObject.AddComponent<BoxCollider2D>(), 1, 16, 0.5f, 4);
+			Scenes.Box(exit.gameObject.AddComponent<BoxCollider2D>(), 1, 16, 0.5f, 4);
 			return exit.gameObject;
 		});
 		Resources.RegisterPrefab("Prefabs/Tiles/StaticObstacle", () =>
@@ -73,7 +72,7 @@ public static class LevelPrefabs
 			building.shakeLevel = 0.3f;
 			// One exit point for each PeopleStats Type, behind the building (people run on ahead of the giant).
 			building.exitPoints = new Vector3[] { new Vector3(6, 0, 0), new Vector3(7, 0, 0), new Vector3(8, 0, 0) };
-			typeof(Building).GetField("smokeSpIDs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(building, new int[] { 0, 1 });
+			Scenes.Set(building, "smokeSpIDs", new int[] { 0, 1 });
 			return building.gameObject;
 		});
 
@@ -98,8 +97,7 @@ public static class LevelPrefabs
 		GameObject go = new GameObject(name);
 		go.layer = (int)layer;
 		T tile = go.AddComponent<T>();
-		Object.DestroyImmediate(tile.cachedTransform.gameObject);
-		tile.cachedTransform = go.transform;
+		Scenes.Own(tile, "cachedTransform");
 		tile.usePool = usePool;
 		tile.maxPoolNum = maxPoolNum;
 		tile.preloadNum = preloadNum;
@@ -118,7 +116,7 @@ public static class LevelPrefabs
 	static GameObject NewTunnel(string name, Tunnel.TunnelType type, params Vector3[] path)
 	{
 		Tunnel tunnel = NewTile<Tunnel>(name, GameGlobal.GameLayer.Blocks, false, 10, -1);
-		tunnel.entranceCollider = Box(tunnel.gameObject.AddComponent<BoxCollider2D>(), 1, 3, 0.5f, 1.5f);
+		tunnel.entranceCollider = Scenes.Box(tunnel.gameObject.AddComponent<BoxCollider2D>(), 1, 3, 0.5f, 1.5f);
 		tunnel.type = type;
 		tunnel.path = path;
 		tunnel.duration = 1;
@@ -132,17 +130,10 @@ public static class LevelPrefabs
 		go.layer = parent.gameObject.layer;
 		go.transform.SetParent(parent, false);
 		CollisionTransfer transfer = go.AddComponent<CollisionTransfer>();
-		transfer.cachedCollider = Box(go.GetComponent<BoxCollider2D>(), width, height, x, y);
+		transfer.cachedCollider = Scenes.Box(go.GetComponent<BoxCollider2D>(), width, height, x, y);
 		transfer.targetLayer = target;
 		transfer.checkCollision = checkCollision;
 		return transfer;
-	}
-
-	static BoxCollider2D Box(BoxCollider2D box, float width, float height, float x, float y)
-	{
-		box.size = new Vector2(width, height);
-		box.offset = new Vector2(x, y);
-		return box;
 	}
 
 	static GameObject NewSet(string name, params TileData[] tiles)

@@ -16,8 +16,7 @@ public static class PlayerPrefab
 		var root = new GameObject("Player") { layer = (int)LAYER.Player };
 		Player player = root.AddComponent<Player>();
 		// AddComponent gave the Transform field a placeholder; the runner's own transform is meant.
-		Object.DestroyImmediate(player.cachedTransform.gameObject);
-		player.cachedTransform = root.transform;
+		Scenes.Own(player, "cachedTransform");
 		player.sideKickPoint.localPosition = new Vector3(-1.5f, 2.5f, 0);
 		player.hamsterSkill = root.AddComponent<HamsterSkill>();
 
@@ -38,9 +37,6 @@ public static class PlayerPrefab
 
 	static BoxCollider2D Box(GameObject target)
 	{
-		var box = target.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(0.8f, 1.5f);
-		box.offset = new Vector2(0, 0.65f);
-		return box;
+		return Scenes.Box(target.AddComponent<BoxCollider2D>(), 0.8f, 1.5f, 0, 0.65f);
 	}
 }

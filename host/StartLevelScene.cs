@@ -132,10 +132,7 @@ public static class StartLevelScene
 	static BoxCollider2D Box(GameObject g, int layer, float width, float height, float x, float y)
 	{
 		g.layer = layer;
-		BoxCollider2D box = g.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(width, height);
-		box.offset = new Vector2(x, y);
-		return box;
+		return Scenes.Box(g.AddComponent<BoxCollider2D>(), width, height, x, y);
 	}
 
 	// The in-game tutorial: a step for each tutorial state, at a run distance, with its message; the life

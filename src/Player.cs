@@ -245,7 +245,7 @@ public class Player : MonoBehaviour
 		{
 			// Stands while expired, reviving (the game takes no input then) or changing into the giant; a
 			// dash runs faster and holds its height.
-			if (CurrentState != GameGlobal.PlayerState.EXPIRE && CurrentState != GameGlobal.PlayerState.REVIVE && CurrentState != GameGlobal.PlayerState.KATA)
+			if (!Busy && CurrentState != GameGlobal.PlayerState.REVIVE)
 				speed = Dashing ? currentDashSpeed : runSpeed;
 			nextPos.x += speed * deltaTime;
 

@@ -26,13 +26,20 @@ public static class Spline
 
     public static Vector3 Interp(Path path, float t, EasingType ease = EasingType.linear, bool easeIn = true, bool easeOut = true)
     {
+        return Interp(path.pts, Wrapped(path.pts), t, ease, easeIn, easeOut);
+    }
+
+    // The points with their ends repeated (LinePath.Wrap), made once for all the t of one curve; null for
+    // 0, 1 or 2 points, which give LinePath's fixed point or lerp.
+    static Vector3[] Wrapped(Vector3[] pts)
+    {
+        return pts.Length < 3 ? null : LinePath.Wrap(pts);
+    }
+
+    static Vector3 Interp(Vector3[] pts, Vector3[] wrapped, float t, EasingType ease, bool easeIn, bool easeOut)
+    {
         t = LinePath.Ease(t, ease, easeIn, easeOut);
-        // 0, 1 or 2 points give LinePath's fixed point or lerp.
-        if (path.pts.Length < 3)
-        {
-            return LinePath.Interp(path.pts, t);
-        }
-        return CatmullRom(LinePath.Wrap(path.pts), t);
+        return wrapped == null ? LinePath.Interp(pts, t) : CatmullRom(wrapped, t);
     }
 
     /// <summary>
@@ -74,9 +81,10 @@ public static class Spline
     static Vector3[] Sample(Path path, int count, EasingType ease, bool easeIn, bool easeOut)
     {
         Vector3[] samples = new Vector3[count + 1];
+        Vector3[] wrapped = Wrapped(path.pts);
         for (int i = 0; i <= count; i++)
         {
-            samples[i] = Interp(path, i / (float)count, ease, easeIn, easeOut);
+            samples[i] = Interp(path.pts, wrapped, i / (float)count, ease, easeIn, easeOut);
         }
         return samples;
     }

@@ -70,8 +70,7 @@ public class TileSpawnController : MonoBehaviour
 
 		if (dis < lastDistance - spawnDistance)
 		{
-			DespawnAllTile();
-			StartLevel(firstLevelData, 0);
+			ResetLevel();
 		}
 		lastDistance = dis;
 
