@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GamePopup;
 using UnityEngine;
@@ -11,35 +10,12 @@ using Xunit;
 // copies that save into its own folder and boots it into Menu.
 public class MenuTests
 {
-	static string tutored;
 	Commands game;
 
 	static GameSave Save { get { return GameSave.GetInstance(); } }
 
-	void Boot(string folder)
-	{
-		Application.persistentDataPath = folder;
-		Scenes.Register();
-		game = new Commands(TextWriter.Null);
-		game.Boot();
-	}
-
 	// Menu, past the tutorial and the first day's bonus, with nothing open.
-	void Menu()
-	{
-		if (tutored == null)
-		{
-			Boot(Directory.CreateTempSubdirectory().FullName);
-			Run("wait 8");
-			for (int i = 0; i < 9; i++) Run("click btn_tipNext", "wait 1");
-			Run("wait 2", "click btn_close", "wait 1");
-			tutored = Application.persistentDataPath;
-		}
-		string folder = Directory.CreateTempSubdirectory().FullName;
-		foreach (string file in Directory.GetFiles(tutored)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
-		Boot(folder);
-		Run("wait 10");
-	}
+	void Menu() { game = StartTests.Tutored(); }
 
 	void Run(params string[] lines) { foreach (string line in lines) game.Run(line); }
 
@@ -301,7 +277,7 @@ public class MenuTests
 		Run("wait 1", "click btn_Crdits", "wait 1");
 		Assert.IsType<CreditsPopup>(Top());
 
-		Boot(Application.persistentDataPath);
+		game.Boot();
 		Run("wait 10");
 		Assert.Equal("JA", Localization.language);
 		Assert.Equal(Localization.Get("SCORE", 3), Commands.Text("lb_title"));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using GamePopup;
 using UnityEngine;
@@ -20,12 +19,7 @@ public class RunTests
 	// run, with the in-game tutorial); inMenu is done in Menu before Play.
 	void Start(bool firstRun = false, Action inMenu = null)
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
-		Scenes.Register();
-		game = new Commands(TextWriter.Null);
-		game.Boot();
-		Run("wait 8");
-		for (int i = 0; i < 9; i++) Run("click btn_tipNext", "wait 1");
+		game = StartTests.Tutored();
 		if (!firstRun) Save.InGameTutorialProcess = GameSave.InGameTutState.END;
 		inMenu?.Invoke();
 		Run("click btn_play");
@@ -277,6 +271,8 @@ public class RunTests
 			Run("click btn_powerUp", "wait 1", "click btn_consumables0", "wait 1", "click btn_buy", "wait 1");
 		});
 		Assert.Equal(1, Save.GetConsumableQty(ConsumablesType.RESURRECT));
+		RunTo(3);
+		Game.ReduceTimeLife(Game.currentTimeLife);
 		Until(() => Game.uiController.popupResurrect.gameObject.activeSelf);
 		Assert.Equal(GameGlobal.PlayerState.EXPIRE, Runner.CurrentState);
 		Assert.Equal(0, Game.currentTimeLife);

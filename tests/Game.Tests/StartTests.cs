@@ -7,12 +7,40 @@ using Xunit;
 // The game as the start joins it: its scene and prefab table, driven through its command runner.
 public class StartTests
 {
-	internal static Commands Boot(string scene = "Logo")
+	internal static Commands Boot(string scene = "Logo", string folder = null)
 	{
-		Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+		Application.persistentDataPath = folder ?? Directory.CreateTempSubdirectory().FullName;
 		Scenes.Register();
 		var game = new Commands(TextWriter.Null);
 		game.Boot(scene);
+		return game;
+	}
+
+	static string tutored;
+
+	// Menu, past the menu tutorial and the first day's bonus, with nothing open: a first run plays the
+	// tutorial once; each caller gets a copy of that save in its own folder, booted into Menu.
+	internal static Commands Tutored()
+	{
+		Commands game;
+		if (tutored == null)
+		{
+			game = Boot();
+			game.Run("wait 8");
+			for (int i = 0; i < 9; i++)
+			{
+				game.Run("click btn_tipNext");
+				game.Run("wait 1");
+			}
+			game.Run("wait 2");
+			game.Run("click btn_close");
+			game.Run("wait 1");
+			tutored = Application.persistentDataPath;
+		}
+		string folder = Directory.CreateTempSubdirectory().FullName;
+		foreach (string file in Directory.GetFiles(tutored)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+		game = Boot(folder: folder);
+		game.Run("wait 10");
 		return game;
 	}
 
