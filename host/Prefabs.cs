@@ -110,6 +110,9 @@ public static class Prefabs
 				foreach (UIButton b in Scenes.Parts<UIButton>(option, "btn_Options", Enum.GetNames(typeof(OptionPopup.OptionBtnIndex)).Select(n => "btn_" + n).ToArray())) Scenes.On<UIEventListener>(b.gameObject);
 				option.btn_Options[(int)OptionPopup.OptionBtnIndex.Restore].transform.SetParent(Scenes.Get<GameObject>(option, "restoreLable").transform, false);
 				break;
+			case RankPopup rank:
+				Scenes.On<UIEventListener>(rank.btn_share.gameObject);
+				break;
 			case LanguagesPopup languages:
 				foreach (UIButton b in Scenes.Parts<UIButton>(languages, "btn_Languages", 4)) Scenes.On<UIEventListener>(b.gameObject);
 				Scenes.Parts<UILabel>(languages, "btn_LanguageFlags", 4);

@@ -462,6 +462,8 @@ public class GameStateManager : MonoBehaviour
             coin = (int)(Instance.ResultStates.coin * Instance.ResultStates.doubleReward);
             exp = (int)(Instance.ResultStates.runDistance * Instance.ResultStates.disExpMultiple * Instance.ResultStates.doubleReward);
         }
+        object extraExp;
+        if(expMdict.TryGetValue("EXTRAEXP", out extraExp)) exp = (int)(exp * (1 + System.Convert.ToSingle(extraExp)));
 
         Dictionary<string, object> pplDict;
         if(fromRecord) 

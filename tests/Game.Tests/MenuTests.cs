@@ -360,8 +360,8 @@ public class MenuTests
 		Assert.Equal(hearts - 1, Save.Stamina);
 	}
 
-	// M16: the run's result pays its coins doubled by the ad and its exp; the rank-up pays its reward and
-	// the completed mission pops.
+	// M16: the run's result pays its coins doubled by the ad and its exp; the rank-up popup shows the new
+	// rank's bonus and reward, opens and closes without an error and pays once; the completed mission pops.
 	[Fact]
 	public void M16_ResultWithDoubleRewardsRankUpAndMissionComplete()
 	{
@@ -372,6 +372,8 @@ public class MenuTests
 		Result(5000, 100, 60, new Dictionary<string, object> { { "PPL_01", 1 } });
 		Run("click btn_doubleReward", "wait 2");
 		Assert.Equal("200", Commands.Text("lb_coin"));
+		System.IO.TextWriter console = Console.Out, log = new System.IO.StringWriter();
+		Console.SetOut(log);
 		Run("click btn_close", "wait 2");
 
 		Assert.Equal(5000, Save.HighestGameScoreAllTime);
@@ -379,12 +381,30 @@ public class MenuTests
 		Assert.Equal(70, Save.PlayerExp);
 		Assert.Equal(3200 + 200, Save.Coins);
 		Assert.True(Save.GetPeopleCollectFlag("PPL_01"));
-		Assert.IsType<RankPopup>(Top());
+		RankPopup rank = Assert.IsType<RankPopup>(Top());
+		Assert.Equal(new[] { "4%", "400", "5" }, new[] { rank.lb_levelBonus.text, rank.lb_coin.text, rank.lb_gem.text });
 
 		Run("click btn_close", "wait 2");
+		Console.SetOut(console);
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Equal(3400 + 400, Save.Coins);
 		Assert.Equal(5, Save.Gems);
 		Assert.IsType<MissionPopup>(Top());
+	}
+
+	// M16: a run with the extra exp item bought saves the experience that its result shows.
+	[Fact]
+	public void M16_ExtraExpIsSavedAsTheResultShowsIt()
+	{
+		Menu();
+		Save.InGameTutorialProcess = GameSave.InGameTutState.END;
+		Run("click btn_powerUp", "wait 1", "click btn_consumables4", "wait 1", "click btn_buy", "wait 1", "click btn_play", "wait 30");
+		ResultPopup result = Assert.IsType<ResultPopup>(Top());
+		int shown = int.Parse(result.lb_exp.numText.text);
+		Assert.True(shown > GameStateManager.Instance.ResultStates.runDistance);
+
+		Run("click btn_close", "wait 2");
+		Assert.Equal(shown, Save.PlayerExp);
 	}
 
 	// A result without people collected is paid once: Menu again shows no result.
