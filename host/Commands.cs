@@ -5,7 +5,7 @@
 //   press NAME / release NAME
 //   key escape       the Escape key, down during the next frame (which runs)
 //   show             the scene, the active labels with their text, and the clickable objects
-//   quit             ends; so does the game's Application.Quit
+//   quit             ends the game as Unity does (Application.Quit, with OnApplicationQuit); so does the end of the commands
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +61,9 @@ public class Commands
 				foreach (UILabel label in Labels()) output.WriteLine("label " + PathOf(label.gameObject) + ": " + label.text);
 				foreach (GameObject g in Clickables()) output.WriteLine("button " + PathOf(g));
 				break;
-			case "quit": return false;
+			case "quit":
+				Application.Quit();
+				break;
 			default:
 				output.WriteLine("unknown command: " + line);
 				break;

@@ -556,8 +556,8 @@ public class GamePrepareManager : MonoBehaviour {
 		PeopleStatsRow[] inGamePeopleData = CollectionManager.GetInGamePeopleData();
 		GameStateManager.Instance.SetupPeople(inGamePeopleData, CollectionManager.GetPeopleCollectFlags(inGamePeopleData));
 
-        GameStateManager.Instance.SaveInGameMultiple();
 		GameStateManager.Instance.ClearGameRecord();
+        GameStateManager.Instance.SaveInGameMultiple();
 
 		GameStateManager.Instance.CurrentStates.playBGM = GameSave.GetInstance().GetGameSettingState(GameGlobal.SettingOption.Music);
 		GameStateManager.Instance.CurrentStates.playSFX = GameSave.GetInstance().GetGameSettingState(GameGlobal.SettingOption.SFX);

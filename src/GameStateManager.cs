@@ -283,6 +283,7 @@ public class GameStateManager : MonoBehaviour
         GameSave.GetInstance().LastGameRunDistance = resultStates.runDistance;
         GameSave.GetInstance().LastGameStateReach = resultStates.stateReach;
         GameSave.GetInstance().LastGameCollectPeople = resultStates.collectPeopleDict;
+        GameSave.SavePlayerData(GameSave.DATAKEY_GAME_SAVE, GameSave.LoadPlayerData<Dictionary<string, object>>(GameSave.DATAKEY_GAME_SAVE, null));
     }
 
     public void ClearGameRecord()

@@ -113,9 +113,9 @@ namespace GamePopup
                 object extra;
                 if (pairs.TryGetValue("EXTRAEXP", out extra))
                 {
-                    // EXTRAEXP must be a boxed float, or the unboxing cast throws. Example: exp
-                    // 200 with extra 0.5 gives 300; fractions are truncated.
-                    exp = (int)(exp * (1+(float)extra));
+                    // EXTRAEXP is any boxed number (a float in a run, a whole number read back from the
+                    // save's record). Example: exp 200 with extra 0.5 gives 300; fractions are truncated.
+                    exp = (int)(exp * (1+System.Convert.ToSingle(extra)));
                 }
             }
 

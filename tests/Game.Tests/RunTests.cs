@@ -330,6 +330,30 @@ public class RunTests
 		Assert.Equal(score, Save.HighestGameScoreAllTime);
 	}
 
+	// R9 with M1's pending result: a run that the player quits midway keeps its result, which the next start
+	// shows and pays once.
+	[Fact]
+	public void R09_RunQuitMidwayShowsItsResultAtTheNextStart()
+	{
+		Start();
+		RunTo(20, pilot: true);
+		int coins = Game.currentCoin, score = (int)Game.currentScore, saved = Save.Coins;
+		Assert.True(coins > 0 && score > 0);
+		Run("quit");
+		string folder = Application.persistentDataPath;
+		game = StartTests.Boot(folder: folder);
+		Run("wait 10");
+		Assert.Equal(score.ToString(), Result().lb_score.numText.text);
+		Assert.Equal(coins.ToString(), Commands.Text("lb_coin"));
+		Run("click btn_close", "wait 2");
+		Assert.Equal(saved + coins, Save.Coins);
+
+		game = StartTests.Boot(folder: folder);
+		Run("wait 10");
+		Assert.DoesNotContain(Engine.Objects, g => g.GetComponent<ResultPopup>() != null);
+		Assert.Equal(saved + coins, Save.Coins);
+	}
+
 	// R10 (with R7's dash start): the bought dash start dashes the runner through the obstacles with no
 	// life lost; each one counts toward the mission "smash 3 obstacles", shown on the HUD, which completes
 	// and is saved.
