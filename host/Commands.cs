@@ -4,6 +4,7 @@
 //                    an object whose collider is off takes no tap
 //   press NAME / release NAME
 //   key escape       the Escape key, down during the next frame (which runs)
+//   tap              a touch on the screen, on no object: mouse button 0 down and one touch during the next frame (which runs)
 //   show             the scene, the active labels with their text, and the clickable objects
 //   quit             ends; so does the game's Application.Quit
 using System;
@@ -54,6 +55,10 @@ public class Commands
 				break;
 			case "key" when arg == "escape":
 				Input.SimulateKeyDown(KeyCode.Escape);
+				Engine.Step();
+				break;
+			case "tap":
+				Input.SimulateTouch();
 				Engine.Step();
 				break;
 			case "show":

@@ -32,7 +32,8 @@ public static class MenuScene
 		foreach (string name in new[] { "btn_play", "btn_mission", "btn_powerUp" }) Scenes.On<UIEventListener>(Scenes.Part<UILableButton>(buttons, name).gameObject);
 		Scenes.Get<TweenScale>(buttons, "btnStartTweener").enabled = false;
 
-		Scenes.Part<CharacterBoard>(menu, "board_char");
+		CharacterBoard characters = Scenes.Part<CharacterBoard>(menu, "board_char");
+		characters.hamster.skeletonDataAsset = characters.hamsterShadow.skeletonDataAsset = PlayerPrefab.Hamster();
 
 		LeaderBoard leader = Scenes.Part<LeaderBoard>(menu, "board_leader");
 		foreach (UISprite unit in Scenes.Parts<UISprite>(Scenes.Part<UIGate>(leader, "gate"), "gateUnits", 3)) Scenes.On<Collider>(unit.gameObject);

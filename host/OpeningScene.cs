@@ -15,11 +15,12 @@ public static class OpeningScene
 		Scenes.Wake(Scenes.Root<OpeningVideoController>("OpeningVideoController").gameObject);
 	}
 
-	// The storyboard: its skeleton plays the story once its music starts.
+	// The storyboard: its skeleton plays the story (15 s) once its music starts.
 	public static GameObject Storyboard()
 	{
 		StoryboardController story = Scenes.Root<StoryboardController>("Opening");
 		var skeleton = Scenes.Get<Spine.Unity.SkeletonAnimation>(story, "animation");
+		skeleton.skeletonDataAsset = Scenes.Skeleton(Scenes.Animation("animation", 15));
 		skeleton.AnimationName = "animation";
 		skeleton.enabled = false;
 		return story.gameObject;

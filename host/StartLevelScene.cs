@@ -4,6 +4,7 @@
 // layers; the in-game UI under its camera; the sound manager. Also the prefabs of the run: the giant
 // (KataPlayer), the sidekick, a person and the in-game tutorial.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GamePopup;
 using UnityEngine;
@@ -110,12 +111,14 @@ public static class StartLevelScene
 
 	// The giant: its body (layer Player, which buildings take), its hands that catch people (Hook) ahead of
 	// it down to the ground, the hand that shakes buildings (Shake) and the feet that crush people (Foot);
-	// two skeleton layers.
+	// two skeleton layers, which play in step.
 	static GameObject KataPlayer()
 	{
 		KataPlayer kata = Scenes.Root<KataPlayer>("KataPlayer");
 		kata.gameObject.layer = (int)GameGlobal.GameLayer.Player;
 		Scenes.Own(kata, "cachedTransform");
+		kata.skeletonAnimationR.skeletonDataAsset = Giant(1);
+		kata.skeletonAnimationL.skeletonDataAsset = Giant(2);
 		kata.maxSpeed = 8;
 		kata.accTime = 1;
 		kata.speedDownWhenHook = 0.5f;
@@ -127,6 +130,24 @@ public static class StartLevelScene
 		kata.shakeHandCollider.enabled = false;
 		Box(new GameObject("foot"), (int)GameGlobal.GameLayer.Foot, 3, 1, 0, 0.5f).transform.SetParent(kata.transform, false);
 		return kata.gameObject;
+	}
+
+	// A layer of the giant's skeleton: both have the same animations, lengths and keyed events (the layer's own
+	// named for it): it roars, stamps as it walks, opens and closes a hand as it eats, hits the building as
+	// it shakes; the second layer also drops coins.
+	static Spine.Unity.SkeletonDataAsset Giant(int layer)
+	{
+		string own = "_Layer" + layer;
+		var animations = new List<Spine.Animation>
+		{
+			Scenes.Animation("Grow", 1), Scenes.Animation("Roar", 1, (0.2f, "Roar")), Scenes.Animation("Idle" + own, 1.2f),
+			Scenes.Animation("Walk" + own, 0.8f, (0.2f, "Foot_Thump"), (0.6f, "Foot_Thump")),
+			Scenes.Animation("R_Eat" + own, 1, (0.3f, "R_Eat_Start"), (0.7f, "R_Eat_End")),
+			Scenes.Animation("L_Eat" + own, 1, (0.3f, "L_Eat_Start"), (0.7f, "L_Eat_End")),
+			Scenes.Animation("Shake" + own, 1, (0.5f, "Building_Shake")), Scenes.Animation("Shrink" + own, 1),
+		};
+		if (layer == 2) animations.Add(Scenes.Animation("Poo_gold" + own, 0.5f));
+		return Scenes.Skeleton(animations.ToArray());
 	}
 
 	static BoxCollider2D Box(GameObject g, int layer, float width, float height, float x, float y)

@@ -10,6 +10,7 @@ public static class TitleScene
 		GameObject root = Scenes.Root("UI Root");
 		Scenes.Add<UICamera>(root, "Camera");
 		TitleUIController title = Scenes.Add<TitleUIController>(root, "TitleUIController");
+		title.skeletonAnimation.skeletonDataAsset = Scenes.Skeleton(Scenes.Animation("animation", 2));
 		title.skeletonAnimation.timeScale = 0;
 		title.skeletonAnimation.AnimationName = "animation";
 		title.startBtn.gameObject.SetActive(false);

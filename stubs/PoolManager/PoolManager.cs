@@ -4,7 +4,7 @@
 // despawned instance or makes a new one (a prefab spawned without a PrefabPool gets one), puts it under the
 // given parent (else the pool's object), activates it, so that its OnEnable runs again, and sends it
 // OnSpawned(pool). A spawned AudioSource plays and goes back to its pool once its clip has played, a spawned
-// ParticleSystem once it is no longer alive (blank clips and particles: on the next frame). With
+// ParticleSystem once it is no longer alive (a blank clip: on the next frame; particles: after their duration). With
 // limitInstances, at most limitAmount instances are spawned at once: a further spawn despawns and reuses the
 // oldest one with limitFIFO, and returns null without. Despawn sends OnDespawned(pool),
 // deactivates the instance and puts it back under the pool's object. Engine.Reset drops every pool.

@@ -1,15 +1,18 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity), a skeletal-animation renderer: nothing is drawn.
-// A skeleton takes a skin and a colour and shows nothing. AnimationState plays named animations on tracks: each animation lasts
-// AnimationState.Duration (1 s) of time scaled by SkeletonAnimation.timeScale and AnimationState.TimeScale,
-// advanced by SkeletonAnimation's Update; a non-looping one then fires Complete once and holds its end, a
-// looping one fires Complete at the end of each cycle. SkeletonAnimation.AnimationName plays the animation
-// that the scene sets on track 0 (with loop), as the renderer's inspector does; a copy (Instantiate) starts
-// it when it wakes.
-// Keyed events: only those that the game's giant mode (KataPlayer) waits for to go on, fired at a fraction of
-// the animation: the hands open and close while eating ("R_Eat_Start"/"R_Eat_End" in R_Eat_Layer1,
-// "L_Eat_Start"/"L_Eat_End" in L_Eat_Layer1) and the building is hit while shaking ("Building_Shake" in
-// Shake_Layer1). No other animation fires events.
+// A skeleton takes a skin and a colour and shows nothing. Its animations come from its skeleton data, which the
+// scene sets as in Unity (SkeletonRenderer.skeletonDataAsset, an asset made with SkeletonDataAsset.InitializeWithData
+// from a SkeletonData whose Animations each have a Duration in seconds and their keyed events, each Event at its Time;
+// Spine keeps those in the animation's event timeline).
+// AnimationState plays the animations on tracks in time scaled by SkeletonAnimation.timeScale and
+// AnimationState.TimeScale, advanced by SkeletonAnimation's Update: each keyed event fires once play passes its
+// time; at the animation's Duration a non-looping one fires Complete once and holds its end, a looping one fires
+// Complete and starts its next cycle. As Spine's SetAnimation does, setting an animation that the skeleton data
+// lacks (or on a skeleton without data) throws ArgumentException ("Animation not found: name"), which the frame
+// loop logs as Unity does.
+// SkeletonAnimation.AnimationName plays the animation that the scene sets on track 0 (with loop), as the renderer's
+// inspector does; a copy (Instantiate) starts it when it wakes.
 // src/Spine holds the runtime's enums and interfaces that the game's files name.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -25,7 +28,28 @@ namespace Spine
 	public class Event
 	{
 		public EventData Data { get; private set; }
-		public Event(EventData data) { Data = data; }
+		public float Time { get; private set; }
+		public Event(float time, EventData data) { Time = time; Data = data; }
+	}
+
+	// An animation of the skeleton data: its name, its length and its keyed events.
+	public class Animation
+	{
+		public string Name { get; private set; }
+		public float Duration { get; private set; }
+		internal readonly Event[] events;
+
+		public Animation(string name, float duration, params Event[] events)
+		{
+			Name = name;
+			Duration = duration;
+			this.events = events;
+		}
+	}
+
+	public class SkeletonData
+	{
+		public List<Animation> Animations { get; } = new List<Animation>();
 	}
 
 	public class AtlasPage { }
@@ -40,11 +64,11 @@ namespace Spine
 	public class TrackEntry
 	{
 		public int trackIndex;
-		internal string animation;
+		internal Animation animation;
 		internal bool loop, done;
-		internal float time;
+		internal float time, last = -1; // the play time now and at the last update (-1: none yet)
 
-		public override string ToString() { return animation; }
+		public override string ToString() { return animation.Name; }
 	}
 
 	public class AnimationState
@@ -55,18 +79,16 @@ namespace Spine
 		public event TrackEntryEventDelegate Event;
 		public float TimeScale { get; set; } = 1;
 
-		internal const float Duration = 1;
-		static readonly Dictionary<string, (float at, string name)[]> events = new Dictionary<string, (float, string)[]>
-		{
-			{ "R_Eat_Layer1", new[] { (0.3f, "R_Eat_Start"), (0.7f, "R_Eat_End") } },
-			{ "L_Eat_Layer1", new[] { (0.3f, "L_Eat_Start"), (0.7f, "L_Eat_End") } },
-			{ "Shake_Layer1", new[] { (0.5f, "Building_Shake") } },
-		};
+		readonly Spine.Unity.SkeletonRenderer renderer;
 		readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
+
+		internal AnimationState(Spine.Unity.SkeletonRenderer renderer) { this.renderer = renderer; }
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			return tracks[trackIndex] = new TrackEntry { trackIndex = trackIndex, animation = animationName, loop = loop };
+			Animation animation = renderer.skeletonDataAsset?.skeletonData?.Animations.FirstOrDefault(a => a.Name == animationName);
+			if (animation == null) throw new ArgumentException("Animation not found: " + animationName, nameof(animationName));
+			return tracks[trackIndex] = new TrackEntry { trackIndex = trackIndex, animation = animation, loop = loop };
 		}
 
 		public TrackEntry GetCurrent(int trackIndex) { return tracks.TryGetValue(trackIndex, out TrackEntry entry) ? entry : null; }
@@ -78,13 +100,17 @@ namespace Spine
 			foreach (TrackEntry entry in tracks.Values.OrderBy(e => e.trackIndex).ToList())
 			{
 				if (entry.done || GetCurrent(entry.trackIndex) != entry) continue;
-				float from = entry.time;
+				float end = entry.animation.Duration;
 				entry.time += delta * TimeScale;
-				if (events.TryGetValue(entry.animation, out var keyed))
-					foreach (var (at, name) in keyed)
-						if (from < at * Duration && entry.time >= at * Duration) Event?.Invoke(entry, new Event(new EventData(name)));
-				if (entry.time < Duration) continue;
-				if (entry.loop) entry.time -= Duration;
+				foreach (Event e in entry.animation.events)
+					if (e.Time > entry.last && e.Time <= Math.Min(entry.time, end) && GetCurrent(entry.trackIndex) == entry) Event?.Invoke(entry, e);
+				entry.last = entry.time;
+				if (entry.time < end) continue;
+				if (entry.loop)
+				{
+					entry.time -= end;
+					entry.last = -1;
+				}
 				else entry.done = true;
 				Complete?.Invoke(entry);
 			}
@@ -94,11 +120,17 @@ namespace Spine
 
 namespace Spine.Unity
 {
-	public class SkeletonDataAsset : ScriptableObject { }
+	public class SkeletonDataAsset : ScriptableObject
+	{
+		internal SkeletonData skeletonData;
+		public void InitializeWithData(SkeletonData sd) { skeletonData = sd; }
+	}
+
 	public class MeshGenerator { }
 
 	public class SkeletonRenderer : MonoBehaviour
 	{
+		public SkeletonDataAsset skeletonDataAsset;
 		[System.NonSerialized]
 		public Skeleton skeleton = new Skeleton();
 		public Skeleton Skeleton { get { return skeleton; } }
@@ -108,10 +140,12 @@ namespace Spine.Unity
 	public class SkeletonAnimation : SkeletonRenderer
 	{
 		[System.NonSerialized]
-		public AnimationState state = new AnimationState();
+		public AnimationState state;
 		public float timeScale = 1;
 		public bool loop;
 		string animationName;
+
+		public SkeletonAnimation() { state = new AnimationState(this); }
 
 		public string AnimationName
 		{

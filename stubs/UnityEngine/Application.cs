@@ -4,7 +4,8 @@
 //   GAME_INTERNET              "none" makes Application.internetReachability NotReachable (default: reachable).
 // Both can also be set from code. Application.Quit sends OnApplicationQuit and sets Application.QuitRequested; OpenURL prints
 // "OpenURL <url>" and keeps it in Application.LastOpenedURL. Input.SimulateKeyDown makes GetKeyDown true
-// during the next frame.
+// during the next frame; Input.SimulateTouch makes one touch on the screen begin during the next frame: touchCount
+// is 1 and, as Unity turns a touch into the mouse's (Input.simulateMouseWithTouches), GetMouseButtonDown(0) true.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -69,12 +70,25 @@ namespace UnityEngine
 	public static class Input
 	{
 		static HashSet<KeyCode> down = new HashSet<KeyCode>(), next = new HashSet<KeyCode>();
+		static int touches, nextTouches;
 		public static void SimulateKeyDown(KeyCode key) { next.Add(key); }
+		public static void SimulateTouch() { nextTouches++; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static int touchCount { get { return 0; } }
-		internal static void NextFrame() { down = next; next = new HashSet<KeyCode>(); }
-		internal static void Reset() { down.Clear(); next.Clear(); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && touches > 0; }
+		public static int touchCount { get { return touches; } }
+		internal static void NextFrame()
+		{
+			down = next;
+			next = new HashSet<KeyCode>();
+			touches = nextTouches;
+			nextTouches = 0;
+		}
+		internal static void Reset()
+		{
+			down.Clear();
+			next.Clear();
+			touches = nextTouches = 0;
+		}
 	}
 
 	public static class Screen

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.Video, UnityEngine.EventSystems, UnityEngine.UI):
-// blank art, sound and video. AudioSource plays nothing but keeps its state, Camera and ParticleSystem keep
-// their fields, WWW downloads nothing (a blank texture, done at once), and VideoPlayer prepares on the next
-// frame and ends on the frame after Play.
+// blank art, sound and video. AudioSource plays nothing but keeps its state, Camera keeps its fields, a
+// ParticleSystem emits nothing but plays when its object turns active (as with Unity's playOnAwake) and is alive
+// until its duration (Unity's default, 5 s, unless the scene sets it) has passed in scaled time, then stops,
+// WWW downloads nothing (a blank texture, done at once), and VideoPlayer prepares on the next frame and ends on
+// the frame after Play.
 using System;
 
 namespace UnityEngine
@@ -42,10 +44,20 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5;
 	}
 
+	// A MonoBehaviour here (a Component in Unity), so that it runs on the frame loop.
 	[StandIn]
-	public class ParticleSystem : Component
+	public class ParticleSystem : MonoBehaviour
 	{
-		public bool IsAlive(bool withChildren) { return false; }
+		[SerializeField]
+		float duration = 5; // main.duration in Unity
+		[NonSerialized]
+		float played = -1; // seconds played; below 0 while stopped
+
+		public bool IsAlive(bool withChildren) { return played >= 0; }
+
+		void OnEnable() { played = 0; }
+		void OnDisable() { played = -1; }
+		void Update() { if (played >= 0 && (played += Time.deltaTime) >= duration) played = -1; }
 	}
 
 	public class WWW : IDisposable

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the object model. GameObject, Component, Behaviour,
-// MonoBehaviour, Transform and ScriptableObject with Unity's null rule (a destroyed object equals null),
+// MonoBehaviour, Transform and ScriptableObject (CreateInstance) with Unity's null rule (a destroyed object equals null),
 // Instantiate (a deep copy of the object tree whose inner references point at the copies), Destroy,
 // DontDestroyOnLoad, Find and the message calls. The frame loop is in Engine.cs.
 // Stand-in attribute [StandIn]: a component type that stands in for art (a sprite, a sound, a camera).
@@ -71,7 +71,10 @@ namespace UnityEngine
 		}
 	}
 
-	public class ScriptableObject : Object { }
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+	}
 
 	public class GameObject : Object
 	{

@@ -33,28 +33,33 @@ public class ExamplesTests
 
 	// The audio spawner plays a sound from its own pool "Audio" every 2 s, the particle spawner and the wait
 	// test spawn from "Particles"; each instance goes back to its pool, which reuses it, and the OnSpawned
-	// example that it carries logs both.
+	// example that it carries logs both: a sound once played (its blank clip at once), a particle once its
+	// 5 s are over.
 	[Fact]
 	public void PoolExamplesSpawnAndDespawnThroughTheirNamedPools()
 	{
 		TextWriter console = Console.Out;
 		var log = new StringWriter();
+		int Count(string what, string prefab, string pool) { return Regex.Matches(log.ToString(), "On" + what + " r?unning for '" + prefab + "\\(Clone\\)' in pool '" + pool + "'").Count; }
+		int spawnedBy3, despawnedBy5;
 		Console.SetOut(log);
 		try
 		{
 			Commands game = StartTests.Boot("Examples");
-			game.Run("wait 5");
+			game.Run("wait 2.9");
+			spawnedBy3 = Count("Spawned", "Particle", "Particles");
+			game.Run("wait 2");
+			despawnedBy5 = Count("Despawned", "Particle", "Particles");
+			game.Run("wait 3");
 		}
 		finally
 		{
 			Console.SetOut(console);
 		}
 
-		int Count(string what, string prefab, string pool) { return Regex.Matches(log.ToString(), "On" + what + " r?unning for '" + prefab + "\\(Clone\\)' in pool '" + pool + "'").Count; }
-		Assert.Equal(new[] { 3, 3 }, new[] { Count("Spawned", "Sound", "Audio"), Count("Despawned", "Sound", "Audio") });
-		int particles = Count("Spawned", "Particle", "Particles");
-		Assert.InRange(particles, 8, 20);
-		Assert.InRange(Count("Despawned", "Particle", "Particles"), particles - 1, particles);
+		Assert.Equal(new[] { 4, 4 }, new[] { Count("Spawned", "Sound", "Audio"), Count("Despawned", "Sound", "Audio") });
+		Assert.Equal(new[] { 4, 0 }, new[] { spawnedBy3, despawnedBy5 });
+		Assert.Equal(spawnedBy3, Count("Despawned", "Particle", "Particles"));
 		Transform audio = PoolManager.Pools["Audio"].transform;
 		Transform sound = Assert.Single(Enumerable.Range(0, audio.childCount).Select(audio.GetChild), child => child.name == "Sound(Clone)");
 		Assert.False(sound.gameObject.activeSelf);

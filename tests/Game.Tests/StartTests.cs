@@ -81,11 +81,12 @@ public class StartTests
 	}
 
 	// Options replay the opening (the storyboard, or the video where the start is set to hold it): it plays,
-	// then Menu comes back.
+	// then Menu comes back; a tap on the screen skips the storyboard's 15 s.
 	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void OptionsReplayTheOpeningThenMenu(bool video)
+	[InlineData(false, false)]
+	[InlineData(false, true)]
+	[InlineData(true, false)]
+	public void OptionsReplayTheOpeningThenMenu(bool video, bool tap)
 	{
 		Commands game = Boot();
 		if (video) SceneManager.Register("Opening", OpeningScene.BuildVideo);
@@ -100,7 +101,13 @@ public class StartTests
 		Assert.Equal("Opening", Engine.SceneName);
 		Engine.Step();
 		Assert.True(video ? Object.FindObjectOfType<OpeningVideoController>() : Object.FindObjectOfType<StoryboardController>());
-		game.Run("wait 5");
+		if (tap)
+		{
+			game.Run("wait 2");
+			Assert.Equal("Opening", Engine.SceneName);
+			game.Run("tap");
+		}
+		game.Run(tap ? "wait 0.1" : "wait 16");
 		Assert.Equal("Menu", Engine.SceneName);
 	}
 }
