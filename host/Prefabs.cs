@@ -109,6 +109,8 @@ public static class Prefabs
 			case OptionPopup option:
 				foreach (UIButton b in Scenes.Parts<UIButton>(option, "btn_Options", Enum.GetNames(typeof(OptionPopup.OptionBtnIndex)).Select(n => "btn_" + n).ToArray())) Scenes.On<UIEventListener>(b.gameObject);
 				option.btn_Options[(int)OptionPopup.OptionBtnIndex.Restore].transform.SetParent(Scenes.Get<GameObject>(option, "restoreLable").transform, false);
+				option.spNameOn = "btn_on";
+				option.spNameOff = "btn_off";
 				break;
 			case RankPopup rank:
 				Scenes.On<UIEventListener>(rank.btn_share.gameObject);

@@ -156,8 +156,8 @@ namespace GamePopup
                         if (FBManager.IsLoggedIn())
                         {
                             FBManager.Logout();
-                            // Sprite index 5 is used for the Facebook button state.
-                            SetButtonState(5, false);
+                            // The Facebook button (FBLogout) shows the login state.
+                            SetButtonState(7, false);
                             callback(id, PopupState.EventTrigged, 7);
                         }
                         else
@@ -183,7 +183,7 @@ namespace GamePopup
                                     GamePrepareManager.Instance.PopupController.CloseByID(loadingId);
                                     // The button counts as logged in only when the result is
                                     // Login.
-                                    SetButtonState(5, intValue == (int)FBManager.FBLoginState.Login);
+                                    SetButtonState(7, intValue == (int)FBManager.FBLoginState.Login);
                                     callback(id, PopupState.EventTrigged, 8);
                                 });
                         }
@@ -207,8 +207,8 @@ namespace GamePopup
                     break;
 
                 case OptionBtnIndex.Notification:
-                    // Notification state is shown on sprite index 3.
-                    SetButtonState(3, GameSave.GetInstance().SwitchGameSettingState(SettingOption.Notification));
+                    // Notification state is shown on its own button, index 11.
+                    SetButtonState(11, GameSave.GetInstance().SwitchGameSettingState(SettingOption.Notification));
                     callback(id, PopupState.EventTrigged, 11);
                     break;
 

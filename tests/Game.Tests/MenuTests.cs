@@ -262,16 +262,22 @@ public class MenuTests
 		Assert.False(Save.GetPeopleCollectFlag("PPL_01"));
 	}
 
-	// M12: music is switched off and saved; the language chosen is applied, saved and kept on the next
-	// start; the credits roll.
+	// M12: music is switched off and saved; the notification toggle shows its state on its own button; the
+	// language chosen is applied to the menu's labels, saved and kept on the next start; the credits roll.
 	[Fact]
 	public void M12_OptionsLanguageAndCredits()
 	{
 		Menu();
-		Run("click btn_setting", "wait 1", "click btn_Music", "click btn_Languages", "wait 1", "click btn_Languages3", "wait 1");
+		Run("click btn_setting", "wait 1", "click btn_Music", "click btn_Notification");
+		OptionPopup options = Assert.IsType<OptionPopup>(Top());
+		Assert.Equal(Save.GetGameSettingState(GameGlobal.SettingOption.Notification) ? options.spNameOn : options.spNameOff, GameObject.Find("btn_Notification").GetComponent<UIButton>().normalSprite);
+		Assert.DoesNotContain(GameObject.Find("btn_Crdits").GetComponent<UIButton>().normalSprite, new[] { options.spNameOn, options.spNameOff });
+		Run("click btn_Languages", "wait 1", "click btn_Languages3", "wait 1");
 		Assert.False(Save.GetGameSettingState(GameGlobal.SettingOption.Music));
 		Assert.Equal("JA", Localization.language);
 		Assert.Equal(3, Save.LanguagesIndex);
+		Assert.Equal(Localization.Get("SCORE", 3), Commands.Text("lb_title"));
+		Assert.NotEqual(Localization.Get("SCORE", 0), Commands.Text("lb_title"));
 
 		Tap("btn_close");
 		Run("wait 1", "click btn_Crdits", "wait 1");
