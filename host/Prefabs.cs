@@ -73,8 +73,9 @@ public static class Prefabs
 			case ChestPopup chest:
 				Scenes.Set(chest, "popupType", type);
 				Button<UIButtonStruct>(chest, "openChestBtn");
-				Scenes.Parts<UISprite>(chest, "iconSpriteList", 3);
-				Scenes.Parts<UILabel>(chest, "iconLableList", 3);
+				// As many slots as the largest package shows (PackageStats: six icons and five labels).
+				Scenes.Parts<UISprite>(chest, "iconSpriteList", 6);
+				Scenes.Parts<UILabel>(chest, "iconLableList", 5);
 				break;
 			case AdvMessagePopup advance:
 				Scenes.Set(advance, "buttonPrefab", Scenes.Load<UIButtonStruct>("Prefabs/UIButtonStruct"));
@@ -133,7 +134,7 @@ public static class Prefabs
 		if (cell is CharacterTableCell character)
 		{
 			Scenes.Parts<UISprite>(Scenes.Part<UISpriteNumber>(character, "spn_level"), "spriteList", 10);
-			character.spn_level.levelColorList = new Color[4];
+			character.spn_level.levelColorList = new[] { new Color(0.5f, 0.5f, 0.5f), new Color(0.2f, 0.8f, 0.2f), new Color(0.2f, 0.5f, 1), new Color(1, 0.8f, 0.1f) };
 		}
 		if (cell is CollectionTableCell collection) Scenes.Parts<UISprite>(collection, "pplIconList", 3);
 		return cell;

@@ -156,13 +156,15 @@ public class MenuTests
 		Assert.Equal(5, Save.Stamina);
 	}
 
-	// M6: a special deal and a gem pack bought with money end unpaid with the store's reason; a paid one
-	// whose receipt the game refuses gives nothing and says so.
+	// M6: the power-up deal shows all its items; a special deal and a gem pack bought with money end unpaid
+	// with the store's reason; a paid one whose receipt the game refuses gives nothing and says so.
 	[Fact]
 	public void M06_InAppPurchaseEndsUnpaidWithTheFailureMessage()
 	{
 		Menu();
-		Run("click btn_chestMenu", "click UIIconButtonStruct(Clone) 1", "wait 1", "click openChestBtn", "wait 1");
+		Run("click btn_chestMenu", "click UIIconButtonStruct(Clone) 4", "wait 1");
+		Assert.Equal(new[] { "RESURRECT", "ADDLIFE", "PUPSEX", "DASHSTART", "EXTRAEXP" }.Select(k => Localization.Get(k)), Commands.Labels().Where(l => l.name.StartsWith("iconLableList")).Select(l => l.text));
+		Run("click btn_close", "wait 1", "click UIIconButtonStruct(Clone) 1", "wait 1", "click openChestBtn", "wait 1");
 		Assert.Equal(Localization.Get("PaymentDeclined"), Message());
 		Assert.Equal(0, Save.GetSidekickLevel("sk06"));
 
@@ -179,12 +181,18 @@ public class MenuTests
 		Assert.False(Save.RemoveAD);
 	}
 
-	// M7: a hamster is bought with coins and selected; its next level is refused without gems.
+	// M7: the cells' level pips differ in colour by tens of levels (the first hamster at level 12, the second
+	// shown at level 1); a hamster is bought with coins and selected; its next level is refused without gems.
 	[Fact]
 	public void M07_HamsterIsBoughtAndSelectedAndRefusedWithoutGems()
 	{
 		Menu();
-		Run("click btn_hamster", "wait 1", "click btn_select 2", "wait 1", "click btn_purchase", "wait 1");
+		for (int i = 0; i < 11; i++) Save.UpgradeHamster("hs01", success => { });
+		Run("click btn_hamster", "wait 1");
+		Color[] Pips(string name) { return Engine.Objects.Select(g => g.GetComponent<HamsterTableCell>()).Last(c => c != null && c.lb_name.text == Localization.Get(name)).spn_level.spriteList.Select(p => p.color).ToArray(); }
+		Assert.NotEqual(Pips("HS01_NAME"), Pips("HS02_NAME"));
+
+		Run("click btn_select 2", "wait 1", "click btn_purchase", "wait 1");
 		Assert.Equal(1200, Save.Coins);
 		Assert.Equal(1, Save.GetHamsterLevel("hs02"));
 		Assert.Equal("hs02", Save.SelectedHamster);

@@ -121,6 +121,28 @@ public class RunTests
 		Assert.Equal(1, Game.stageManager.currentLevel);
 	}
 
+	// R1's background (C1 LoopBackground): each layer of the level's background lays its two copies side by
+	// side by its sprite's width, scrolls left and wraps back by that width, so that the copies stay seamless.
+	[Fact]
+	public void R01_BackgroundLayersScrollAndWrapByTheirWidth()
+	{
+		Start();
+		LoopBackground layer = Game.uiController.bgController.bgLayers[2];
+		tk2dSprite[] copies = layer.gameObject.GetComponentsInChildren<tk2dSprite>();
+		float width = copies[0].CurrentSprite.GetUntrimmedBounds().size.x, x = 0, before = 0;
+		Assert.True(width > 0);
+		Assert.Equal(new[] { 0, width }, copies.Select(c => c.transform.localPosition.x));
+		for (int i = 0; i < 900 && x <= before; i++)
+		{
+			before = x;
+			Engine.Step();
+			Pilot();
+			x = layer.cachedTransform.localPosition.x;
+			Assert.True(x > -width);
+		}
+		Assert.InRange(x - before, width - 1, width);
+	}
+
 	// R2: the overlaps pick up coins, the heart (life back), the rain (coins falling), the seeds (giant
 	// energy and score), the magnet (reaching as far as its upgrade), the random power-up (its score) and
 	// the dash.
