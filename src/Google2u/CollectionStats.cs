@@ -186,7 +186,7 @@ namespace Google2u
 				{
 					resuRow = this.Rows[(int)in_RowID];
 				}
-				catch (System.Collections.Generic.KeyNotFoundException notFound)
+				catch (System.ArgumentOutOfRangeException notFound)
 				{
 					Debug.LogError(in_RowID + " not found: " + notFound.Message);
 				}
@@ -200,7 +200,7 @@ namespace Google2u
 				{
 					resuRow = this.Rows[(int)in_RowID];
 				}
-				catch (System.Collections.Generic.KeyNotFoundException notFound)
+				catch (System.ArgumentOutOfRangeException notFound)
 				{
 					Debug.LogError(in_RowID + " not found: " + notFound.Message);
 				}

@@ -71,8 +71,8 @@ namespace Google2u
 		{
 			string returnString = string.Empty;
 			returnString = returnString + "{Type : " + Type.ToString() + "} ";
-			returnString = returnString + "{Rates : " + Rates.ToString() + "} ";
-			returnString = returnString + "{Items : " + Items.ToString() + "} ";
+			returnString = returnString + "{Rates : " + string.Join(",", Rates) + "} ";
+			returnString = returnString + "{Items : " + string.Join("|", Items) + "} ";
 			returnString = returnString + "{minutes : " + minutes.ToString() + "} ";
 			returnString = returnString + "{placementid : " + placementid.ToString() + "} ";
 			return returnString;
@@ -103,10 +103,10 @@ namespace Google2u
 				returnValue = Type.ToString();
 				break;
 			case 1:
-				returnValue = Rates.ToString();
+				returnValue = string.Join(",", Rates);
 				break;
 			case 2:
-				returnValue = Items.ToString();
+				returnValue = string.Join("|", Items);
 				break;
 			case 3:
 				returnValue = minutes.ToString();
@@ -129,10 +129,10 @@ namespace Google2u
 				returnValue = Type.ToString();
 				break;
 			case "Rates":
-				returnValue = Rates.ToString();
+				returnValue = string.Join(",", Rates);
 				break;
 			case "Items":
-				returnValue = Items.ToString();
+				returnValue = string.Join("|", Items);
 				break;
 			case "minutes":
 				returnValue = minutes.ToString();
@@ -198,7 +198,7 @@ namespace Google2u
 				{
 					resuRow = this.Rows[(int)in_RowID];
 				}
-				catch (System.Collections.Generic.KeyNotFoundException notFound)
+				catch (System.ArgumentOutOfRangeException notFound)
 				{
 					Debug.LogError(in_RowID + " not found: " + notFound.Message);
 				}
@@ -212,7 +212,7 @@ namespace Google2u
 				{
 					resuRow = this.Rows[(int)in_RowID];
 				}
-				catch (System.Collections.Generic.KeyNotFoundException notFound)
+				catch (System.ArgumentOutOfRangeException notFound)
 				{
 					Debug.LogError(in_RowID + " not found: " + notFound.Message);
 				}

@@ -222,7 +222,7 @@ namespace Google2u
 			IGoogle2uRow returnRow = null ;
 			// The enum value is used directly as a list index, so SET_01 reads Rows[0].
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -235,7 +235,7 @@ namespace Google2u
 		{
 			InGameSettingStatsRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -466,7 +466,7 @@ namespace Google2u
 		{
 			IGoogle2uRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -479,7 +479,7 @@ namespace Google2u
 		{
 			MissionRewardStatsRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -718,7 +718,7 @@ namespace Google2u
 		{
 			IGoogle2uRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -731,7 +731,7 @@ namespace Google2u
 		{
 			MissionStatsRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -1011,7 +1011,7 @@ namespace Google2u
 		{
 			IGoogle2uRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		
@@ -1024,7 +1024,7 @@ namespace Google2u
 		{
 			PackageItemStatsRow returnRow = null ;
 			try{ returnRow = Rows[ (int) in_RowID ]; }
-			catch( System.Collections.Generic.KeyNotFoundException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
+			catch( System.ArgumentOutOfRangeException e ) { Debug.LogError ( in_RowID + " not found: " + e.Message ); }
 			return returnRow ;
 		}
 		

@@ -279,7 +279,7 @@ namespace Google2u {
 				// having been filled in enum order.
 				tmpRow = Rows[(int)in_RowID];
 			}
-			catch (System.Collections.Generic.KeyNotFoundException e)
+			catch (System.ArgumentOutOfRangeException e)
 			{
 				Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
@@ -295,7 +295,7 @@ namespace Google2u {
 		try {
 		    tmpRow = Rows[(int)in_RowID];
 		}
-		catch (System.Collections.Generic.KeyNotFoundException e)
+		catch (System.ArgumentOutOfRangeException e)
 		        {
 		          Debug.LogError(in_RowID + " not found: " + e.Message);
 		}

@@ -124,7 +124,7 @@ namespace Google2u
 				ret = StoreId.ToString();
 				break;
 				case 7:
-				ret = Items.ToString();
+				ret = string.Join("|", Items);
 				break;
 				case 8:
 				ret = Popup.ToString();
@@ -175,7 +175,7 @@ namespace Google2u
 				ret = StoreId.ToString();
 				break;
 				case "Items":
-				ret = Items.ToString();
+				ret = string.Join("|", Items);
 				break;
 				case "Popup":
 				ret = Popup.ToString();
@@ -211,7 +211,7 @@ namespace Google2u
 			ret += "{Cost : " + Cost.ToString() + "} ";
 			ret += "{PriceString : " + PriceString.ToString() + "} ";
 			ret += "{StoreId : " + StoreId.ToString() + "} ";
-			ret += "{Items : " + Items.ToString() + "} ";
+			ret += "{Items : " + string.Join("|", Items) + "} ";
 			ret += "{Popup : " + Popup.ToString() + "} ";
 			ret += "{Icon : " + Icon.ToString() + "} ";
 			ret += "{IconLable : " + IconLable.ToString() + "} ";
@@ -323,9 +323,9 @@ namespace Google2u
 		{
 			IGoogle2uRow result = null;
 			try {
-				// Precondition: Rows already holds a row at this enum position.
+				// A position whose row is not loaded is logged here and null is returned.
 				result = Rows[(int)in_RowID];
-			} catch (KeyNotFoundException e) {
+			} catch (ArgumentOutOfRangeException e) {
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
 			return result;
@@ -336,7 +336,7 @@ namespace Google2u
 			PackageStatsRow result = null;
 			try {
 				result = Rows[(int)in_RowID];
-			} catch (KeyNotFoundException e) {
+			} catch (ArgumentOutOfRangeException e) {
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
 			return result;

@@ -323,9 +323,9 @@ namespace Google2u
 		{
 			IGoogle2uRow result = null;
 			try {
-				// Precondition: at least (int)in_RowID + 1 rows are loaded.
+				// A position whose row is not loaded is logged here and null is returned.
 				result = Rows[(int)in_RowID];
-			} catch (KeyNotFoundException e) {
+			} catch (ArgumentOutOfRangeException e) {
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
 			return result;
@@ -336,7 +336,7 @@ namespace Google2u
 			PeopleStatsRow result = null;
 			try {
 				result = Rows[(int)in_RowID];
-			} catch (KeyNotFoundException e) {
+			} catch (ArgumentOutOfRangeException e) {
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
 			return result;

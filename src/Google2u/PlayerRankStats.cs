@@ -398,7 +398,7 @@ namespace Google2u
 			IGoogle2uRow result = null;
 			try {
 				result = Rows[(int)in_RowID];
-			} catch (KeyNotFoundException e) {
+			} catch (ArgumentOutOfRangeException e) {
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
 			return result;
@@ -408,9 +408,9 @@ namespace Google2u
 		{
 			PlayerRankStatsRow result = null;
 			try {
-				// Precondition: the rank table is fully loaded up to this position.
+				// A position whose row is not loaded is logged here and null is returned.
 				result = Rows[(int)in_RowID];
-			} catch (KeyNotFoundException e) {
+			} catch (ArgumentOutOfRangeException e) {
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + e.Message);
 			}
 			return result;

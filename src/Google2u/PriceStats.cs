@@ -232,7 +232,7 @@ namespace Google2u
 			{
 				// The enum ordinal is the list index, so sk01 maps to Rows[8].
 				_outSch = Rows[( int )in_RowID];
-			}catch( System.Collections.Generic.KeyNotFoundException _e){
+			}catch( System.ArgumentOutOfRangeException _e){
 				UnityEngine.Debug.LogError( "" + in_RowID + " not found: " + _e.Message);
 			}
 			return _outSch;
@@ -245,7 +245,7 @@ namespace Google2u
 			try
 			{
 				_outSch = Rows[( int )in_RowID];
-			}catch( System.Collections.Generic.KeyNotFoundException _e){
+			}catch( System.ArgumentOutOfRangeException _e){
 				UnityEngine.Debug.LogError( "" + in_RowID + " not found: " + _e.Message);
 			}
 			return _outSch;

@@ -305,7 +305,7 @@ namespace Google2u
 			try
 			{
 				_outSch = Rows[( int )in_RowID];
-			}catch( System.Collections.Generic.KeyNotFoundException _e){
+			}catch( System.ArgumentOutOfRangeException _e){
 				UnityEngine.Debug.LogError( "" + in_RowID + " not found: " + _e.Message);
 			}
 			return _outSch;
@@ -319,7 +319,7 @@ namespace Google2u
 			{
 				// The ordinal is the index, so sk03_05 is 20 + 4 = 24.
 				_outSch = Rows[( int )in_RowID];
-			}catch( System.Collections.Generic.KeyNotFoundException _e){
+			}catch( System.ArgumentOutOfRangeException _e){
 				UnityEngine.Debug.LogError( "" + in_RowID + " not found: " + _e.Message);
 			}
 			return _outSch;

@@ -208,7 +208,7 @@ namespace Google2u
 			try
 			{
 				_outSch = Rows[( int )in_RowID];
-			}catch( System.Collections.Generic.KeyNotFoundException _e){
+			}catch( System.ArgumentOutOfRangeException _e){
 				UnityEngine.Debug.LogError( "" + in_RowID + " not found: " + _e.Message);
 			}
 			return _outSch;
@@ -221,7 +221,7 @@ namespace Google2u
 			try
 			{
 				_outSch = Rows[( int )in_RowID];
-			}catch( System.Collections.Generic.KeyNotFoundException _e){
+			}catch( System.ArgumentOutOfRangeException _e){
 				UnityEngine.Debug.LogError( "" + in_RowID + " not found: " + _e.Message);
 			}
 			return _outSch;

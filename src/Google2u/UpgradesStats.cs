@@ -268,11 +268,11 @@ namespace Google2u
 			IGoogle2uRow iGoogle2uRow = null;
 			try
 			{
-				// The ID's value must be below Rows.Count, so the table has to be loaded before
-				// any lookup.
+				// An ID at or above Rows.Count, as before the table is loaded, is logged here and
+				// null is returned.
 				iGoogle2uRow = this.Rows[(int)in_RowID];
 			}
-			catch (KeyNotFoundException ex)
+			catch (ArgumentOutOfRangeException ex)
 			{
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + ex.Message);
 			}
@@ -286,7 +286,7 @@ namespace Google2u
 			{
 				result = this.Rows[(int)in_RowID];
 			}
-			catch (KeyNotFoundException ex)
+			catch (ArgumentOutOfRangeException ex)
 			{
 				UnityEngine.Debug.LogError(in_RowID + " not found: " + ex.Message);
 			}

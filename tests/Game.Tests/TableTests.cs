@@ -7,7 +7,8 @@ using Xunit;
 public class TableTests
 {
 	// A table component gets its rows from Resources/Google2u/<TableClass>.tsv when it is added, as the
-	// game's objects carry it; rows are found by name and by id, and a bad number cell reads as 0.
+	// game's objects carry it; rows are found by name and by id, and a bad number cell reads as 0. A
+	// table with no rows loaded (no file) logs a lookup by id and answers null.
 	[Fact]
 	public void RankTableLoadsRowsAndParsesCells()
 	{
@@ -33,6 +34,8 @@ public class TableTests
 			Assert.Equal(5, second.RewardGem);
 			Assert.Contains("Failed To Convert RewardCoin string: lots to int", log.ToString());
 			Assert.Null(ranks.GetRow("rank_0001"));
+			Assert.Null(ranks.gameObject.AddComponent<PackageStats>().GetRow(PackageStats.rowIds.gem_chest1));
+			Assert.Contains("gem_chest1 not found", log.ToString());
 		}
 		finally
 		{
