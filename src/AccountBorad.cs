@@ -95,10 +95,9 @@ public class AccountBorad : UIBoard
 	private void HandleOnCouponValueChange(int value)
 	{
 		int newValue = value;
-		if (couponNumber.CurrentNum != newValue)
+		if (couponNumber == null || couponNumber.CurrentNum != newValue)
 		{
-			// This check only runs after couponNumber has already been read, so a missing
-			// couponNumber is never reached here.
+			// A missing couponNumber is looked up by its object's name before it is used.
 			if (couponNumber == null)
 			{
 				Debug.Log("Brute Force Solution at AcountBoard!!");

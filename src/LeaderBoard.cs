@@ -188,7 +188,7 @@ public class LeaderBoard : UIBoard
 
 		}
 		
-		for (float t = 0; t < 1f; t += Time.deltaTime)
+		for (float t = 0; t < 1f; t += Time.unscaledDeltaTime)
 		{
 		}
 		newsClickedRecently = false;
@@ -304,6 +304,7 @@ public class LeaderBoard : UIBoard
 	/// </summary>
 	public void ShowUpgradesContent(Upgrades content, bool canbuy = true)
 	{
+		currentShowConsumable = null;
 		if (scorePanel.cachedGameObject.activeSelf || loginPanel.cachedGameObject.activeSelf) {
 			ShowInfoPanel (delegate() {
 				if (canbuy) {

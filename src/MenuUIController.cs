@@ -65,7 +65,8 @@ public class MenuUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Subscribes the Set handlers only once, no matter how many times InitController runs.
+    /// Subscribes the Set handlers only once until OnDisable removes them, no matter how many times
+    /// InitController runs.
     /// </summary>
     protected void ReportSet()
     {
@@ -127,8 +128,8 @@ public class MenuUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Also removes the Set subscriptions. isSet stays true, though, so ReportSet will not add them
-    /// again after the object is enabled once more.
+    /// Also removes the Set subscriptions and clears isSet, so the next InitController adds them
+    /// again.
     /// </summary>
     private void OnDisable()
     {
@@ -138,8 +139,11 @@ public class MenuUIController : MonoBehaviour
         board_upgrade.OnClickConsumablesChest -= HandleOnClickConsumablesChest;
         board_sideMenu.OnClickButton -= Board_SideMenu_OnClickButton;
 
+        board_ac.onClickAdd -= Board_Ac_OnClickAdd;
         board_btn.OnClickButton -= HandleOnClickButtonInButtonBorad;
         board_leader.OnClickButton -= HandleOnClickButtonInLeaderBorad;
+        GameSave.GetInstance().OnAllTimeHighesScoreChange -= HandleOnAllTimeHighesScoreChange;
+        isSet = false;
 
     }
 
@@ -218,7 +222,7 @@ public class MenuUIController : MonoBehaviour
             {
                 // The stamina is taken and the consumables bought only once the loading popup is
                 // on top. The scene loads only when that purchase reports success; on failure the
-                // loading popup stays up and startingInGame stays true.
+                // loading popup closes and Play can be tapped again.
                 if (pState == GamePopup.PopupState.OnTop)
                 {
                     GameSave.GetInstance().UseStamina(1,
@@ -235,6 +239,11 @@ public class MenuUIController : MonoBehaviour
                                             GamePrepareManager.Instance.PrepareNewInGame(upgradesList, consumablesList);
                                             AdManager.Instance.PreloadEvent("retry");
                                             SceneManager.LoadScene("Loading");
+                                        }
+                                        else
+                                        {
+                                            GamePrepareManager.Instance.PopupController.CloseByID(popId);
+                                            startingInGame = false;
                                         }
                                     });
                         });
@@ -472,7 +481,7 @@ public class MenuUIController : MonoBehaviour
 
     void AutoShowChest()
     {
-        if (GameTimeManager.Instance.ShouldPopChest())
+        if (GameTimeManager.Instance.ShouldPopChest() && specialIapPackageList != null)
         {
             // The range holds one more slot than the package list. Index 0 is used for the free
             // chest, and 1..Length pick the other packages; an id equal to Length is then ignored
@@ -782,26 +791,27 @@ public class MenuUIController : MonoBehaviour
             }
             else
             {
-                // The type is captured before the async purchase, because currentSelectIdx may
-                // change while the callbacks are waiting.
+                // The index and type are captured before the async purchase, because
+                // currentSelectIdx may change while the callbacks are waiting.
+                var targetIdx = currentSelectIdx;
                 var targetType = upgradesList[currentSelectIdx].type;
                 GamePrepareManager.Instance.UseCurrencyWithLoading(upgradesList[currentSelectIdx].currency, upgradesList[currentSelectIdx].upgradeCost,
                 (success) =>
                 {
                     if (success)
                     {
-                        GamePrepareManager.Instance.PowerupsManager.PurchaseUpgrades(upgradesList[currentSelectIdx].type,
+                        GamePrepareManager.Instance.PowerupsManager.PurchaseUpgrades(targetType,
                             upgradeSuccess =>
                             {
                                 if (upgradeSuccess)
                                 {
                                     FlurryManager.LogPowerupUpgraded(Enum.GetName(typeof (UpgradesType), targetType), GameSave.GetInstance().GetUpgradesLevel(targetType, true));
-                                    upgradesList[currentSelectIdx] = GamePrepareManager.Instance.PowerupsManager.GetUpgrades(targetType);
-                                    board_upgrade.UpdateUpgradesButtons(upgradesList[currentSelectIdx], currentSelectIdx);
-                                    board_leader.ShowUpgradesContent(upgradesList[currentSelectIdx],
+                                    upgradesList[targetIdx] = GamePrepareManager.Instance.PowerupsManager.GetUpgrades(targetType);
+                                    board_upgrade.UpdateUpgradesButtons(upgradesList[targetIdx], targetIdx);
+                                    board_leader.ShowUpgradesContent(upgradesList[targetIdx],
                                         GamePrepareManager.Instance.PowerupsManager.IsUpgradesDefined(
                                             targetType,
-                                            upgradesList[currentSelectIdx].level + 1));
+                                            upgradesList[targetIdx].level + 1));
                                 }
                             });
                     }
@@ -839,19 +849,20 @@ public class MenuUIController : MonoBehaviour
                 }
                 else
                 {
+                    var targetIdx = currentSelectIdx;
                     GamePrepareManager.Instance.UseCurrencyWithLoading(
                         consumablesList[currentSelectIdx].currency, consumablesList[currentSelectIdx].cost, (success) =>
                         {
                             if (success)
                             {
-                                GamePrepareManager.Instance.PowerupsManager.PurchaseConsumables(consumablesList[currentSelectIdx].type,
+                                GamePrepareManager.Instance.PowerupsManager.PurchaseConsumables(type,
                                     upgradeSuccess =>
                                     {
                                         if (upgradeSuccess)
                                         {
                                             GameSave.GetInstance().SetConsumablesState(type, true, true);
-                                            UpdateConsumable(currentSelectIdx, true);
-                                            board_leader.ShowConsumablesContent(consumablesList[currentSelectIdx], true);
+                                            UpdateConsumable(targetIdx, true);
+                                            board_leader.ShowConsumablesContent(consumablesList[targetIdx], true);
                                             FlurryManager.LogConsumableActive(type.GetName(), "purchase");
                                         }
                                     });

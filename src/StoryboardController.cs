@@ -16,12 +16,12 @@ public class StoryboardController : MonoBehaviour
     public bool animationPaused;
 
     /// <summary>
-    /// Each call subscribes again, so a second call makes every Spine completion fire
-    /// onAnimationComplete twice.
+    /// Subscribes once however often it is called, so each Spine completion fires
+    /// onAnimationComplete once.
     /// </summary>
     public void StartAnimation()
     {
-
+        animation.state.Complete -= HandleSpineAnimationComplete;
         animation.state.Complete += HandleSpineAnimationComplete;
         StartCoroutine(PlayStoryboardAnimation());
     }

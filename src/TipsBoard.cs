@@ -84,6 +84,9 @@ public class TipsBoard : MonoBehaviour
 
 	public void HandleOnClickNext ()
 	{
+		// NextTip hides the step's object while it waits; the step then takes no second tap.
+		if (!tipsContainer [currentTutorialIdx].targetObject.activeSelf)
+			return;
 		if (tipsContainer [currentTutorialIdx].act == TipAct.POWERUP) {
 			AudioManager.PlayInGameSFX (0);
 		} else if (tipsContainer [currentTutorialIdx].act == TipAct.SK_BUY) {
@@ -170,6 +173,7 @@ public class TipsBoard : MonoBehaviour
 		} else {
 			GameSave.GetInstance().MenuTutorialProcess = GameSave.MenuTutorialState.END;
 			EventDelegate.Remove (nextTrigger.onRelease, HandleOnClickNext);	
+			nextTrigger = null;
 			currentTutorialIdx = 0;
 			gameObject.SetActive (false);
 			if (showTipsEnd != null) {

@@ -30,7 +30,7 @@ public class TitleUIController : MonoBehaviour
 		skeletonAnimation.state.Complete += HandleSpineAnimationComplete;
 	}
 
-	void Disable()
+	void OnDisable()
 	{
 		startBtn.onClick -= HandleOnClickScreen;
 		skeletonAnimation.state.Complete -= HandleSpineAnimationComplete;
@@ -84,14 +84,14 @@ public class TitleUIController : MonoBehaviour
 	public void FadeIn (GameDelegate.VoidDelegate callback)
 	{
 		// Stops any running fade so two fades never fight over spFade.
-		StopCoroutine ("UpdateFade");
+		StopAllCoroutines ();
 		spFade.color = Color.black;
 		StartCoroutine (UpdateFade (1, 0, 0.2f, callback));
 	}
 
 	public void FadeOut (GameDelegate.VoidDelegate callback)
 	{
-		StopCoroutine ("UpdateFade");
+		StopAllCoroutines ();
 		spFade.color = Color.clear;
 		StartCoroutine (UpdateFade (0, 1, 0.2f, callback));
 	}

@@ -83,8 +83,9 @@ public class UIScoreCell : MonoBehaviour {
 
         yield return www;
 
-        if (www.texture != null) {
-            tt_pic.mainTexture = www.texture;
+        Texture2D texture = www.texture;
+        if (texture != null) {
+            tt_pic.mainTexture = texture;
         }
 
         www.Dispose();

@@ -374,6 +374,16 @@ public class MenuTests
 		Assert.Equal(hearts - 1, Save.Stamina);
 	}
 
+	// M15: a second tap (here Back) while a step waits to move on takes no second step.
+	[Fact]
+	public void M15_SecondTapWhileAStepWaitsTakesNoStep()
+	{
+		game = StartTests.Boot();
+		Run("wait 8", "click btn_tipNext", "wait 1", "click btn_tipNext", "key escape", "wait 1");
+		Assert.Equal(2, UnityEngine.Object.FindObjectOfType<TipsBoard>().currentTutorialIdx);
+		Assert.Equal(new[] { "tip_SK_SELECT" }, Engine.Objects.Where(g => g.name == "btn_tipNext" && g.activeInHierarchy).Select(g => g.transform.parent.name));
+	}
+
 	// M16: the run's result pays its coins doubled by the ad and its exp; the rank-up popup shows the new
 	// rank's bonus and reward, opens and closes without an error and pays once; the completed mission pops.
 	[Fact]
@@ -468,6 +478,22 @@ public class MenuTests
 		Run("click btn_close", "click btn_powerUp", "wait 1", "click btn_consumables1", "wait 1", "click btn_buy", "wait 1", "click btn_play", "wait 2");
 		Assert.Equal(4, Save.Stamina);
 		Assert.Equal(2900, Save.Coins);
+		Assert.Equal("StartLevel", Engine.SceneName);
+	}
+
+	// M18: Play whose reserved power-up the gems no longer pay closes its loading; Play then starts the run.
+	[Fact]
+	public void M18_PlayThatCannotPayItsPowerUpCanBeTappedAgain()
+	{
+		Menu();
+		GameSave.AddCurrency(GameCurrency.GEM, 5);
+		Save.SetConsumablesState(ConsumablesType.RESURRECT, true, true);
+		Run("click btn_powerUp", "wait 1");
+		Spend(GameCurrency.GEM);
+		Run("click btn_play", "wait 2");
+		Assert.Null(Top());
+
+		Run("click btn_play", "wait 2");
 		Assert.Equal("StartLevel", Engine.SceneName);
 	}
 }
