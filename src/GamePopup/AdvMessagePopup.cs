@@ -48,8 +48,9 @@ namespace GamePopup
 				SetupBtns((string)pPopupData[POPUP_KEY.BTN_LABLE_LIST]);
 			}
 
-			// The close button is shown unless HIDE_CLOSE is present; its value is never read.
-			btn_close.gameObject.SetActive(!pPopupData.ContainsKey(POPUP_KEY.HIDE_CLOSE));
+			// The close button is shown unless HIDE_CLOSE is present (its value is never read) or
+			// TIMED_CLOSE keeps it hidden until its delay ends.
+			btn_close.gameObject.SetActive(!pPopupData.ContainsKey(POPUP_KEY.HIDE_CLOSE) && !pPopupData.ContainsKey(POPUP_KEY.TIMED_CLOSE));
 		}
 		public override void Disappear()
 		{

@@ -22,6 +22,7 @@ namespace GamePopup
 
 		private DateTime freeChestTime;
 		private string chestID;
+		private Tween chestTween;
 
 		[SerializeField]
 		private PopupType popupType = PopupType.Chest;
@@ -86,9 +87,9 @@ namespace GamePopup
 				// once.
 				int timeDelay = (int)(freeChestTime - DateTime.UtcNow).TotalSeconds;
 				if(timeDelay > 0){
-					// The tween is not kept, so OnDisable does not kill it; its update handler
-					// keeps writing the countdown.
-					DOVirtual.DelayedCall(timeDelay, HandleChestExpired).OnUpdate(HandleOnChestTimeUpdate);
+					// The tween is kept so that OnDestroy kills it; until then its update handler
+					// writes the countdown.
+					chestTween = DOVirtual.DelayedCall(timeDelay, HandleChestExpired).OnUpdate(HandleOnChestTimeUpdate);
 				}else{
 					HandleChestExpired();
 				}
@@ -135,6 +136,12 @@ namespace GamePopup
 		public override void Close()
 		{
 			base.Close();
+		}
+		private void OnDestroy()
+		{
+			if(chestTween != null){
+				chestTween.Kill(false);
+			}
 		}
 
 		private void BtnOnPress(int intValue, bool pressed)

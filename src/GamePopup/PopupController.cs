@@ -36,13 +36,14 @@ namespace GamePopup
         }
 
         /// <summary>
-        /// PopOnTop calls this after pushing the new id, so the count already includes it. The
-        /// first popup gets (1+1)*10 = 20 and the second 30. The gap of 10 leaves room for the dim
-        /// background at depth - 1. Depth follows the current count, not the highest depth in use.
+        /// PopOnTop calls this after pushing the new id, so the popup below it is second from the
+        /// end. The first popup gets 10+10 = 20 and each next one 10 above the popup below it, so
+        /// a popup closed lower in the stack leaves no two at one depth. The gap of 10 leaves room
+        /// for the dim background at depth - 1.
         /// </summary>
         private int GetNewPopupDepth()
         {
-            return ((this.popupInScene.Count + 1) * 10);
+            return ((this.popupInScene.Count > 1 ? this.popupDict[this.popupInScene[this.popupInScene.Count - 2]].GetComponent<UIPanel>().depth : 10) + 10);
         }
 
         public int NumOfPopupInScene()

@@ -130,6 +130,10 @@ namespace GamePopup
                 // The grid is repositioned because the set of active buttons changed.
                 grid_btns.repositionNow = true;
             }
+            else
+            {
+                btn_doubleReward.gameObject.SetActive(false);
+            }
 
             if (pPopupData.ContainsKey(POPUP_KEY.PPL_UNLOCK))
             {
@@ -150,9 +154,15 @@ namespace GamePopup
                         i++;
                     }
                 }
+                // Icons beyond this round's unlocks stay hidden.
+                for (; i < pplIcons.Length; i++)
+                {
+                    pplIcons[i].enabled = false;
+                }
             }
             else
             {
+                numOfPpl = 0;
                 for (int i = 0; i < pplIcons.Length; i++)
                 {
                     pplIcons[i].enabled = false;

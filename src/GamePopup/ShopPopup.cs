@@ -379,7 +379,7 @@ namespace GamePopup
                         AdManager.Instance.AddStopCallback(packageDataList[intValue].StoreId, () =>
                         {
                             GamePrepareManager.Instance.PopupController.CloseLoading();
-                            AdManager.Instance.RemoveStopCallback(packageDataList[intValue].StoreId);
+                            AdManager.Instance.RemoveStopCallback(pkg.StoreId);
                         });
 
                         AdManager.Instance.StartEvent(packageDataList[intValue].StoreId);

@@ -96,7 +96,7 @@ namespace GamePopup
         {
             // The delta is taken from TargetNum, not CurrentNum, so a count that is still
             // animating ends on the new coupon value rather than overshooting it.
-            if (coupon != couponNumber.CurrentNum)
+            if (coupon != couponNumber.TargetNum)
                 couponNumber.Add(coupon - couponNumber.TargetNum);
         }
         public override void SetPopupData(int pId, Hashtable pPopupData, PopupController pController, PopupCallback pCallback)

@@ -68,6 +68,7 @@ namespace GamePopup
                         else
                             btn_purchase.gameObject.SetActive(false);
 
+                        btn_gem_purchase.gameObject.SetActive(true);
                         lb_gem_price.text = GamePrepareManager.GetPriceString(GameCurrency.GEM, sidekickData.GemUpgrade);
                     }
 

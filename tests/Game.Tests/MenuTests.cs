@@ -105,7 +105,8 @@ public class MenuTests
 	}
 
 	// M4: the free chest opens through its ad, gives coupons or hearts and starts its timer; until that
-	// runs out its open button takes no tap. The consumable chest gives a consumable.
+	// runs out its open button takes no tap, and a popup closed meanwhile stays shut. The consumable chest
+	// gives a consumable.
 	[Fact]
 	public void M04_FreeChestOpensWhenItsTimerIsDoneAndNotBefore()
 	{
@@ -121,8 +122,15 @@ public class MenuTests
 		Assert.IsType<ChestPopup>(Top());
 		Assert.StartsWith("<AD_C> 239:", Commands.Text("openChestBtn"));
 
+		// Closed during its countdown, the popup's timer ends with it: its open button stays shut.
+		Save.SetNextFreeChestTime("free_chest", DateTime.UtcNow.AddSeconds(5));
+		Run("click btn_close", "wait 1", "click UIIconButtonStruct(Clone) 3", "wait 1");
+		Collider open = GameObject.Find("openChestBtn").GetComponent<UIButtonStruct>().Collider;
+		Run("click btn_close", "wait 5");
+		Assert.False(open.enabled);
+
 		int items = Items();
-		Run("click btn_close", "click btn_powerUp", "wait 1", "click consumableChest", "wait 1", "click openChestBtn", "wait 2");
+		Run("click btn_powerUp", "wait 1", "click consumableChest", "wait 1", "click openChestBtn", "wait 2");
 		Assert.True(Items() > items);
 	}
 
@@ -216,6 +224,19 @@ public class MenuTests
 		Assert.Equal("sk02", Save.SelectedSidekick);
 	}
 
+	// M8: the free sidekick bought in its own popup during the tutorial goes on to its next level, for coins
+	// or gems.
+	[Fact]
+	public void M08_FreeSidekickBoughtInItsPopupOffersBothUpgrades()
+	{
+		game = StartTests.Boot();
+		Run("wait 8", "click btn_tipNext", "wait 1", "click btn_tipNext", "wait 1", "click btn_tipNext", "wait 1", "click btn_purchase", "wait 1");
+		Assert.Equal(1, Save.GetSidekickLevel("sk01"));
+		Assert.Equal("<GEM> 3", Commands.Text("lb_gem_price"));
+		Run("click btn_gem_purchase", "wait 1");
+		Assert.Equal(Localization.Get("SYS_MSG_NO_GEMS"), Message());
+	}
+
 	// M9: the first day of the second week pays that day's row.
 	[Fact]
 	public void M09_DailyBonusPaysTheDayOfTheWeek()
@@ -270,8 +291,9 @@ public class MenuTests
 		Assert.False(Save.GetPeopleCollectFlag("PPL_01"));
 	}
 
-	// M12: music is switched off and saved; the notification toggle shows its state on its own button; the
-	// language chosen is applied to the menu's labels, saved and kept on the next start; the credits roll.
+	// M12: music is switched off and saved; the notification toggle and the Facebook sign-in show their state
+	// on their own buttons; the language chosen is applied to the menu's labels, saved and kept on the next
+	// start; the credits roll.
 	[Fact]
 	public void M12_OptionsLanguageAndCredits()
 	{
@@ -288,7 +310,10 @@ public class MenuTests
 		Assert.NotEqual(Localization.Get("SCORE", 0), Commands.Text("lb_title"));
 
 		Tap("btn_close");
-		Run("wait 1", "click btn_Crdits", "wait 1");
+		Run("wait 1", "click btn_FBLogout", "wait 1");
+		Assert.Equal(options.spNameOn, GameObject.Find("btn_FBLogout").GetComponent<UIButton>().normalSprite);
+		Assert.DoesNotContain(GameObject.Find("btn_Languages").GetComponent<UIButton>().normalSprite, new[] { options.spNameOn, options.spNameOff });
+		Run("click btn_Crdits", "wait 1");
 		Assert.IsType<CreditsPopup>(Top());
 
 		game.Boot();
@@ -374,7 +399,8 @@ public class MenuTests
 		Assert.Equal(hearts - 1, Save.Stamina);
 	}
 
-	// M16: the run's result pays its coins doubled by the ad and its exp; the rank-up popup shows the new
+	// M16: the run's result shows one icon for the one person collected, pays its coins doubled by the ad and
+	// its exp; the rank-up popup shows the new
 	// rank's bonus and reward, opens and closes without an error and pays once; the completed mission pops.
 	[Fact]
 	public void M16_ResultWithDoubleRewardsRankUpAndMissionComplete()
@@ -384,6 +410,7 @@ public class MenuTests
 		Save.MissionComplete = true;
 		Save.SetPlayerRankData(4, 1200, success => { });
 		Result(5000, 100, 60, new Dictionary<string, object> { { "PPL_01", 1 } });
+		Assert.Single(Assert.IsType<ResultPopup>(Top()).pplIcons, icon => icon.enabled);
 		Run("click btn_doubleReward", "wait 2");
 		Assert.Equal("200", Commands.Text("lb_coin"));
 		System.IO.TextWriter console = Console.Out, log = new System.IO.StringWriter();
