@@ -410,8 +410,8 @@ public class MenuTests
 	}
 
 	// M16: the run's result shows one icon for the one person collected, pays its coins doubled by the ad and
-	// its exp; the rank-up popup shows the new
-	// rank's bonus and reward, opens and closes without an error and pays once; the completed mission pops.
+	// its exp; the rank-up popup shows the new rank's bonus and reward, opens and closes without an error and
+	// pays once; the completed mission pops.
 	[Fact]
 	public void M16_ResultWithDoubleRewardsRankUpAndMissionComplete()
 	{
