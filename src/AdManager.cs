@@ -523,11 +523,16 @@ public class AdManager : Singleton< AdManager >
 
         Debug.Log( "Aether event HandleDidFailToPreload: " + e.PlacementId );
 
-        // startWaitingList is not cleared here. A deferred start stays pending, and StartEvent for
-        // that placement does nothing until a later preload succeeds.
         if( this.preloadingList.Contains( e.PlacementId ) )
         {
             this.preloadingList.Remove( e.PlacementId );
+        }
+
+        // A deferred start fails with its preload: its callers hear of it, and a later StartEvent
+        // preloads again.
+        if( this.startWaitingList.Remove( e.PlacementId ) )
+        {
+            this.HandleDidFailToStart( sender , e );
         }
 
         if( this.preloadResultCallbeckDict.ContainsKey( e.PlacementId ) && this.preloadResultCallbeckDict[e.PlacementId] != null )

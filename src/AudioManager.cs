@@ -6,7 +6,7 @@ using Google2u;
 
 /// <summary>
 /// One pooled sound slot; inUse marks it as taken until its clip length has elapsed or StopAllSFX
-/// clears it.
+/// clears it. clearing is the timer of its latest sound.
 /// </summary>
 [Serializable]
 public class AudioObject
@@ -14,6 +14,7 @@ public class AudioObject
 	public AudioSource source;
 	public bool inUse;
 	public Transform thisT;
+	public Coroutine clearing;
 
 	public AudioObject (AudioSource src, Transform t)
 	{
@@ -96,6 +97,7 @@ public class AudioManager : MonoBehaviour
 
 	private int currentTrackID;
 	private AudioSource musicSource;
+	private Coroutine musicFade;
 	public AudioClip[] sfxList;
 	private GameObject thisObj;
 	private bool playingMusic;
@@ -165,6 +167,9 @@ public class AudioManager : MonoBehaviour
 	void Awake ()
 	{
 		thisObj = gameObject;
+		// Only the first instance to wake builds the static pool; a later one leaves it in place.
+		if (audioManager != null)
+			return;
 		// Each pooled source is parented under this object and is reused instead of being created
 		// per sound.
 		audioObject = new AudioObject[20];
@@ -184,8 +189,8 @@ public class AudioManager : MonoBehaviour
 		AudioListener.volume = 0.8f;
 
 
-		// The first instance to wake becomes the static instance; later instances keep their own
-		// pool but are never used through the static calls.
+		// The first instance to wake becomes the static instance; later instances are never used
+		// through the static calls.
 		if (audioManager == null) {
 			audioManager = this;
 		}
@@ -268,8 +273,10 @@ public class AudioManager : MonoBehaviour
 
 	public void AddMusicSource ()
 	{
-		// Stops any fade in progress so it does not keep changing the volume of the new track.
-		StopAllCoroutines ();
+		// Stops any fade in progress so it does not keep changing the volume of the new track; the
+		// sound slots' timers run on.
+		if (musicFade != null)
+			StopCoroutine (musicFade);
 		if (musicSource == null) {
 			GameObject go = new GameObject ();
 			go.name = "MusicSource";
@@ -293,7 +300,7 @@ public class AudioManager : MonoBehaviour
 				PlayMuisc (trackId);
 			} else {
 				audioManager.playingMusic = true;
-				audioManager.StartCoroutine (audioManager.ChangeMusicSource (trackId, fadeTime));
+				audioManager.musicFade = audioManager.StartCoroutine (audioManager.ChangeMusicSource (trackId, fadeTime));
 			}
 		}
 		
@@ -362,7 +369,10 @@ public class AudioManager : MonoBehaviour
 
 		// Slot is held for exactly the clip length; a null clip throws here.
 		float duration = audioObject [id].source.clip.length;
-		audioManager.StartCoroutine (audioManager.ClearAudioObject (id, duration));
+		// A reused slot's earlier timer is stopped, so it does not free the slot under this sound.
+		if (audioObject [id].clearing != null)
+			audioManager.StopCoroutine (audioObject [id].clearing);
+		audioObject [id].clearing = audioManager.StartCoroutine (audioManager.ClearAudioObject (id, duration));
 
 		return audioObject [id];
 	}
@@ -379,7 +389,10 @@ public class AudioManager : MonoBehaviour
 		audioObject [id].source.Play ();
 
 		float duration = audioObject [id].source.clip.length;
-		audioManager.StartCoroutine (audioManager.ClearAudioObject (id, duration));
+		// A reused slot's earlier timer is stopped, so it does not free the slot under this sound.
+		if (audioObject [id].clearing != null)
+			audioManager.StopCoroutine (audioObject [id].clearing);
+		audioObject [id].clearing = audioManager.StartCoroutine (audioManager.ClearAudioObject (id, duration));
 
 		return audioObject [id];
 	}

@@ -100,20 +100,22 @@ public class FBManager : MonoBehaviour {
 	/// <param name="permissions">Permissions.</param>
 	public static void CheckHavePermissions(GameDelegate.BoolDelegate callback,params string[] permissions){
 		if (IsLoggedIn()) {
-			// If not logged in, or the request fails, the callback is never invoked.
+			// If not logged in, or the request fails, the callback is told false.
 			FB.API("/me/permissions",HttpMethod.GET,result=>{
 				if(result.Error != null)
 				{
 					Debug.Log("CheckHavePermissions result:" + result.RawResult);
 					Debug.Log("CheckHavePermissions Error:" + result.Error);
+					callback.Invoke(false);
 					return;
 				}
 
 				Debug.Log("CheckHavePermissions:" + result.RawResult);
 				for(int i=0;i<permissions.Length ; i++){
-					// This is a plain substring test on the raw JSON; it does not check that a
-					// permission is granted rather than declined.
-					if(!result.RawResult.Contains(permissions[i])){
+					// Each permission must be listed with the status "granted"; a declined one is
+					// listed too.
+					if(!FBUtil.DeserializeScores(result.RawResult).Exists(item =>
+						permissions[i].Equals(((Dictionary<string,object>)item)["permission"]) && "granted".Equals(((Dictionary<string,object>)item)["status"]))){
 						Debug.Log("CheckHavePermissions:false");
 						callback.Invoke(false);
 						return;
@@ -122,6 +124,8 @@ public class FBManager : MonoBehaviour {
 				Debug.Log("CheckHavePermissions:true");
 				callback.Invoke(true);
 			});	
+		}else{
+			callback.Invoke(false);
 		}
 		
 	}
@@ -335,7 +339,8 @@ public class FBManager : MonoBehaviour {
 		FB.API (url, HttpMethod.GET, result => {
 			if(result.Error != null)
 			{
-				// On failure the callback never fires.
+				// On failure the callback gets no texture.
+				callback(null);
 				return;
 			}
 			string pictureUrl = FBUtil.DeserializePictureURLString(result.RawResult);
@@ -349,15 +354,14 @@ public class FBManager : MonoBehaviour {
 	/// <param name="pUserId">P user identifier.</param>
 	/// <param name="callback">Callback.</param>
 	public static void GetProfilePicture(string pUserId,LoadPictureCallback callback){
-		// Only non-null textures are cached, so a failed load is retried next time.
+		// Only non-null textures are cached, so a failed load is retried next time; two overlapping
+		// loads for the same user both store theirs.
 		if (friendImages.ContainsKey (pUserId)) {
 			callback (friendImages [pUserId]);
 		} else {
 			LoadPicture (FBUtil.GetPictureURL(pUserId,64,64), delegate(Texture texture) {
 				if(texture != null){
-					// Two overlapping loads for the same user would both reach Add, and the second
-					// throws on the duplicate key.
-					friendImages.Add(pUserId,texture);
+					friendImages[pUserId] = texture;
 				}
 				callback(texture);
 			});
@@ -446,10 +450,16 @@ public class FBManager : MonoBehaviour {
     private void Awake()
     {
         DontDestroyOnLoad(this.gameObject);
-        // Only the first instance becomes _inst, but every instance persists and calls Init.
+        // Only the first instance becomes _inst and calls Init; a later one, from the scene loaded
+        // again, is destroyed.
         if (_inst == null)
         {
             _inst = this;
+        }
+        else
+        {
+            Destroy(gameObject);
+            return;
         }
 
         Init();

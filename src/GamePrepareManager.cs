@@ -160,7 +160,7 @@ public class GamePrepareManager : MonoBehaviour {
 
 	#region Language settings
 	public static string GetLanguage() {
-#if UNITY_EDITOR || UNITY_ANDROID || UNITY_IPHONE
+#if UNITY_ANDROID && !UNITY_EDITOR
 
 		try{
 			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
@@ -383,7 +383,9 @@ public class GamePrepareManager : MonoBehaviour {
 		Debug.Log ("Level up again " + level);
 		if (level > 0) {
 			
-			PlayerRankStatsRow row = PlayerDataManager.GetRankStatsRow();
+			// The rank that this level reached: with two levels up, the first popup shows the rank
+			// before the current one.
+			PlayerRankStatsRow row = PlayerDataManager.GetRankStatsRow(GameSave.GetInstance().PlayerRank - level + 1);
 			
 			Hashtable table = new Hashtable ();
 			table.Add (POPUP_KEY.TYPE, PopupType.Rank);

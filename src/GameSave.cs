@@ -184,6 +184,8 @@ public class GameSave : MonoBehaviour
 
 	public void DeletePlayerDataFile(){
 		FileIO.DeleteFile (savePath + PLAYER_DATA_FILE_NAME);
+		// The next access reads the file again, so a later save does not write the old data back.
+		playerData = null;
 	}
 
 	private Dictionary<string, object> playerData;
@@ -1567,9 +1569,11 @@ public class GameSave : MonoBehaviour
                                 else
                                 {
                                     OnSceneDebug.Log("[PurchaseTempConsumables] UseCurrency unsuccess");
-                                    // The reserved gems are reset to the gem value the callback
-                                    // returned, not to gemNum.
-                                    _tempUsedGems = gemVal;
+                                    // The coins charged above are refunded, and both reserved
+                                    // amounts are put back.
+                                    AddCurrency(GameCurrency.COIN, coinNum);
+                                    _tempUsedCoins = coinNum;
+                                    _tempUsedGems = gemNum;
                                     if (gemVal < gemNum)
                                     {
                                         ResetConsumablesTempBuy();
@@ -3083,7 +3087,9 @@ public class GameSave : MonoBehaviour
         {
             if (_facebookValues.ContainsKey(SUBKEY_FB_FRIEND_LIST))
             {
-                string[] friendList = _facebookValues[SUBKEY_FB_FRIEND_LIST] as string[];
+                // A list read back from the file is a list of objects, not a string array.
+                List<object> savedList = _facebookValues[SUBKEY_FB_FRIEND_LIST] as List<object>;
+                string[] friendList = savedList != null ? savedList.ConvertAll(Convert.ToString).ToArray() : _facebookValues[SUBKEY_FB_FRIEND_LIST] as string[];
                 return friendList;
             }
             else

@@ -197,6 +197,8 @@ public class GameTimeManager : MonoBehaviour
                                 }
 
                                 pendingAdd = true;
+                                // A refill flagged before this countdown does not stop it.
+                                staminaRefilled = false;
                                 // The third argument ignores Time.timeScale, so the countdown runs
                                 // in real time.
                                 _delayedCallTween = DOVirtual.DelayedCall (timeL, () =>
@@ -217,7 +219,8 @@ public class GameTimeManager : MonoBehaviour
         } 
         else
         {
-            if (timeL > 0)
+            // At or above the maximum no heart is due, so no countdown starts.
+            if (timeL > 0 && GameSave.GetInstance().Stamina < MaxHeart)
             {
                 Debug.Log("CountAndAddHeart lastAddTime: wait to add " + timeL);
                 _expireTime = DateTime.UtcNow.AddSeconds (timeL);
@@ -228,6 +231,7 @@ public class GameTimeManager : MonoBehaviour
                 }
 
                 pendingAdd = true;
+                staminaRefilled = false;
                 _delayedCallTween = DOVirtual.DelayedCall (timeL, () =>
                 {
                 	
@@ -277,6 +281,8 @@ public class GameTimeManager : MonoBehaviour
             {
                 pendingAdd = false;
                 _delayedCallTween.Kill(true);
+                // OnCompleteStaminaTimer has cleared the text or started the next countdown.
+                return;
             }
 
             // Adds one so the display rounds up: 299.4 s left shows "- 05:00".

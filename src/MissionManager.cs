@@ -187,8 +187,8 @@ public class MissionManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Calls back false if the balance is too low; otherwise, after payment, it moves to the next
-	/// mission and the save reports the result.
+	/// Calls back false if the balance is too low or the payment fails; otherwise, after payment, it
+	/// moves to the next mission and the save reports the result.
 	/// </summary>
 	public void RenewMission(GameDelegate.BoolDelegate callback){
 		if(GameSave.GetInstance().GetCurrency(currentMission.refreshCurrency) < currentMission.refreshCost){
@@ -208,6 +208,8 @@ public class MissionManager : MonoBehaviour
 						currentMission.level, Enum.GetName(typeof(MissionRewardType),currentMission.reward.type));
 					NextMission();
                     GameSave.GetInstance().SaveMissionData(callback);
+				} else {
+					callback(false);
 				}
 			}
 		);

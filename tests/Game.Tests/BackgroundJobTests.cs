@@ -62,6 +62,7 @@ public class BackgroundJobTests
 
 	// Menu plays the first theme and its own sounds (an index past them plays nothing); while an ad plays
 	// the music is paused, and it plays on after. A change of music (to the giant's) fades out, then in.
+	// Music switched off and on in the options leaves the click sounds' slots to be freed.
 	[Fact]
 	public void MenuMusicAndSoundsArePausedDuringAnAd()
 	{
@@ -87,6 +88,14 @@ public class BackgroundJobTests
 		Assert.InRange(music.volume, 0.1f, 0.4f);
 		game.Run("wait 0.7");
 		Assert.Equal(new object[] { "KATA", 1f }, new object[] { music.clip.name, music.volume });
+
+		AudioObject free = AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
+		game.Run("click btn_setting");
+		game.Run("wait 1");
+		game.Run("click btn_Music");
+		game.Run("click btn_Music");
+		game.Run("wait 0.1");
+		Assert.Same(free, AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN));
 	}
 
 	// The level list loads with the start's tile prefabs: the levels by index (none past the last), the

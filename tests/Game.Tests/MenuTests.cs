@@ -406,6 +406,18 @@ public class MenuTests
 		Assert.IsType<MissionPopup>(Top());
 	}
 
+	// M16: a result that passes two ranks pays each rank's reward, in turn.
+	[Fact]
+	public void M16_TwoRanksUpPayEachRanksReward()
+	{
+		Menu();
+		Save.SetPlayerRankData(3, 990, success => { });
+		Result(100, 0, 1270);
+		Run("click btn_close", "wait 2", "click btn_close", "wait 2", "click btn_close", "wait 2");
+		Assert.Equal(5, Save.PlayerRank);
+		Assert.Equal(new[] { 3200 + 350 + 400, 5 }, new[] { Save.Coins, Save.Gems });
+	}
+
 	// M16: a run with the extra exp item bought saves the experience that its result shows.
 	[Fact]
 	public void M16_ExtraExpIsSavedAsTheResultShowsIt()
@@ -469,5 +481,22 @@ public class MenuTests
 		Assert.Equal(4, Save.Stamina);
 		Assert.Equal(2900, Save.Coins);
 		Assert.Equal("StartLevel", Engine.SceneName);
+	}
+
+	// M18: consumables switched on without stock are reserved when the power-ups open; with the gems spent
+	// since, Play's charge fails and gives back the coins that it took.
+	[Fact]
+	public void M18_FailedGemChargeGivesBackTheCoins()
+	{
+		Menu();
+		GameSave.AddCurrency(GameCurrency.GEM, 5);
+		Save.SetConsumablesState(ConsumablesType.RESURRECT, true);
+		Save.SetConsumablesState(ConsumablesType.ADDLIFE, true);
+		Run("click btn_powerUp", "wait 1");
+		Assert.Equal(new[] { 300, 5 }, new[] { Save.TempUsedCoins, Save.TempUsedGems });
+
+		Spend(GameCurrency.GEM);
+		Run("click btn_play", "wait 2");
+		Assert.Equal(3200, Save.Coins);
 	}
 }
