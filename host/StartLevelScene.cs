@@ -78,7 +78,6 @@ public static class StartLevelScene
 		game.peopleManager.charPrefab = Scenes.Load<People>("Prefabs/People");
 		game.peopleManager.groundLevel = -30; // people come out onto the giant's track
 		game.pathMoveManager = Scenes.Part<PathMoveManager>(game, "pathMoveManager", "PathMoveManager");
-		game.pathMoveManager.drawPath = PathMoveManager.PathType.CIRCLE;
 		game.pathMoveManager.pathMoveDatas = new[]
 		{
 			Path(false, Vector3.zero, Vector3.left * 2), Path(false, Vector3.zero, Vector3.right * 2), Path(false, Vector3.zero, Vector3.down * 2),

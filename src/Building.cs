@@ -25,6 +25,7 @@ public class Building : TriggerObstacle
 
 	[SerializeField]
 	private float releaseTime;
+	private float startReleaseTime;
 	public float ReleaseTime
 	{
 		get { return releaseTime; }
@@ -51,6 +52,12 @@ public class Building : TriggerObstacle
 	private int[] smokeSpIDs;
 
 	private AudioObject crowdAudio;
+	private Coroutine shakeRoutine;
+
+	void Awake()
+	{
+		startReleaseTime = releaseTime;
+	}
 
 	/// <summary>
 	/// Places the building at its grid offset and resets all state, so a pooled building can be
@@ -75,6 +82,7 @@ public class Building : TriggerObstacle
 		currentHP = hpValue;
 		currentPpl = pplValue;
 		pplToRelease = 0;
+		releaseTime = startReleaseTime;
 
 		spriteTrans.localPosition = Vector3.zero;
 	}
@@ -89,8 +97,8 @@ public class Building : TriggerObstacle
 		}
 
 		shaking = true;
-		StopCoroutine("UpdateShake");
-		StartCoroutine(UpdateShake(shakeLevel, 0, 0.05f, 6, OnShakeEnd));
+		if (shakeRoutine != null) StopCoroutine(shakeRoutine);
+		shakeRoutine = StartCoroutine(UpdateShake(shakeLevel, 0, 0.05f, 6, OnShakeEnd));
 
 		// Every shake shortens the release interval by 0.1 s, down to the 0.05 s floor.
 		ReleaseTime = ReleaseTime - 0.1f;
@@ -194,10 +202,10 @@ public class Building : TriggerObstacle
 		collTransfer.checkCollision = false;
 		trigger.checkCollision = false;
 
-		StopCoroutine("UpdateShake");
+		if (shakeRoutine != null) StopCoroutine(shakeRoutine);
 		// Restarting the shake coroutine with crashVal 10 and 20 cycles makes the sprite sink as
 		// it crashes.
-		StartCoroutine(UpdateShake(shakeLevel, 10, 0.05f, 20, CrashAnimationEnd));
+		shakeRoutine = StartCoroutine(UpdateShake(shakeLevel, 10, 0.05f, 20, CrashAnimationEnd));
 
 		InGameManager.Instance.CrashedBuilding(this);
 

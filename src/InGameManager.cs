@@ -865,7 +865,7 @@ public class InGameManager : MonoBehaviour {
 		// extra minus 5 leaves 0 extra and takes 2 from normal life.
 		if (exTimeLife > 0) {
 			if (exTimeLife < value) {
-				currentTimeLife -= (value - exTimeLife);
+				currentTimeLife = Mathf.Max(0, currentTimeLife - (value - exTimeLife));
 				exTimeLife = 0;
 			} else {
 				exTimeLife -= value;

@@ -71,14 +71,14 @@ public class InGamePowerupsController : MonoBehaviour
         float t = 0f;
         float rate = 1/time;
         // Drops per tick, so that raindropVal drops are spread over the whole time, e.g. 20 drops
-        // over 2 s at 0.2 s gives 20/(2/0.2) = 2. The int cast truncates, so it becomes 0 when
+        // over 2 s at 0.2 s gives 20/(2/0.2) = 2. The int cast truncates, so it is held at 1 when
         // there are more ticks than drops.
-        int intervalQty = (int)(raindropVal / (time/interval));
+        int intervalQty = Mathf.Max(1, (int)(raindropVal / (time/interval)));
         Vector3 raindropPos = Vector3.zero;
 
         while (t < 1f)
         {
-            t+= Time.deltaTime * rate;
+            t+= interval * rate;
             for(int i=0; i< intervalQty; i++)
             {
                 // A random point inside the box, centred on its offset in local space; it is

@@ -47,6 +47,7 @@ public class InGameUIController : MonoBehaviour {
     private bool switchControl;
 
     private GameDelegate.VoidDelegate fadeDelegate;
+    private Coroutine fadeRoutine;
 
     public UISprite[] timeDecors;
     public int decorSpace;
@@ -233,8 +234,7 @@ public class InGameUIController : MonoBehaviour {
                 popupResurrect.gameObject.SetActive(false);
                 if (pReturnVal == 0)
                 {
-                    PauseInGame();
-                    popupResurrect.PoppingAnimation(1, 0, 0.2f, 0f, null);
+                    popupResurrect.PoppingAnimation(1, 0, 0.2f, 0f, PauseInGame);
                 }
                 else
                 {
@@ -358,6 +358,7 @@ public class InGameUIController : MonoBehaviour {
         {
             sp_itemIcon.spriteName = "DASHSTART";
             itemLabel.enabled = false;
+            itemSubLabel.enabled = false;
         }
         else if (type == ConsumablesType.RESURRECT)
         {
@@ -615,16 +616,16 @@ public class InGameUIController : MonoBehaviour {
     /// </summary>
     public void FadeIn(GameDelegate.VoidDelegate callback)
     {
-        StopCoroutine("UpdateFade");
+        if (fadeRoutine != null) StopCoroutine(fadeRoutine);
         spFade.color = Color.black;
-        StartCoroutine(UpdateFade(1f, 0f, 0.5f, callback));
+        fadeRoutine = StartCoroutine(UpdateFade(1f, 0f, 0.5f, callback));
     }
 
     public void FadeOut(GameDelegate.VoidDelegate callback)
     {
-        StopCoroutine("UpdateFade");
+        if (fadeRoutine != null) StopCoroutine(fadeRoutine);
         spFade.color = Color.clear;
-        StartCoroutine(UpdateFade(0f, 1f, 0.5f, callback));
+        fadeRoutine = StartCoroutine(UpdateFade(0f, 1f, 0.5f, callback));
     }
 
     IEnumerator UpdateFade(float startVal, float endVal, float time, GameDelegate.VoidDelegate fadeDelegate)

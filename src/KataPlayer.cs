@@ -56,6 +56,7 @@ public class KataPlayer : MonoBehaviour
 	public Queue<int> poopList;
 	AudioObject audioCatch;
 	bool isPendingToPool;
+	Coroutine scaleRoutine;
 
 	public bool GetState(KataPlayerState flag)
 	{
@@ -162,8 +163,8 @@ public class KataPlayer : MonoBehaviour
 
 	void HandleSpineAnimationEvent(TrackEntry trackEntry, Spine.Event e)
 	{
-		// Completion and events are only hooked on the R skeleton, which both skeletons play in
-		// step with.
+		// Events are only hooked on the R skeleton, which both skeletons play in step with;
+		// completion on both, as only the L skeleton has the coin drop.
 		if (e.Data.Name == "Building_Shake")
 		{
 			shakeHandCollider.enabled = true;
@@ -203,6 +204,7 @@ public class KataPlayer : MonoBehaviour
 	{
 		// Handlers are added on each Init call, so a second Init would fire callbacks twice.
 		skeletonAnimationR.state.Complete += HandleSpineAnimationComplete;
+		skeletonAnimationL.state.Complete += HandleSpineAnimationComplete;
 		skeletonAnimationR.state.Event += HandleSpineAnimationEvent;
 
 		skeletonAnimationR.skeleton.SetSkin(hamsterData.skin + "_Katamode");
@@ -235,10 +237,10 @@ public class KataPlayer : MonoBehaviour
 		SetState(KataPlayerState.TRANS, true);
 
 		PlayerAnimation(KataPlayerAnimation.Grow);
-		StopCoroutine("UpdateScale");
+		if (scaleRoutine != null) StopCoroutine(scaleRoutine);
 		// Scales 0 to 0.6 and then to 1 before roaring; control returns only after the roar ends.
-		StartCoroutine(UpdateScale(0, 0.6f, 0.3f, 0, () => {
-			StartCoroutine(UpdateScale(0.6f, 1, 0.3f, 0.2f, () => {
+		scaleRoutine = StartCoroutine(UpdateScale(0, 0.6f, 0.3f, 0, () => {
+			scaleRoutine = StartCoroutine(UpdateScale(0.6f, 1, 0.3f, 0.2f, () => {
 				PlayerAnimation(KataPlayerAnimation.Roar, () => {
 					RoarEnd();
 					callback();
@@ -249,17 +251,16 @@ public class KataPlayer : MonoBehaviour
 
 	public void StartRecovery(GameDelegate.VoidDelegate callback)
 	{
-		// Hook and scale coroutines are stopped by name; this only affects ones started with a
-		// string name.
+		// The scale chain still running from the mutation is stopped, so its callbacks do not fire.
 		StopCoroutine("UpdateHooking");
 		SetState(KataPlayerState.TRANS, true);
 
-		StopCoroutine("UpdateScale");
+		if (scaleRoutine != null) StopCoroutine(scaleRoutine);
 		PlayerAnimation(KataPlayerAnimation.Grow, () =>
 		{
 			AudioManager.PlayInGameSFX(18);
-			StartCoroutine(UpdateScale(1, 0.6f, 0.2f, 0.3f, () => {
-				StartCoroutine(UpdateScale(0.6f, 0, 0.2f, 0.3f, () => {
+			scaleRoutine = StartCoroutine(UpdateScale(1, 0.6f, 0.2f, 0.3f, () => {
+				scaleRoutine = StartCoroutine(UpdateScale(0.6f, 0, 0.2f, 0.3f, () => {
 					callback();
 				}));
 			}));

@@ -25,7 +25,7 @@ public static class Line
         Vector3 a = pts[ currPt ];
         Vector3 b = pts[ currPt + 1 ];
          
-        return Vector3.Lerp( a, b, u );
+        return b - a;
     }
      
     public static void GizmoDraw( Vector3[] pts, float t ){

@@ -27,7 +27,7 @@ public class Obstacle : SpriteTile
 		collTransfer.OnAnyColliderEnter += HandleOnAnyColliderEnter;
 	}
 
-	public virtual void OnDiable()
+	public virtual void OnDisable()
 	{
 		collTransfer.OnAnyColliderEnter -= HandleOnAnyColliderEnter;
 	}

@@ -22,7 +22,7 @@ public class PathMoveManager : MonoBehaviour {
 	/// </summary>
 	public PathMoveData GetPathMoveData(PathType type, Vector3 pos, float scale = 1f){
 
-		if(drawPath == PathType.NONE)
+		if(type == PathType.NONE)
 			return null;
 		if(pathMoveDatas.Length < (int)type)
 			return null;

@@ -15,8 +15,8 @@ public class TriggerObstacle : Obstacle
 		data = pData;
 		cachedTransform.localPosition = levelPos + Vector3.right * data.x + Vector3.up * data.y;
 
-		// This adds the handler at every setup, in addition to OnEnable, so one trigger can call
-		// it more than once.
+		// The handler is removed first, so setting up an enabled tile again keeps one subscription.
+		trigger.OnAnyColliderEnter -= HandleOnEnterTrigger;
 		trigger.OnAnyColliderEnter += HandleOnEnterTrigger;
 
 		SetTriggerDistance(data.info.floatVal);
@@ -30,9 +30,9 @@ public class TriggerObstacle : Obstacle
 		trigger.OnAnyColliderEnter += HandleOnEnterTrigger;
 	}
 
-	public override void OnDiable()
+	public override void OnDisable()
 	{
-		base .OnDiable();
+		base .OnDisable();
 		trigger.OnAnyColliderEnter -= HandleOnEnterTrigger;
 	}
 

@@ -179,6 +179,7 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.methodName == methodName) c.done = true;
 		}
+		public void StopCoroutine(Coroutine routine) { routine.done = true; }
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true;

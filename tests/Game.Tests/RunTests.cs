@@ -176,6 +176,29 @@ public class RunTests
 		Assert.True(Runner.Dashing);
 	}
 
+	// R2's rain: the rain power-up drops its 20 coins over its 2 s, and they fall down their path from above the
+	// view (the scene's path preview is off).
+	[Fact]
+	public void R02_RainDropsItsCoinsForItsTimeDownThePath()
+	{
+		Start();
+		Transform pool = Game.pupsController.transform;
+		var active = new System.Collections.Generic.HashSet<Transform>();
+		int spawned = 0;
+		float start = 0, last = 0;
+		Until(() =>
+		{
+			foreach (Transform drop in Enumerable.Range(0, pool.childCount).Select(pool.GetChild))
+				if (!drop.gameObject.activeSelf) active.Remove(drop);
+				else if (active.Add(drop)) { spawned++; last = Time.time; }
+			if (spawned > 0 && start == 0) start = Time.time;
+			return start > 0 && Time.time > start + 4;
+		});
+		Assert.Equal(20, spawned);
+		Assert.InRange(last - start, 1.5f, 2);
+		Assert.All(active, drop => Assert.True(drop.position.y < Game.pupsController.raindropBoxTrans.position.y - 1));
+	}
+
 	// R3: running into the obstacle shows the hit and costs the obstacle damage of the game's settings,
 	// once; dashing, the runner crashes through the dropping obstacle, which flies off and costs nothing.
 	[Fact]
