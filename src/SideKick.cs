@@ -84,8 +84,8 @@ public class SideKick : MonoBehaviour
 
     bool ExertSkill()
     {
-        // Only refuses when both flags are set; a paused skill with no skill running still starts.
-        if (pauseSkill && usingSkill)
+        // Refuses while paused or while a skill is running.
+        if (pauseSkill || usingSkill)
         {
             return false;
         }
