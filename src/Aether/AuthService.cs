@@ -3,7 +3,7 @@ using System;
 namespace Aether
 {
 	/// <summary>
-	/// Both methods return void; results and failures arrive only through the events.
+	/// Every method returns void; results and failures arrive only through the events.
 	/// </summary>
 	public interface AuthService : AetherService
 	{
