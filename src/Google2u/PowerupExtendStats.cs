@@ -68,8 +68,7 @@ namespace Google2u
 		public string GetStringData(string colID)
 		{
 			string text = string.Empty;
-			string text2 = colID;
-			switch (text2)
+			switch (colID)
 			{
 			case "Type":
 				text = this.Type.ToString();
