@@ -65,9 +65,9 @@ namespace Google2u
 			StoreId = _StoreId.Trim();
 			// Empty pieces are dropped before trimming. "a||b|" gives ["a","b"], but "a| |b" keeps
 			// a "" entry, because " " is only emptied by the Trim that follows.
-			var eqStr = _Items.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
-			for(var i = 0; i < eqStr.Length; i++) {
-				Items.Add(eqStr[i].Trim());
+			var itemSplit = _Items.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+			for(var i = 0; i < itemSplit.Length; i++) {
+				Items.Add(itemSplit[i].Trim());
 			}
 			Popup = _Popup.Trim();
 			Icon = _Icon.Trim();
