@@ -421,7 +421,7 @@ public class GamePrepareManager : MonoBehaviour {
     public MenuUIController MenuUIController {
 		get {
 			if (menuUIController == null) {
-				menuUIController = (MenuUIController)GetComponentInChildren<MenuUIController> ();
+				menuUIController = GetComponentInChildren<MenuUIController> ();
 			}
 			return menuUIController;
 		}
@@ -430,7 +430,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public PopupController PopupController {
 		get {
 			if (popupController == null) {
-				popupController = (PopupController)GetComponentInChildren<PopupController> ();
+				popupController = GetComponentInChildren<PopupController> ();
 			}
 			return popupController;
 		}
@@ -439,7 +439,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public CharacterManager CharacterManager {
 		get {
 			if (characterManager == null) {
-				characterManager = (CharacterManager)GetComponentInChildren<CharacterManager> ();
+				characterManager = GetComponentInChildren<CharacterManager> ();
 			}
 			return characterManager;
 		}
@@ -448,7 +448,7 @@ public class GamePrepareManager : MonoBehaviour {
     public PowerupsManager PowerupsManager {
         get {
             if (powerupsManager == null) {
-                powerupsManager = (PowerupsManager)GetComponentInChildren<PowerupsManager> ();
+                powerupsManager = GetComponentInChildren<PowerupsManager> ();
             }
             return powerupsManager;
         }
@@ -457,7 +457,7 @@ public class GamePrepareManager : MonoBehaviour {
     public MissionManager MissionManager {
         get {
             if (missionManager == null) {
-                missionManager = (MissionManager)GetComponentInChildren<MissionManager>();
+                missionManager = GetComponentInChildren<MissionManager>();
             }
             return missionManager;
         }
@@ -466,7 +466,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public PlayerDataManager PlayerDataManager {
         get {
 			if (playerDataManager == null) {
-				playerDataManager = (PlayerDataManager)GetComponentInChildren<PlayerDataManager>();
+				playerDataManager = GetComponentInChildren<PlayerDataManager>();
             }
 			return playerDataManager;
         }
@@ -475,7 +475,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public IAPManager IAPManager {
 		get {
 			if (iapManager == null) {
-				iapManager = (IAPManager)GetComponentInChildren<IAPManager>();
+				iapManager = GetComponentInChildren<IAPManager>();
 			}
 			return iapManager;
 		}
@@ -484,7 +484,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public CollectionManager CollectionManager {
 		get {
 			if (collectionManager == null) {
-				collectionManager = (CollectionManager)GetComponentInChildren<CollectionManager>();
+				collectionManager = GetComponentInChildren<CollectionManager>();
 			}
 			return collectionManager;
 		}
@@ -493,7 +493,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public DailyBonusManager DailyBonusManager {
 		get {
 			if (dailyBonusManager == null) {
-				dailyBonusManager = (DailyBonusManager)GetComponentInChildren<DailyBonusManager>();
+				dailyBonusManager = GetComponentInChildren<DailyBonusManager>();
 			}
 			return dailyBonusManager;
 		}
@@ -502,7 +502,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public ChestManager ChestManager {
 		get {
 			if (chestManager == null) {
-				chestManager = (ChestManager)GetComponentInChildren<ChestManager>();
+				chestManager = GetComponentInChildren<ChestManager>();
 			}
 			return chestManager;
 		}
