@@ -2569,13 +2569,13 @@ public class GameSave : MonoBehaviour
     public void ResetConsumablesTempBuy()
     {
         _tempUsedCoins = 0;
-        SavePlayerData(TEMPUSEDCOINS, (object)0);
+        SavePlayerData(TEMPUSEDCOINS, 0);
 
         _tempUsedGems = 0;
-        SavePlayerData(TEMPUSEDGEMS, (object)0);
+        SavePlayerData(TEMPUSEDGEMS, 0);
 
         _consTempBuyValue = 0;
-        SavePlayerData(CONSUM_TEMPBUY, (object)0);
+        SavePlayerData(CONSUM_TEMPBUY, 0);
     }
 
 
@@ -3103,7 +3103,7 @@ public class GameSave : MonoBehaviour
         {
             // Setting the list does not save it. SaveFacebookData, or one of the flag setters,
             // writes it.
-            _facebookValues[SUBKEY_FB_FRIEND_LIST] = (object)value;
+            _facebookValues[SUBKEY_FB_FRIEND_LIST] = value;
         }
     }
 
