@@ -1231,8 +1231,7 @@ public class GameSave : MonoBehaviour
             }
             else
             {
-                int playerRank = Convert.ToInt32(_playerRankData[PLAYER_RANK]);
-                return playerRank;
+                return Convert.ToInt32(_playerRankData[PLAYER_RANK]);
             }
         }
     }
@@ -1247,8 +1246,7 @@ public class GameSave : MonoBehaviour
             }
             else
             {
-                int playerExp = Convert.ToInt32(_playerRankData[PLAYER_EXP]);
-                return playerExp;
+                return Convert.ToInt32(_playerRankData[PLAYER_EXP]);
             }
         }
     }
@@ -2476,9 +2474,7 @@ public class GameSave : MonoBehaviour
         int value = GetConsumablesTempBuy();
 
         //BIT trick to check whether the bit is 1 or 0
-        bool isValueEqualsOne = (((value >> (int)type) & 1) == 1);
-
-        return isValueEqualsOne;
+        return (((value >> (int)type) & 1) == 1);
     }
 
     public void SetConsumableTempBuy(ConsumablesType type, bool state)
@@ -2530,9 +2526,7 @@ public class GameSave : MonoBehaviour
         _consStateValue = GetConsumablesStates();
 
         //BIT trick to check whether the bit is 1 or 0
-        bool isValueEqualsOne = (((_consStateValue >> (int)type) & 1) == 1);
-
-        return isValueEqualsOne;
+        return (((_consStateValue >> (int)type) & 1) == 1);
     }
 
     public void SetConsumablesState(ConsumablesType type, bool state, bool save = true)
@@ -3089,8 +3083,7 @@ public class GameSave : MonoBehaviour
             {
                 // A list read back from the file is a list of objects, not a string array.
                 List<object> savedList = _facebookValues[SUBKEY_FB_FRIEND_LIST] as List<object>;
-                string[] friendList = savedList != null ? savedList.ConvertAll(Convert.ToString).ToArray() : _facebookValues[SUBKEY_FB_FRIEND_LIST] as string[];
-                return friendList;
+                return savedList != null ? savedList.ConvertAll(Convert.ToString).ToArray() : _facebookValues[SUBKEY_FB_FRIEND_LIST] as string[];
             }
             else
             {
