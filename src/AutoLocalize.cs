@@ -42,8 +42,7 @@ public class AutoLocalize {
         try {
             AndroidJavaClass cls_Locale = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject obj_Locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault");
-            string res = obj_Locale.Call<string>("getLanguage");
-            return res;
+            return obj_Locale.Call<string>("getLanguage");
         }
         catch (System.Exception e) {
             return "Error";
@@ -54,8 +53,7 @@ public class AutoLocalize {
         try {
             AndroidJavaClass cls_Locale = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject obj_Locale = cls_Locale.CallStatic<AndroidJavaObject>("getDefault");
-            string res = obj_Locale.Call<string>("getCountry");
-            return res;
+            return obj_Locale.Call<string>("getCountry");
         }
         catch (System.Exception e) {
             return "Error";

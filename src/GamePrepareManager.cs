@@ -165,8 +165,7 @@ public class GamePrepareManager : MonoBehaviour {
 		try{
 			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
 			AndroidJavaObject activity =  activityClass.CallStatic<AndroidJavaObject>("getDefault");
-			var locale = activity.Call<string>("getLanguage"); 
-			return locale;
+			return activity.Call<string>("getLanguage"); 
 		}catch(Exception ){
 			return "Error";
 		}
@@ -180,8 +179,7 @@ public class GamePrepareManager : MonoBehaviour {
 		try{
 			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
 			AndroidJavaObject activity =  activityClass.CallStatic<AndroidJavaObject>("getDefault");
-			var locale = activity.Call<string>("getCountry"); 
-			return locale;
+			return activity.Call<string>("getCountry"); 
 		}catch(Exception ){
 			return "Error";
 		}

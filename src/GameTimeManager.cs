@@ -87,14 +87,12 @@ public class GameTimeManager : MonoBehaviour
     public static System.DateTime UnixTimeStampToDateTime (double unixTimeStamp)
     {
         // Unix timestamp is seconds past epoch
-        System.DateTime dtDateTime = UnixEpoch.AddSeconds (unixTimeStamp).ToLocalTime ();
-        return dtDateTime;
+        return UnixEpoch.AddSeconds (unixTimeStamp).ToLocalTime ();
     }
 
     public static int GetTimeShifted(int shiftSecond)
     {
-        int savedTime = (int)System.DateTime.UtcNow.AddSeconds(shiftSecond).Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
-        return savedTime;
+        return (int)System.DateTime.UtcNow.AddSeconds(shiftSecond).Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
     }
 
     /// <summary>
@@ -125,8 +123,7 @@ public class GameTimeManager : MonoBehaviour
 
     public static int GetTime()
     {
-        int savedTime = (int)System.DateTime.UtcNow.Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
-        return savedTime;
+        return (int)System.DateTime.UtcNow.Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
     }
 
     /// <summary>

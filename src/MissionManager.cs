@@ -38,8 +38,7 @@ public class MissionManager : MonoBehaviour
 
 	private MissionRewardType GetRandomRewardType(){
 		// Int Range excludes 3, giving only the values 0, 1 and 2.
-		int val = UnityEngine.Random.Range(0,3);
-		return (MissionRewardType)val;
+		return (MissionRewardType)UnityEngine.Random.Range(0,3);
 	}
 	
 	/// <summary>

@@ -42,9 +42,7 @@ public class PowerupsManager : MonoBehaviour
 	{
         var _id = GetUpgradesID(type,level);
 		var _row = upgradesStats.GetRow(_id);
-		var p = new Upgrades(_id, _row);
-
-		return p;
+		return new Upgrades(_id, _row);
 	}
 	public Upgrades GetUpgrades(UpgradesType type)
 	{
@@ -80,8 +78,7 @@ public class PowerupsManager : MonoBehaviour
 	{
         string _id = Enum.GetName(typeof(ConsumablesType), type);
         var _row = this.consumablesStats.GetRow(_id);
-        var p = new Consumables(_id, _row);
-		return p;
+        return new Consumables(_id, _row);
 	}
 
 	public void PurchaseConsumables( ConsumablesType type, GameDelegate.BoolDelegate callback)
