@@ -392,7 +392,7 @@ public class GamePrepareManager : MonoBehaviour {
 			table.Add (POPUP_KEY.GEM, row.RewardGem);
 			PopupController.PopImmediate (table, (id, state, returnVal)=>{
 				if(state == PopupState.Popping) {
-					AudioManager.PlayInGameSFX(7);
+					AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.LEVELUP);
 				}
 
 				if (state == PopupState.Disappear) {

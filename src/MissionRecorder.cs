@@ -60,7 +60,7 @@ public class MissionRecorder : MonoBehaviour {
 			lb_missionVal.text = ((int)currentValue).ToString() + "/" + currentMission.value;
 		}
 		else{
-			AudioManager.PlayInGameSFX(29);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.MISSION);
 			GameSave.GetInstance().MissionComplete = true;
 			missionComplete = true;
 			lb_missionVal.text = Localization.Get("COMPLETE");	
