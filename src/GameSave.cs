@@ -1074,20 +1074,20 @@ public class GameSave : MonoBehaviour
     void LoadExStaminaSlot(ServerIntDelegate callback)
     {
         bool success = true;
-        string briefcaseStr = LoadPlayerData(DATAKEY_EXSTAMINASLOT);
+        string exStaminaSlotStr = LoadPlayerData(DATAKEY_EXSTAMINASLOT);
 
-        bool briefcase = false;
+        bool exStaminaSlot = false;
         // A missing flag defaults to false and is saved. Text that is not a bool marks the load as
         // failed but keeps the current value.
-        if (string.IsNullOrEmpty(briefcaseStr))
+        if (string.IsNullOrEmpty(exStaminaSlotStr))
         {
             _exStaminaSlot = false;
             GameSave.SavePlayerData(DATAKEY_EXSTAMINASLOT, _exStaminaSlot.ToString());
         }
 
-        else if (bool.TryParse(briefcaseStr, out briefcase))
+        else if (bool.TryParse(exStaminaSlotStr, out exStaminaSlot))
         {
-            _exStaminaSlot = briefcase;
+            _exStaminaSlot = exStaminaSlot;
         }
         else
         {
@@ -1655,11 +1655,11 @@ public class GameSave : MonoBehaviour
         while (CharacterManager.IsHamsterDefined(typeNumber, 1))
         {
             hamId = CharacterManager.GetHamsterID(typeNumber);
-            Dictionary<string, object> HS01Dict = new Dictionary<string, object>();
+            Dictionary<string, object> dataHamster = new Dictionary<string, object>();
             // New characters start at level 0.
-            HS01Dict.Add(SUBKEY_LEVEL, 0);
+            dataHamster.Add(SUBKEY_LEVEL, 0);
 
-            dataDict.Add(hamId, HS01Dict);
+            dataDict.Add(hamId, dataHamster);
             typeNumber += 1;
         }
 
@@ -1884,9 +1884,9 @@ public class GameSave : MonoBehaviour
         }
 
         Dictionary<string, object> dataKick = _sidekickDataValues[SUBKEY_DATA] as Dictionary<string, object>;
-        Dictionary<string, object> hamsterLevel = dataKick[id] as Dictionary<string, object>;
+        Dictionary<string, object> sidekickLevel = dataKick[id] as Dictionary<string, object>;
 
-        return Convert.ToInt32(hamsterLevel[SUBKEY_LEVEL]);
+        return Convert.ToInt32(sidekickLevel[SUBKEY_LEVEL]);
     }
 
     public void UpgradeSidekick(string id, GameDelegate.BoolDelegate callback)
@@ -1897,9 +1897,9 @@ public class GameSave : MonoBehaviour
             if (loadSuccess)
             {
                 Dictionary<string, object> dataKick = _sidekickDataValues[SUBKEY_DATA] as Dictionary<string, object>;
-                Dictionary<string, object> hamsterLevel = dataKick[id] as Dictionary<string, object>;
+                Dictionary<string, object> sidekickLevel = dataKick[id] as Dictionary<string, object>;
 
-                hamsterLevel[SUBKEY_LEVEL] = (Convert.ToInt32(hamsterLevel[SUBKEY_LEVEL]) + 1);
+                sidekickLevel[SUBKEY_LEVEL] = (Convert.ToInt32(sidekickLevel[SUBKEY_LEVEL]) + 1);
 
                 _sidekickDataValues[SUBKEY_SELECTED] = _selectedSidekick;
                 SavePlayerData(DATAKEY_SIDEKICK_DATA, _sidekickDataValues);
@@ -2740,8 +2740,8 @@ public class GameSave : MonoBehaviour
         {
             if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_OPTION_SETTINGS))
             {
-                var value1 = _gameSettingValues[SUBKEY_OPTION_SETTINGS] as Dictionary<string, object>;
-                value1["Languages"] = value;
+                var settings = _gameSettingValues[SUBKEY_OPTION_SETTINGS] as Dictionary<string, object>;
+                settings["Languages"] = value;
             }
         }
     }
@@ -2750,8 +2750,8 @@ public class GameSave : MonoBehaviour
     {
         if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_OPTION_SETTINGS))
         {
-            var value1 = _gameSettingValues[SUBKEY_OPTION_SETTINGS] as Dictionary<string, object>;
-            return Convert.ToInt32(value1[Enum.GetName(typeof(GameGlobal.SettingOption), option)]) > 0;
+            var settings = _gameSettingValues[SUBKEY_OPTION_SETTINGS] as Dictionary<string, object>;
+            return Convert.ToInt32(settings[Enum.GetName(typeof(GameGlobal.SettingOption), option)]) > 0;
         }
         else
         {
@@ -2769,12 +2769,12 @@ public class GameSave : MonoBehaviour
 
         if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_OPTION_SETTINGS))
         {
-            var value1 = _gameSettingValues[SUBKEY_OPTION_SETTINGS] as Dictionary<string, object>;
+            var settings = _gameSettingValues[SUBKEY_OPTION_SETTINGS] as Dictionary<string, object>;
             var key = Enum.GetName(typeof(GameGlobal.SettingOption), option);
-            var value = Convert.ToInt32(value1[key]);
+            var value = Convert.ToInt32(settings[key]);
             // Values above 0 become 0, and others become 1. The result is true when the option was
             // just turned on.
-            value1[key] = (value > 0) ? 0 : 1;
+            settings[key] = (value > 0) ? 0 : 1;
             SaveGameSetting();
             return value <= 0;
         }
@@ -2790,8 +2790,8 @@ public class GameSave : MonoBehaviour
         {
             if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_RATING))
             {
-                var value1 = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
-                return Convert.ToBoolean(value1["IsRated"]);
+                var rating = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
+                return Convert.ToBoolean(rating["IsRated"]);
             }
             else
             {
@@ -2803,8 +2803,8 @@ public class GameSave : MonoBehaviour
         {
             if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_RATING))
             {
-                var value1 = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
-                value1["IsRated"] = value;
+                var rating = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
+                rating["IsRated"] = value;
                 SavePlayerData(DATAKEY_GAME_SETTING, _gameSettingValues);
             }
         }
@@ -2816,8 +2816,8 @@ public class GameSave : MonoBehaviour
         {
             if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_RATING))
             {
-                var value1 = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
-                return Convert.ToInt32(value1["LastAskRateDay"]);
+                var rating = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
+                return Convert.ToInt32(rating["LastAskRateDay"]);
             }
             else
             {
@@ -2829,8 +2829,8 @@ public class GameSave : MonoBehaviour
         {
             if (_gameSettingValues != null && _gameSettingValues.ContainsKey(SUBKEY_RATING))
             {
-                var value1 = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
-                value1["LastAskRateDay"] = value;
+                var rating = _gameSettingValues[SUBKEY_RATING] as Dictionary<string, object>;
+                rating["LastAskRateDay"] = value;
                 SavePlayerData(DATAKEY_GAME_SETTING, _gameSettingValues);
             }
         }
