@@ -156,8 +156,8 @@ public class FBManager : MonoBehaviour {
 	}
 
 	public static void RerequestPermission(GameDelegate.BoolStringDelegate callback,params string[] permissions){
-		CheckHavePermissions (delegate(bool haveP) {
-			if( !haveP){
+		CheckHavePermissions (delegate(bool havePermission) {
+			if( !havePermission){
 				AskPermission(callback,permissions);
 			}else{
 				callback.Invoke(true,string.Empty);
@@ -208,11 +208,11 @@ public class FBManager : MonoBehaviour {
 					callback(true,string.Empty);
 				}else if(result.Error == "403 Forbidden"){	//need to reask permission
 					Debug.Log("UplaodScore Error:" + result.Error);
-					RerequestPermission(delegate(bool reBool, string reMsg) {
-						if(reBool){
+					RerequestPermission(delegate(bool granted, string error) {
+						if(granted){
 							UplaodScore(score,callback);
 						}else{
-							callback(false,reMsg);
+							callback(false,error);
 						}
 
 					},publishPermission);
@@ -427,9 +427,9 @@ public class FBManager : MonoBehaviour {
 		} else {
 			// After a successful login it calls itself again, which opens a new loading popup;
 			// cancellation shows no message.
-			Login(delegate(int boolInt) {
+			Login(delegate(int loginState) {
 				GamePrepareManager.Instance.PopupController.CloseByID(id);
-				switch((FBManager.FBLoginState)boolInt){
+				switch((FBManager.FBLoginState)loginState){
 				case FBManager.FBLoginState.Login:
 					ShareScore(caption,desc,score);
 					break;
