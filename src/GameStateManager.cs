@@ -439,7 +439,7 @@ public class GameStateManager : MonoBehaviour
         Dictionary<string, object> coinMdict;
         Dictionary<string, object> expMdict;
 
-        int sc = 0;
+        int score = 0;
         int coin = 0;
         int exp = 0;
         if(fromRecord) 
@@ -448,7 +448,7 @@ public class GameStateManager : MonoBehaviour
             coinMdict = GameSave.GetInstance().LastGameCoinMultipleDict;
             expMdict = GameSave.GetInstance().LastGameExpMultipleDict;
 
-            sc = GameSave.GetInstance().LastGameScore;
+            score = GameSave.GetInstance().LastGameScore;
             // Coins and experience are scaled by doubleReward and truncated. Example: 75 coins × 2
             // = 150; distance 1234.5 × disExpMultiple 0.1 × 2 = 246.9, giving 246 exp.
             coin = (int)(GameSave.GetInstance().LastGameCoin * Instance.ResultStates.doubleReward);
@@ -459,7 +459,7 @@ public class GameStateManager : MonoBehaviour
             scoreMdict = Instance.ResultStates.scoreMultipleDict;
             coinMdict = Instance.ResultStates.coinMultipleDict;
             expMdict = Instance.ResultStates.expMultipleDict;
-            sc = Instance.ResultStates.score;
+            score = Instance.ResultStates.score;
             coin = (int)(Instance.ResultStates.coin * Instance.ResultStates.doubleReward);
             exp = (int)(Instance.ResultStates.runDistance * Instance.ResultStates.disExpMultiple * Instance.ResultStates.doubleReward);
         }
@@ -532,10 +532,10 @@ public class GameStateManager : MonoBehaviour
         for(int i = 0; i < consumables.Length; ++i) 
         {
             //check if cons are active
-            int num = GameSave.GetInstance().GetConsumableQty(consumables[i].type, true);
+            int qty = GameSave.GetInstance().GetConsumableQty(consumables[i].type, true);
             // An item with no stock is switched off and the new state saved, even if the player
             // had it enabled.
-            if(num <= 0)
+            if(qty <= 0)
             {
                 // save state
                 GameSave.GetInstance().SetConsumablesState(consumables[i].type, false, true);
