@@ -102,7 +102,7 @@ public class GameTimeManager : MonoBehaviour
     /// </summary>
     public static void CountPlayDay(BoolDelegate callback)
     {
-        int npos = GameSave.GetInstance().NumOfPlayDay;
+        int numOfPlayDay = GameSave.GetInstance().NumOfPlayDay;
         int lastPlayTime = GameSave.GetInstance().LastPlayTime;
 
         DateTime lastPlayDateTime = UnixTimeStampToDateTime(lastPlayTime);
@@ -113,11 +113,11 @@ public class GameTimeManager : MonoBehaviour
         {
             if (curTimeDateTime.Date != lastPlayDateTime.Date)
             {
-                npos += 1;
+                numOfPlayDay += 1;
             }
         }
         GameSave.GetInstance().LastPlayTime = curTime;
-        GameSave.GetInstance().NumOfPlayDay = npos;
+        GameSave.GetInstance().NumOfPlayDay = numOfPlayDay;
         GameSave.GetInstance().SaveGameTimeData(callback);
     }
 
