@@ -143,15 +143,15 @@ public class GamePrepareManager : MonoBehaviour {
         Singleton<AdManager>.Instance.PreloadEvent(freechestRow.placementid);
     }
 
-    internal static string GetPriceString(string currency, int refreshCost)
+    internal static string GetPriceString(string currency, int amount)
     {
-        return "<" + currency + "> " + refreshCost.ToString("N0");
+        return "<" + currency + "> " + amount.ToString("N0");
 
     }
 
-    internal static string GetPriceString(GameCurrency currency, int refreshCost)
+    internal static string GetPriceString(GameCurrency currency, int amount)
     {
-        return GetPriceString(currency.GetName(), refreshCost);
+        return GetPriceString(currency.GetName(), amount);
 
     }
 
@@ -163,9 +163,9 @@ public class GamePrepareManager : MonoBehaviour {
 #if UNITY_ANDROID && !UNITY_EDITOR
 
 		try{
-			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
-			AndroidJavaObject activity =  activityClass.CallStatic<AndroidJavaObject>("getDefault");
-			return activity.Call<string>("getLanguage"); 
+			AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale");
+			AndroidJavaObject defaultLocale =  localeClass.CallStatic<AndroidJavaObject>("getDefault");
+			return defaultLocale.Call<string>("getLanguage"); 
 		}catch(Exception ){
 			return "Error";
 		}
@@ -177,9 +177,9 @@ public class GamePrepareManager : MonoBehaviour {
 
 	public static string GetCountry (){
 		try{
-			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
-			AndroidJavaObject activity =  activityClass.CallStatic<AndroidJavaObject>("getDefault");
-			return activity.Call<string>("getCountry"); 
+			AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale");
+			AndroidJavaObject defaultLocale =  localeClass.CallStatic<AndroidJavaObject>("getDefault");
+			return defaultLocale.Call<string>("getCountry"); 
 		}catch(Exception ){
 			return "Error";
 		}
