@@ -143,15 +143,15 @@ public class GamePrepareManager : MonoBehaviour {
         Singleton<AdManager>.Instance.PreloadEvent(freechestRow.placementid);
     }
 
-    internal static string GetPriceString(string currency, int refreshCost)
+    internal static string GetPriceString(string currency, int amount)
     {
-        return "<" + currency + "> " + refreshCost.ToString("N0");
+        return "<" + currency + "> " + amount.ToString("N0");
 
     }
 
-    internal static string GetPriceString(GameCurrency currency, int refreshCost)
+    internal static string GetPriceString(GameCurrency currency, int amount)
     {
-        return GetPriceString(currency.GetName(), refreshCost);
+        return GetPriceString(currency.GetName(), amount);
 
     }
 
@@ -163,10 +163,9 @@ public class GamePrepareManager : MonoBehaviour {
 #if UNITY_ANDROID && !UNITY_EDITOR
 
 		try{
-			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
-			AndroidJavaObject activity =  activityClass.CallStatic<AndroidJavaObject>("getDefault");
-			var locale = activity.Call<string>("getLanguage"); 
-			return locale;
+			AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale");
+			AndroidJavaObject defaultLocale =  localeClass.CallStatic<AndroidJavaObject>("getDefault");
+			return defaultLocale.Call<string>("getLanguage"); 
 		}catch(Exception ){
 			return "Error";
 		}
@@ -178,10 +177,9 @@ public class GamePrepareManager : MonoBehaviour {
 
 	public static string GetCountry (){
 		try{
-			AndroidJavaClass activityClass = new AndroidJavaClass("java.util.Locale");
-			AndroidJavaObject activity =  activityClass.CallStatic<AndroidJavaObject>("getDefault");
-			var locale = activity.Call<string>("getCountry"); 
-			return locale;
+			AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale");
+			AndroidJavaObject defaultLocale =  localeClass.CallStatic<AndroidJavaObject>("getDefault");
+			return defaultLocale.Call<string>("getCountry"); 
 		}catch(Exception ){
 			return "Error";
 		}
@@ -394,7 +392,7 @@ public class GamePrepareManager : MonoBehaviour {
 			table.Add (POPUP_KEY.GEM, row.RewardGem);
 			PopupController.PopImmediate (table, (id, state, returnVal)=>{
 				if(state == PopupState.Popping) {
-					AudioManager.PlayInGameSFX(7);
+					AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.LEVELUP);
 				}
 
 				if (state == PopupState.Disappear) {
@@ -421,7 +419,7 @@ public class GamePrepareManager : MonoBehaviour {
     public MenuUIController MenuUIController {
 		get {
 			if (menuUIController == null) {
-				menuUIController = (MenuUIController)GetComponentInChildren<MenuUIController> ();
+				menuUIController = GetComponentInChildren<MenuUIController> ();
 			}
 			return menuUIController;
 		}
@@ -430,7 +428,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public PopupController PopupController {
 		get {
 			if (popupController == null) {
-				popupController = (PopupController)GetComponentInChildren<PopupController> ();
+				popupController = GetComponentInChildren<PopupController> ();
 			}
 			return popupController;
 		}
@@ -439,7 +437,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public CharacterManager CharacterManager {
 		get {
 			if (characterManager == null) {
-				characterManager = (CharacterManager)GetComponentInChildren<CharacterManager> ();
+				characterManager = GetComponentInChildren<CharacterManager> ();
 			}
 			return characterManager;
 		}
@@ -448,7 +446,7 @@ public class GamePrepareManager : MonoBehaviour {
     public PowerupsManager PowerupsManager {
         get {
             if (powerupsManager == null) {
-                powerupsManager = (PowerupsManager)GetComponentInChildren<PowerupsManager> ();
+                powerupsManager = GetComponentInChildren<PowerupsManager> ();
             }
             return powerupsManager;
         }
@@ -457,7 +455,7 @@ public class GamePrepareManager : MonoBehaviour {
     public MissionManager MissionManager {
         get {
             if (missionManager == null) {
-                missionManager = (MissionManager)GetComponentInChildren<MissionManager>();
+                missionManager = GetComponentInChildren<MissionManager>();
             }
             return missionManager;
         }
@@ -466,7 +464,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public PlayerDataManager PlayerDataManager {
         get {
 			if (playerDataManager == null) {
-				playerDataManager = (PlayerDataManager)GetComponentInChildren<PlayerDataManager>();
+				playerDataManager = GetComponentInChildren<PlayerDataManager>();
             }
 			return playerDataManager;
         }
@@ -475,7 +473,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public IAPManager IAPManager {
 		get {
 			if (iapManager == null) {
-				iapManager = (IAPManager)GetComponentInChildren<IAPManager>();
+				iapManager = GetComponentInChildren<IAPManager>();
 			}
 			return iapManager;
 		}
@@ -484,7 +482,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public CollectionManager CollectionManager {
 		get {
 			if (collectionManager == null) {
-				collectionManager = (CollectionManager)GetComponentInChildren<CollectionManager>();
+				collectionManager = GetComponentInChildren<CollectionManager>();
 			}
 			return collectionManager;
 		}
@@ -493,7 +491,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public DailyBonusManager DailyBonusManager {
 		get {
 			if (dailyBonusManager == null) {
-				dailyBonusManager = (DailyBonusManager)GetComponentInChildren<DailyBonusManager>();
+				dailyBonusManager = GetComponentInChildren<DailyBonusManager>();
 			}
 			return dailyBonusManager;
 		}
@@ -502,7 +500,7 @@ public class GamePrepareManager : MonoBehaviour {
 	public ChestManager ChestManager {
 		get {
 			if (chestManager == null) {
-				chestManager = (ChestManager)GetComponentInChildren<ChestManager>();
+				chestManager = GetComponentInChildren<ChestManager>();
 			}
 			return chestManager;
 		}

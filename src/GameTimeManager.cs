@@ -87,14 +87,12 @@ public class GameTimeManager : MonoBehaviour
     public static System.DateTime UnixTimeStampToDateTime (double unixTimeStamp)
     {
         // Unix timestamp is seconds past epoch
-        System.DateTime dtDateTime = UnixEpoch.AddSeconds (unixTimeStamp).ToLocalTime ();
-        return dtDateTime;
+        return UnixEpoch.AddSeconds (unixTimeStamp).ToLocalTime ();
     }
 
     public static int GetTimeShifted(int shiftSecond)
     {
-        int savedTime = (int)System.DateTime.UtcNow.AddSeconds(shiftSecond).Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
-        return savedTime;
+        return (int)System.DateTime.UtcNow.AddSeconds(shiftSecond).Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
     }
 
     /// <summary>
@@ -104,7 +102,7 @@ public class GameTimeManager : MonoBehaviour
     /// </summary>
     public static void CountPlayDay(BoolDelegate callback)
     {
-        int npos = GameSave.GetInstance().NumOfPlayDay;
+        int numOfPlayDay = GameSave.GetInstance().NumOfPlayDay;
         int lastPlayTime = GameSave.GetInstance().LastPlayTime;
 
         DateTime lastPlayDateTime = UnixTimeStampToDateTime(lastPlayTime);
@@ -115,18 +113,17 @@ public class GameTimeManager : MonoBehaviour
         {
             if (curTimeDateTime.Date != lastPlayDateTime.Date)
             {
-                npos += 1;
+                numOfPlayDay += 1;
             }
         }
         GameSave.GetInstance().LastPlayTime = curTime;
-        GameSave.GetInstance().NumOfPlayDay = npos;
+        GameSave.GetInstance().NumOfPlayDay = numOfPlayDay;
         GameSave.GetInstance().SaveGameTimeData(callback);
     }
 
     public static int GetTime()
     {
-        int savedTime = (int)System.DateTime.UtcNow.Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
-        return savedTime;
+        return (int)System.DateTime.UtcNow.Subtract(new System.DateTime (2017, 1, 1)).TotalSeconds;
     }
 
     /// <summary>
