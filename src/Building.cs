@@ -294,7 +294,7 @@ public class Building : TriggerObstacle
 		// copies.
 		if (crowdAudio == null || !crowdAudio.inUse)
 		{
-			crowdAudio = AudioManager.PlayInGameSFX(23);
+			crowdAudio = AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_CROWD);
 		}
 
 		pplToRelease--;

@@ -487,7 +487,7 @@ public class InGameManager : MonoBehaviour {
 				GameSave.GetInstance().UsedConsumableInGame(ConsumablesType.DASHSTART);
 				FlurryManager.LogConsumableUsed("DASHSTART");
 				currentPlayer.UltraDash(gameStates.dashStartTime);
-				AudioManager.PlayInGameSFX(28);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.ROCKET);
 			}
 		}
 	}
@@ -546,7 +546,7 @@ public class InGameManager : MonoBehaviour {
 			currentPlayer.ExitTunnel();
 			inModeTransition = false;
 			if (gameStates.playBGM) {
-				AudioManager.ChangeBGM(4, 0.5f);
+				AudioManager.ChangeBGM((int)AudioManager.GameBGM.BONUS, 0.5f);
 			}
 		});
 	}
@@ -603,7 +603,7 @@ public class InGameManager : MonoBehaviour {
 				stageManager.normalTileSpawner.DespawnAllTile();
 
 				if (gameStates.playBGM) {
-					AudioManager.ChangeBGM(3, 0.5f);
+					AudioManager.ChangeBGM((int)AudioManager.GameBGM.KATA, 0.5f);
 				}
 				uiController.LoadBG(LevelManager.Instance.GetKataLevelData().bgData);
 				uiController.FadeIn(delegate () {
@@ -666,7 +666,7 @@ public class InGameManager : MonoBehaviour {
 
 		switch (gameMode) {
 			case GameGlobal.GameMode.Normal:
-				AudioManager.PlayInGameSFX(10);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.PIT);
 				currentPlayer.Expire();
 				EndGame(false, false);
 				break;
@@ -727,14 +727,14 @@ public class InGameManager : MonoBehaviour {
 			case PowerUps.PowerUpsType.SEED:
 				numOfCollectSeeds++;
 				missionRecorder.ChangeMissionRecord(numOfCollectSeeds, MissionType.CollectSeeds);
-				AudioManager.PlayInGameSFX(4);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.SEED);
 				break;
 
 			case PowerUps.PowerUpsType.DASH:
 				if (inModeTransition) { // Cannot pickup dash while exiting sky
 					return;
 				}
-				AudioManager.PlayInGameSFX(6);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DASH);
 				if (gameStates.powerupExtend) {
 					currentPlayer.Dash(Google2u.PowerupExtendStats.Instance.GetRow(Google2u.PowerupExtendStats.rowIds.DASH).Value);
 				} else {
@@ -746,7 +746,7 @@ public class InGameManager : MonoBehaviour {
 				if (inModeTransition) { // Cannot pickup dash while exiting sky
 					return;
 				}
-				AudioManager.PlayInGameSFX(6);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DASH);
 				currentPlayer.Dash(gameStates.inGamePowupsValueList[id], 0f, false);
 				break;
 
@@ -754,7 +754,7 @@ public class InGameManager : MonoBehaviour {
 				if (inModeTransition) { // Cannot pickup magnet while exiting sky
 					return;
 				}
-				AudioManager.PlayInGameSFX(7);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.MAGNET);
 				if (gameStates.powerupExtend) {
 					currentPlayer.Magnet(gameStates.magnetTime + Google2u.PowerupExtendStats.Instance.GetRow(Google2u.PowerupExtendStats.rowIds.MAGNET).Value, true, true);
 				} else {
@@ -766,7 +766,7 @@ public class InGameManager : MonoBehaviour {
 				if (inModeTransition) { // Cannot pickup magnet while exiting sky
 					return;
 				}
-				AudioManager.PlayInGameSFX(7);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.MAGNET);
 				currentPlayer.Magnet(gameStates.inGamePowupsValueList[id], false, true);
 				break;
 
@@ -774,14 +774,14 @@ public class InGameManager : MonoBehaviour {
 				if (inModeTransition) { // Cannot pickup random while exiting
 					return;
 				}
-				AudioManager.PlayInGameSFX(5);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.ITEM);
 				// The random pickup resolves to a concrete type and reuses the same id for its
 				// value.
 				PickPowerUps(pupsController.PickRandomPowerUps(), id);
 				break;
 
 			case PowerUps.PowerUpsType.LIFE:
-				AudioManager.PlayInGameSFX(13);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.TIME);
 				if (gameStates.powerupExtend) {
 					AddCurrentTimeLife(gameStates.inGamePowupsValueList[id] + Google2u.PowerupExtendStats.Instance.GetRow(Google2u.PowerupExtendStats.rowIds.LIFE).Value);
 				} else {
@@ -794,7 +794,7 @@ public class InGameManager : MonoBehaviour {
 				break;
 
 			case PowerUps.PowerUpsType.RAIN:
-				AudioManager.PlayInGameSFX(5);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.ITEM);
 
 				if (gameStates.powerupExtend) {
 					pupsController.MakeItRain(gameStates.inGamePowupsValueList[id] + Google2u.PowerupExtendStats.Instance.GetRow(Google2u.PowerupExtendStats.rowIds.RAIN).Value, PowerUps.PowerUpsType.COIN);
@@ -821,9 +821,9 @@ public class InGameManager : MonoBehaviour {
 	public void AddCoin(int value) {
 		// Coin values below 10 use the small coin sound, 10 and above the large one.
 		if (value < 10) {
-			AudioManager.PlayInGameSFX(2);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.COIN);
 		} else {
-			AudioManager.PlayInGameSFX(3);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.GOLD);
 		}
 		currentCoin += value;
 		uiController.AddCoin(value);
@@ -893,12 +893,12 @@ public class InGameManager : MonoBehaviour {
 		// During a mode change or while the player can crash through, obstacles break instead of
 		// hurting.
 		if (inModeTransition || currentPlayer.CheckCrash()) {
-			AudioManager.PlayInGameSFX(9);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DESTROY_OBS);
 			numOfDestroyObs++;
 			missionRecorder.ChangeMissionRecord(numOfDestroyObs, MissionType.DestroyObs);
 			obstacle.Crash();
 		} else if (currentPlayer.CurrentState != GameGlobal.PlayerState.TUNNELING && currentPlayer.CheckHit()) {
-			AudioManager.PlayInGameSFX(8);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.COLLISION);
 			ReduceTimeLife(gameStates.obsDamage);
 			uiController.ShowTimeWarning(((currentTimeLife + exTimeLife) / gameStates.lifeConsumeSpeed) < 5.0f);
 			currentPlayer.Hit();

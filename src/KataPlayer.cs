@@ -168,12 +168,12 @@ public class KataPlayer : MonoBehaviour
 		if (e.Data.Name == "Building_Shake")
 		{
 			shakeHandCollider.enabled = true;
-			AudioManager.PlayInGameSFX(19);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_SHAKE);
 		}
 		else if(e.Data.Name != "Chewing")
 		if (e.Data.Name == "Roar")
 		{
-			AudioManager.PlayInGameSFX(17);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_ROAR);
 		}
 		else if (e.Data.Name == "L_Eat_Start")
 		{
@@ -196,7 +196,7 @@ public class KataPlayer : MonoBehaviour
 		}
 		else if(e.Data.Name == "Foot_Thump")
 		{
-			AudioManager.PlayInGameSFX(25);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_FOOTSTEPS);
 		}
 	}
 
@@ -258,7 +258,7 @@ public class KataPlayer : MonoBehaviour
 		if (scaleRoutine != null) StopCoroutine(scaleRoutine);
 		PlayerAnimation(KataPlayerAnimation.Grow, () =>
 		{
-			AudioManager.PlayInGameSFX(18);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_SHRINK);
 			scaleRoutine = StartCoroutine(UpdateScale(1, 0.6f, 0.2f, 0.3f, () => {
 				scaleRoutine = StartCoroutine(UpdateScale(0.6f, 0, 0.2f, 0.3f, () => {
 					callback();
@@ -444,7 +444,7 @@ public class KataPlayer : MonoBehaviour
 			// Hooking scales down progress on the speed curve, slowing the walk.
 			runTime *= speedDownWhenHook;
 			SetState(KataPlayerState.HOOK, true);
-			AudioManager.PlayInGameSFX(21);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_GRAB);
 			PlayerAnimation(KataPlayerAnimation.Eat_L, () => {
 				HookEnd();
 			});
@@ -457,7 +457,7 @@ public class KataPlayer : MonoBehaviour
 		{
 			runTime *= speedDownWhenHook;
 			SetState(KataPlayerState.HOOK, true);
-			AudioManager.PlayInGameSFX(21);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_GRAB);
 			PlayerAnimation(KataPlayerAnimation.Eat_R, () => {
 				HookEnd();
 			});
@@ -486,7 +486,7 @@ public class KataPlayer : MonoBehaviour
 			return;
 
 		if(audioCatch == null || !audioCatch.inUse)
-			audioCatch = AudioManager.PlayInGameSFX(20);
+			audioCatch = AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_CAPTURE);
 
 		charList.Add(character);
 		
@@ -501,7 +501,7 @@ public class KataPlayer : MonoBehaviour
 	{
 		if (charList.Count > 0)
 		{
-			AudioManager.PlayInGameSFX(22);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_EAT);
 			foreach (People target in charList)
 			{
 				AddToPoopList(target.coinVal);
@@ -536,7 +536,7 @@ public class KataPlayer : MonoBehaviour
 
 	void PoopCoin(int val)
 	{
-		AudioManager.PlayInGameSFX(2);
+		AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.COIN);
 		PlayerAnimation(KataPlayerAnimation.Poo_gold, null);
 		Vector3 poopPos = new Vector3(poopExitTrans.position.x, poopExitTrans.position.y, 0);
 		if (OnPoopCoin != null)

@@ -91,7 +91,7 @@ public class People : MonoBehaviour {
 	}
 
 	void Dead() {
-		AudioManager.PlayInGameSFX(26);
+		AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_STAMP);
 		isDead = true;
 		animater.Play(peopleData.Skin + "_fall");
         StartCoroutine(Diying(2));

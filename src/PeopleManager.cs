@@ -99,7 +99,7 @@ public class PeopleManager : MonoBehaviour
         
         if (peopleRow.Unique)
         {
-            AudioManager.PlayInGameSFX(27);
+            AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_SPECIAL_CHARACTER);
             uniquePeopleReleased = true;
             CalculateNewRate();
         }

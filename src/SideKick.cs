@@ -140,7 +140,7 @@ public class SideKick : MonoBehaviour
         usingSkill = false;
         stopFollowing = false;
 
-        AudioManager.PlayInGameSFX(15);
+        AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.PET);
         PlayAnimation("idle");
     }
 
