@@ -228,9 +228,8 @@ public class Building : TriggerObstacle
 	{
 		if (sendCollision)
 		{
-			// Layer 8 is compared as a raw number; only the first such hit counts, and never after
-			// a crash.
-			if (!collided && !crashed && (collValue.gameObject.layer == 8))
+			// Only the first hit by the player layer counts, and never after a crash.
+			if (!collided && !crashed && (collValue.gameObject.layer == (int)LAYER.Player))
 			{
 				collided = true;
 				InGameManager.Instance.CollideBuilding(this);

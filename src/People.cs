@@ -78,14 +78,14 @@ public class People : MonoBehaviour {
 			return;
 		}
 
-		// Layer 16 reports a catch to the listener, and layer 18 kills. The person only marks
-		// itself caught when Catched is called.
-		if(coll.gameObject.layer == 16) {
+		// The hook layer reports a catch to the listener, and the foot layer kills. The person only
+		// marks itself caught when Catched is called.
+		if(coll.gameObject.layer == (int)GameGlobal.GameLayer.Hook) {
 			if(OnCatched != null) {
 				OnCatched(this);
 			}
 		}
-		else if(coll.gameObject.layer == 18) {
+		else if(coll.gameObject.layer == (int)GameGlobal.GameLayer.Foot) {
 			Dead();
 		}
 	}
