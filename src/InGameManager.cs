@@ -477,11 +477,11 @@ public class InGameManager : MonoBehaviour {
 		} else {
 			// Button ids in normal and bonus mode are 0 jump, 1 slide and 3 dash start; giant mode
 			// passes the id through as its own button enum.
-			if (intValue == 0) { // Handle jump
+			if (intValue == (int)GameGlobal.InGameButtonID.LEFT) { // Handle jump
 				currentPlayer.UpdateControlState(true, boolValue);
-			} else if (intValue == 1) { // Handle slide
+			} else if (intValue == (int)GameGlobal.InGameButtonID.RIGHT) { // Handle slide
 				currentPlayer.UpdateControlState(false, boolValue);
-			} else if (intValue == 3) { // Handle Dash Start
+			} else if (intValue == (int)GameGlobal.InGameButtonID.DASH) { // Handle Dash Start
 				isDashStartUsed = true;
 				uiController.SetDashButtonVisible(false);
 				GameSave.GetInstance().UsedConsumableInGame(ConsumablesType.DASHSTART);

@@ -131,10 +131,10 @@ public class InGameUIController : MonoBehaviour {
         if (OnUIButtonStateChange == null) return;
         if (!switchControl)
         {
-            OnUIButtonStateChange(0, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.LEFT, state);
         }else
         {
-            OnUIButtonStateChange(1, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.RIGHT, state);
         }
     }
 
@@ -144,23 +144,23 @@ public class InGameUIController : MonoBehaviour {
 
         if (!switchControl)
         {
-            OnUIButtonStateChange(1, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.RIGHT, state);
         }else
         {
-            OnUIButtonStateChange(0, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.LEFT, state);
         }
     }
 
     void HandleScreenButtonOnPress(GameObject go, bool state)
     {
         if (OnUIButtonStateChange == null) return;
-        OnUIButtonStateChange(2, state);
+        OnUIButtonStateChange((int)GameGlobal.InGameButtonID.SCREEN, state);
     }
 
     void HandleDashButtonOnPress(GameObject go, bool state)
     {
         if (OnUIButtonStateChange == null) return;
-        OnUIButtonStateChange(3, state);
+        OnUIButtonStateChange((int)GameGlobal.InGameButtonID.DASH, state);
     }
 
     void HandleOnClickItemButton(GameObject go)
