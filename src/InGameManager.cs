@@ -258,17 +258,17 @@ public class InGameManager : MonoBehaviour {
 
 	private void UseItem(int stateValue) {
 		// Check if using extra life
-		if ((stateValue >> 1 & 1) == 1) {
+		if ((stateValue >> (int)ConsumablesType.ADDLIFE & 1) == 1) {
 			GameSave.GetInstance().UsedConsumableInGame(ConsumablesType.ADDLIFE);
 		}
 
 		// Check extra kata
-		if ((stateValue >> 4 & 1) == 1) {
+		if ((stateValue >> (int)ConsumablesType.EXTRAEXP & 1) == 1) {
 			GameSave.GetInstance().UsedConsumableInGame(ConsumablesType.EXTRAEXP);
 		}
 
 		// Check random upgrade
-		if ((stateValue >> 2 & 1) == 1) {
+		if ((stateValue >> (int)ConsumablesType.PUPSEX & 1) == 1) {
 			GameSave.GetInstance().UsedConsumableInGame(ConsumablesType.PUPSEX);
 		}
 	}
