@@ -476,12 +476,12 @@ public class InGameUIController : MonoBehaviour {
     /// </summary>
     internal void ResurrectWithItem(GameDelegate.BoolDelegate callback)
     {
-        Hashtable ResurrectPopupData_2 = new Hashtable();
-        ResurrectPopupData_2.Add(POPUP_KEY.TYPE, PopupType.Advance);
-        ResurrectPopupData_2.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
-        ResurrectPopupData_2.Add(POPUP_KEY.BTN_LABLE_LIST, "<REVIVE>");
+        Hashtable resurrectPopupData = new Hashtable();
+        resurrectPopupData.Add(POPUP_KEY.TYPE, PopupType.Advance);
+        resurrectPopupData.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
+        resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, "<REVIVE>");
 
-        popupResurrect.SetPopupData(0, ResurrectPopupData_2, null, (popId, pState, pReturnVal) => {
+        popupResurrect.SetPopupData(0, resurrectPopupData, null, (popId, pState, pReturnVal) => {
             if (pState == PopupState.EventTrigged)
             {
                 popupResurrect.callback = null;
@@ -508,25 +508,25 @@ public class InGameUIController : MonoBehaviour {
     /// </summary>
     internal void ResurrectWithGemOrAD(bool gem, bool ad, GameDelegate.IntBoolDelegate callback)
     {
-        Hashtable ResurrectPopupData_3 = new Hashtable();
-        ResurrectPopupData_3.Add(POPUP_KEY.TYPE, PopupType.Advance);
+        Hashtable resurrectPopupData = new Hashtable();
+        resurrectPopupData.Add(POPUP_KEY.TYPE, PopupType.Advance);
         if (gem && ad)
         {
-            ResurrectPopupData_3.Add(POPUP_KEY.MSG, "GEM_OR_AD_REVIVE_MSG");
-            ResurrectPopupData_3.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal + ",<AD>");
+            resurrectPopupData.Add(POPUP_KEY.MSG, "GEM_OR_AD_REVIVE_MSG");
+            resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal + ",<AD>");
         }
         else if (gem)
         {
-            ResurrectPopupData_3.Add(POPUP_KEY.MSG, "GEM_REVIVE_MSG");
-            ResurrectPopupData_3.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal);
+            resurrectPopupData.Add(POPUP_KEY.MSG, "GEM_REVIVE_MSG");
+            resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal);
         }
         else
         {
-            ResurrectPopupData_3.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
-            ResurrectPopupData_3.Add(POPUP_KEY.BTN_LABLE_LIST, ",<AD>");
+            resurrectPopupData.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
+            resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, ",<AD>");
         }
 
-        popupResurrect.SetPopupData(0, ResurrectPopupData_3, null, (popId, pState, pReturnVal) => {
+        popupResurrect.SetPopupData(0, resurrectPopupData, null, (popId, pState, pReturnVal) => {
             if (pState == PopupState.EventTrigged)
             {
                 popupResurrect.callback = null;

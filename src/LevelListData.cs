@@ -13,21 +13,21 @@ public class LevelListData : ScriptableObject {
     /// </summary>
     public void AddLevel(LevelData levelData, int levelIdx)
     {
-        List<LevelData> _tmp = new List<LevelData>();
+        List<LevelData> levels = new List<LevelData>();
         if (levelReferenceList != null && levelReferenceList.Length > 0)
         {
-            _tmp.AddRange(levelReferenceList);
+            levels.AddRange(levelReferenceList);
         }
 
-        if (levelIdx >= _tmp.Count)
+        if (levelIdx >= levels.Count)
         {
-            _tmp.Add(levelData);
+            levels.Add(levelData);
         }
         else
         {
-            _tmp[levelIdx] = levelData;
+            levels[levelIdx] = levelData;
         }
 
-        levelReferenceList = _tmp.ToArray();
+        levelReferenceList = levels.ToArray();
     }
 }
