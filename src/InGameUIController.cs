@@ -131,10 +131,10 @@ public class InGameUIController : MonoBehaviour {
         if (OnUIButtonStateChange == null) return;
         if (!switchControl)
         {
-            OnUIButtonStateChange(0, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.LEFT, state);
         }else
         {
-            OnUIButtonStateChange(1, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.RIGHT, state);
         }
     }
 
@@ -144,23 +144,23 @@ public class InGameUIController : MonoBehaviour {
 
         if (!switchControl)
         {
-            OnUIButtonStateChange(1, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.RIGHT, state);
         }else
         {
-            OnUIButtonStateChange(0, state);
+            OnUIButtonStateChange((int)GameGlobal.InGameButtonID.LEFT, state);
         }
     }
 
     void HandleScreenButtonOnPress(GameObject go, bool state)
     {
         if (OnUIButtonStateChange == null) return;
-        OnUIButtonStateChange(2, state);
+        OnUIButtonStateChange((int)GameGlobal.InGameButtonID.SCREEN, state);
     }
 
     void HandleDashButtonOnPress(GameObject go, bool state)
     {
         if (OnUIButtonStateChange == null) return;
-        OnUIButtonStateChange(3, state);
+        OnUIButtonStateChange((int)GameGlobal.InGameButtonID.DASH, state);
     }
 
     void HandleOnClickItemButton(GameObject go)
@@ -476,12 +476,12 @@ public class InGameUIController : MonoBehaviour {
     /// </summary>
     internal void ResurrectWithItem(GameDelegate.BoolDelegate callback)
     {
-        Hashtable ResurrectPopupData_2 = new Hashtable();
-        ResurrectPopupData_2.Add(POPUP_KEY.TYPE, PopupType.Advance);
-        ResurrectPopupData_2.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
-        ResurrectPopupData_2.Add(POPUP_KEY.BTN_LABLE_LIST, "<REVIVE>");
+        Hashtable resurrectPopupData = new Hashtable();
+        resurrectPopupData.Add(POPUP_KEY.TYPE, PopupType.Advance);
+        resurrectPopupData.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
+        resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, "<REVIVE>");
 
-        popupResurrect.SetPopupData(0, ResurrectPopupData_2, null, (popId, pState, pReturnVal) => {
+        popupResurrect.SetPopupData(0, resurrectPopupData, null, (popId, pState, pReturnVal) => {
             if (pState == PopupState.EventTrigged)
             {
                 popupResurrect.callback = null;
@@ -508,25 +508,25 @@ public class InGameUIController : MonoBehaviour {
     /// </summary>
     internal void ResurrectWithGemOrAD(bool gem, bool ad, GameDelegate.IntBoolDelegate callback)
     {
-        Hashtable ResurrectPopupData_3 = new Hashtable();
-        ResurrectPopupData_3.Add(POPUP_KEY.TYPE, PopupType.Advance);
+        Hashtable resurrectPopupData = new Hashtable();
+        resurrectPopupData.Add(POPUP_KEY.TYPE, PopupType.Advance);
         if (gem && ad)
         {
-            ResurrectPopupData_3.Add(POPUP_KEY.MSG, "GEM_OR_AD_REVIVE_MSG");
-            ResurrectPopupData_3.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal + ",<AD>");
+            resurrectPopupData.Add(POPUP_KEY.MSG, "GEM_OR_AD_REVIVE_MSG");
+            resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal + ",<AD>");
         }
         else if (gem)
         {
-            ResurrectPopupData_3.Add(POPUP_KEY.MSG, "GEM_REVIVE_MSG");
-            ResurrectPopupData_3.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal);
+            resurrectPopupData.Add(POPUP_KEY.MSG, "GEM_REVIVE_MSG");
+            resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, "<GEM>" + Google2u.GameCostStats.Instance.GetRow(Google2u.GameCostStats.rowIds.revive).CostVal);
         }
         else
         {
-            ResurrectPopupData_3.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
-            ResurrectPopupData_3.Add(POPUP_KEY.BTN_LABLE_LIST, ",<AD>");
+            resurrectPopupData.Add(POPUP_KEY.MSG, "AD_REVIVE_MSG");
+            resurrectPopupData.Add(POPUP_KEY.BTN_LABLE_LIST, ",<AD>");
         }
 
-        popupResurrect.SetPopupData(0, ResurrectPopupData_3, null, (popId, pState, pReturnVal) => {
+        popupResurrect.SetPopupData(0, resurrectPopupData, null, (popId, pState, pReturnVal) => {
             if (pState == PopupState.EventTrigged)
             {
                 popupResurrect.callback = null;
