@@ -75,7 +75,7 @@ public class AccountBorad : UIBoard
 		int value = intValue;
 		if (gemNumber.CurrentNum != value)
 		{
-			AudioManager.PlayInGameSFX(5);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
 			// Adds the difference from the target rather than from the shown number, so a change
 			// arriving mid-count ends at the new total.
 			gemNumber.Add(value - gemNumber.TargetNum, 0.5f);
@@ -117,7 +117,7 @@ public class AccountBorad : UIBoard
 	{
 		for (int i = 0; i < time; i++)
 		{
-			AudioManager.PlayInGameSFX(5);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
 			yield return new WaitForSeconds(interval);
 		}
 
@@ -131,7 +131,7 @@ public class AccountBorad : UIBoard
 
 	private void OnClickAddCoin()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if (onClickAdd != null)
 		{
 			onClickAdd(IAPManager.PackageType.COIN);
@@ -140,7 +140,7 @@ public class AccountBorad : UIBoard
 
 	private void OnClickAddGem()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if (onClickAdd != null)
 		{
 			onClickAdd(IAPManager.PackageType.GEM);
@@ -149,7 +149,7 @@ public class AccountBorad : UIBoard
 
 	private void StaminaSlot_OnClickAdd()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if (onClickAdd != null)
 		{
 			onClickAdd(IAPManager.PackageType.STAMINA);

@@ -124,7 +124,7 @@ public class CharacterTableCell :UIPopupTableCell
 
 	protected virtual void HandleOnClickLevelUp()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if(OnClickLevelUp != null){
 			OnClickLevelUp(index);
 		}

@@ -106,7 +106,7 @@ public class LeaderBoard : UIBoard
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX(6);	
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.SHOP_BUY);	
 		} else {
 			if(OnClickButton!=null)
 				OnClickButton(5);
@@ -116,7 +116,7 @@ public class LeaderBoard : UIBoard
 	{
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
@@ -128,7 +128,7 @@ public class LeaderBoard : UIBoard
 	{
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
@@ -141,7 +141,7 @@ public class LeaderBoard : UIBoard
 		OnSceneDebug.Log("LeaderBoard.HandleOnClickCollection()");
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
@@ -153,7 +153,7 @@ public class LeaderBoard : UIBoard
 	{
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
@@ -179,7 +179,7 @@ public class LeaderBoard : UIBoard
 		OnSceneDebug.Log("LeaderBoard.HandleOnClickNews()");
 		if (state)
 		{
-			AudioManager.PlayInGameSFX(0);					
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);					
 		}
 		else
 		{		
@@ -198,7 +198,7 @@ public class LeaderBoard : UIBoard
     {
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
@@ -211,7 +211,7 @@ public class LeaderBoard : UIBoard
     {
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {

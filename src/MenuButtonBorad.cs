@@ -233,7 +233,7 @@ public class MenuButtonBorad : UIBoard
 
 		if (state)
 		{
-			AudioManager.PlayInGameSFX(0);
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		}
 	}
 
@@ -241,7 +241,7 @@ public class MenuButtonBorad : UIBoard
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX(0);			
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);			
 		}
 		else
 		{
@@ -263,9 +263,9 @@ public class MenuButtonBorad : UIBoard
 		if (state)
 		{
 			if(powerUpMode)
-			AudioManager.PlayInGameSFX(1);
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLOSE);
 			else
-				AudioManager.PlayInGameSFX(0);
+				AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		}
 		else
 		{

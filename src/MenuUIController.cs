@@ -1436,7 +1436,7 @@ public class MenuUIController : MonoBehaviour
 
     private void HandleOnClickUpgradesBtn(int intValue)
     {
-        AudioManager.PlayInGameSFX(0);
+        AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         this.currentSelectIdx = intValue;
         selectUpgrades = true;
         FlurryManager.LogPowerupTapped(upgradesList[currentSelectIdx].type.GetName(), upgradesList[currentSelectIdx].level);
@@ -1504,7 +1504,7 @@ public class MenuUIController : MonoBehaviour
     {
         selectUpgrades = false;
         currentSelectIdx = intValue;
-        AudioManager.PlayInGameSFX(0);
+        AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         FlurryManager.LogConsumableTapped(consumablesList[currentSelectIdx].type.GetName());
         board_leader.ShowConsumablesContent(consumablesList[intValue], true);
     }

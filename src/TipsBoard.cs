@@ -61,7 +61,7 @@ public class TipsBoard : MonoBehaviour
 
 	public void HandleOnClickStart ()
 	{
-		AudioManager.PlayInGameSFX (0);
+		AudioManager.PlayInGameSFX (AudioManager.SFXClips.BUTTON_CLICK);
 		// The null check makes repeated clicks after completion do nothing.
 		if (showTipsEnd != null) {
 			EventDelegate.Remove (tipStartPlay.nextTrigger.onClick, HandleOnClickStart);
@@ -88,9 +88,9 @@ public class TipsBoard : MonoBehaviour
 		if (!tipsContainer [currentTutorialIdx].targetObject.activeSelf)
 			return;
 		if (tipsContainer [currentTutorialIdx].act == TipAct.POWERUP) {
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (AudioManager.SFXClips.BUTTON_CLICK);
 		} else if (tipsContainer [currentTutorialIdx].act == TipAct.SK_BUY) {
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (AudioManager.SFXClips.BUTTON_CLICK);
 		}
 		Debug.Log ("TipsBoard HandleOnClickNext");
 		HandleTipAct (tipsContainer [currentTutorialIdx]);
