@@ -57,9 +57,7 @@ public class LeaderBoard : UIBoard
     [SerializeField] GameObject facebookCoinRewardSprite;
 
 	/// <summary>
-	/// Ids sent: 0 daily bonus, 1 collection, 2 setting, 3 news, 4 login, 5 buy, 6 relocalize, 7
-	/// G_PLUS, 8 G_PLAY, 9 add friend. They are literals here and only some match ButtonID, so
-	/// listeners must use these numbers.
+	/// Sends the ButtonID of the button as an int; RELOAD when the language changes.
 	/// </summary>
 	public event GameDelegate.IntDelegate OnClickButton;
 
@@ -109,7 +107,7 @@ public class LeaderBoard : UIBoard
 			AudioManager.PlayInGameSFX(AudioManager.SFXClips.SHOP_BUY);	
 		} else {
 			if(OnClickButton!=null)
-				OnClickButton(5);
+				OnClickButton((int)ButtonID.BUY);
 		}
 	}
 	void HandleOnClickLoginBtn (GameObject go, bool state)
@@ -121,7 +119,7 @@ public class LeaderBoard : UIBoard
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(4);
+                OnClickButton((int)ButtonID.LOGIN);
         }
 	}
 	void HandleOnClickDailyBonus (GameObject go, bool state)
@@ -133,7 +131,7 @@ public class LeaderBoard : UIBoard
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(0);
+                OnClickButton((int)ButtonID.DAILYBONUS);
         }
 	}
 	void HandleOnClickCollection (GameObject go, bool state)
@@ -146,7 +144,7 @@ public class LeaderBoard : UIBoard
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(1);
+                OnClickButton((int)ButtonID.COLLECTION);
         }
 	}
 	void HandleOnClickSetting (GameObject go, bool state)
@@ -158,7 +156,7 @@ public class LeaderBoard : UIBoard
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(2);
+                OnClickButton((int)ButtonID.SETTING);
         }
 	}
 
@@ -184,7 +182,7 @@ public class LeaderBoard : UIBoard
 		else
 		{		
 			if(OnClickButton!=null)
-				OnClickButton(3);
+				OnClickButton((int)ButtonID.NEWS);
 
 		}
 		
@@ -203,7 +201,7 @@ public class LeaderBoard : UIBoard
         else
         {
             if (OnClickButton != null)
-                OnClickButton(7);
+                OnClickButton((int)ButtonID.G_PLUS);
         }
     }
 
@@ -216,14 +214,14 @@ public class LeaderBoard : UIBoard
         else
         {
             if (OnClickButton != null)
-                OnClickButton(8);
+                OnClickButton((int)ButtonID.G_PLAY);
         }
     }
 
 	void HandleonClickAddFriend()
 	{
 		if (OnClickButton != null)
-			OnClickButton(9);
+			OnClickButton((int)ButtonID.ADD_FRIEND);
 	}
 
     public bool scoresReady = false;
@@ -343,13 +341,13 @@ public class LeaderBoard : UIBoard
 	}
 
 	/// <summary>
-	/// Called by NGUI when the language changes; reported as id 6 so the owner can refresh
+	/// Called by NGUI when the language changes; reported as RELOAD so the owner can refresh
 	/// localized text.
 	/// </summary>
 	void OnLocalize()
 	{
 		if(OnClickButton!=null)
-			OnClickButton(6);
+			OnClickButton((int)ButtonID.RELOAD);
 	}
 
 	/// <summary>
