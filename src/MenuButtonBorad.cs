@@ -20,8 +20,8 @@ public class MenuButtonBorad : UIBoard
 	}
 
 	/// <summary>
-	/// Sprite keys passed through Localization.Get; indices 0, 1, 4 and 5 are read, so the array
-	/// needs at least six entries.
+	/// Sprite keys passed through Localization.Get, by ButtonID; START, MISSION, BACK and POWERUP
+	/// are read, so the array needs at least six entries.
 	/// </summary>
 	[SerializeField]
 	string[] buttonSPName;
@@ -109,13 +109,13 @@ public class MenuButtonBorad : UIBoard
 														   btn_mission.icon.height = (int)(mission_from * x);
 										    }, 1f, 0f, time).OnStepComplete(()=>{		                             	
 			if(powerUpMode) {
-				btn_play.icon.spriteName = Localization.Get(buttonSPName[0]);
-				btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[4]);
-				btn_mission.icon.spriteName = Localization.Get(buttonSPName[1]);
+				btn_play.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.START]);
+				btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.BACK]);
+				btn_mission.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.MISSION]);
 			} else {
-				btn_play.icon.spriteName = Localization.Get(buttonSPName[0]);
-				btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[5]);
-				btn_mission.icon.spriteName = Localization.Get(buttonSPName[1]);
+				btn_play.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.START]);
+				btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.POWERUP]);
+				btn_mission.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.MISSION]);
 			}
 			btn_play.icon.MakePixelPerfect();
 			btn_powerUp.icon.MakePixelPerfect();
@@ -158,13 +158,13 @@ public class MenuButtonBorad : UIBoard
 			yield return null;
 		}		
 		if(powerUpMode) {
-			btn_play.icon.spriteName = Localization.Get(buttonSPName[0]);
-			btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[4]);
-			btn_mission.icon.spriteName = Localization.Get(buttonSPName[1]);
+			btn_play.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.START]);
+			btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.BACK]);
+			btn_mission.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.MISSION]);
 		} else {
-			btn_play.icon.spriteName = Localization.Get(buttonSPName[0]);
-			btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[5]);
-			btn_mission.icon.spriteName = Localization.Get(buttonSPName[1]);
+			btn_play.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.START]);
+			btn_powerUp.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.POWERUP]);
+			btn_mission.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.MISSION]);
 		}
 		btn_play.icon.MakePixelPerfect();
 		btn_powerUp.icon.MakePixelPerfect();
@@ -195,13 +195,13 @@ public class MenuButtonBorad : UIBoard
 	void OnLocalize()
 	{
 		if (powerUpMode) {
-			btn_play.icon.spriteName = Localization.Get (buttonSPName [0]);
-			btn_powerUp.icon.spriteName = Localization.Get (buttonSPName [4]);
-			btn_mission.icon.spriteName = Localization.Get (buttonSPName [1]);
+			btn_play.icon.spriteName = Localization.Get (buttonSPName [(int)ButtonID.START]);
+			btn_powerUp.icon.spriteName = Localization.Get (buttonSPName [(int)ButtonID.BACK]);
+			btn_mission.icon.spriteName = Localization.Get (buttonSPName [(int)ButtonID.MISSION]);
 		} else {
-			btn_play.icon.spriteName = Localization.Get (buttonSPName [0]);
-			btn_powerUp.icon.spriteName = Localization.Get (buttonSPName [5]);
-			btn_mission.icon.spriteName = Localization.Get (buttonSPName [1]);
+			btn_play.icon.spriteName = Localization.Get (buttonSPName [(int)ButtonID.START]);
+			btn_powerUp.icon.spriteName = Localization.Get (buttonSPName [(int)ButtonID.POWERUP]);
+			btn_mission.icon.spriteName = Localization.Get (buttonSPName [(int)ButtonID.MISSION]);
 		}
 		btn_play.icon.MakePixelPerfect ();
 		btn_powerUp.icon.MakePixelPerfect ();

@@ -55,7 +55,7 @@ public class TipsBoard : MonoBehaviour
 		gameObject.SetActive (true);
 		tipStartPlay.targetObject.SetActive (true);
 		UISprite sprite = tipStartPlay.nextTrigger.gameObject.GetComponent<UILableButton> ().icon;
-		sprite.spriteName = Localization.Get (MenuButtonBorad.GetButtonSPName (0), true);
+		sprite.spriteName = Localization.Get (MenuButtonBorad.GetButtonSPName ((int)MenuButtonBorad.ButtonID.START), true);
 		sprite.MakePixelPerfect ();
 	}
 
