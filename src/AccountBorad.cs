@@ -70,9 +70,8 @@ public class AccountBorad : UIBoard
 		tb.repositionNow = true;
 	}
 
-	private void HandleOnGemValueChange(int intValue)
+	private void HandleOnGemValueChange(int value)
 	{
-		int value = intValue;
 		if (gemNumber.CurrentNum != value)
 		{
 			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
@@ -82,9 +81,8 @@ public class AccountBorad : UIBoard
 		}
 	}
 
-	private void HandleOnCoinsValueChange(int intValue)
+	private void HandleOnCoinsValueChange(int value)
 	{
-		int value = intValue;
 		if (coinNumber.CurrentNum != value)
 		{
 			PlayAddCoinSFX();
@@ -94,8 +92,7 @@ public class AccountBorad : UIBoard
 
 	private void HandleOnCouponValueChange(int value)
 	{
-		int newValue = value;
-		if (couponNumber == null || couponNumber.CurrentNum != newValue)
+		if (couponNumber == null || couponNumber.CurrentNum != value)
 		{
 			// A missing couponNumber is looked up by its object's name before it is used.
 			if (couponNumber == null)
@@ -103,7 +100,7 @@ public class AccountBorad : UIBoard
 				Debug.Log("Brute Force Solution at AcountBoard!!");
 				couponNumber = GameObject.Find("Coupon_field").GetComponent<PulsateNumber>();
 			}
-			couponNumber.Add(newValue - couponNumber.TargetNum, 0.5f);
+			couponNumber.Add(value - couponNumber.TargetNum, 0.5f);
 		}
 	}
 

@@ -358,8 +358,7 @@ public class LeaderBoard : UIBoard
 	{
 		if (infoPanel.cachedGameObject.activeSelf) {
 			if (currentShowConsumable != null && (int)currentShowConsumable.type == typeVal) {
-				int qty = qtyVal;
-				lb_qty.text = "<x>" + qty;
+				lb_qty.text = "<x>" + qtyVal;
 			}
 		}
 	}

@@ -11,8 +11,7 @@ public class LoadingController : MonoBehaviour {
 
 	private int GetRamdomTipNo(){
 		// Int Range excludes its max, so tips are numbered 1 to numOfTips.
-		int rand = UnityEngine.Random.Range(0,numOfTips)+1;
-		return rand;
+		return UnityEngine.Random.Range(0,numOfTips)+1;
 	}
 
 	void Start () {

@@ -96,8 +96,6 @@ public class MenuButtonBorad : UIBoard
 		if (changeModeSequence != null)
 			changeModeSequence.Kill (false);
 		changing = true;
-		float t = 0;
-		float rate = 1f / time;
 
 		float play_from = btn_play.icon.height;
 		float powerUp_from = btn_powerUp.icon.height;

@@ -112,7 +112,7 @@ public class PulsateNumber : MonoBehaviour
 			else
 				offset = Vector3.down * movementOffset;
 
-			lb = Instantiate (numText) as UILabel;
+			lb = Instantiate (numText);
 			// The copied label sits under this object and starts from the number's position.
 			lb.cachedTransform.parent = transform;
 			if (num > 0) {

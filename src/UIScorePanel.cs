@@ -60,7 +60,7 @@ public class UIScorePanel : MonoBehaviour {
     }
 
     public UIScoreCell CreateCell(Transform parent) {
-        var cell = GameObject.Instantiate(cellPrefab) as UIScoreCell;
+        var cell = GameObject.Instantiate(cellPrefab);
         cell.transform.parent = parent;
         // Reparenting keeps the world scale, so the local scale is set back to one.
         cell.transform.localScale = Vector3.one;
