@@ -67,7 +67,7 @@ public class ChestBoard : UIBoard
         UnityEngine.Debug.Log("SetupChest:" + Screen.width);
         for (int i = 0; i < specialIapPackage.Length; i++)
         {
-            PackageStatsRow m = specialIapPackage[i];
+            PackageStatsRow package = specialIapPackage[i];
             UIIconButtonStruct button;
             if (buttonList.Count <= i)
             {
@@ -89,7 +89,7 @@ public class ChestBoard : UIBoard
             button.gameObject.SetActive(true);
             button.btn_main.enabled = true;
             button.index = i;
-            if (m.CostType == "AD")
+            if (package.CostType == "AD")
             {
                 // Ad-cost chests show a localized key. Re-broadcasting OnLocalize makes the label
                 // refresh now rather than waiting for the next language change.
@@ -101,17 +101,17 @@ public class ChestBoard : UIBoard
                 button.lb_name.text = string.Empty;
             }
             // Icon holds a comma-separated list, and only the first entry is used as the sprite.
-            button.btn_main.normalSprite = m.Icon.GetSplited(0, ',');
+            button.btn_main.normalSprite = package.Icon.GetSplited(0, ',');
 
             if (specialIapPackage[i].CostType == "AD")
             {
-                FreeChestStatsRow row = GamePrepareManager.Instance.ChestManager.GetFreeChestStatsRow(m.StoreId);
+                FreeChestStatsRow row = GamePrepareManager.Instance.ChestManager.GetFreeChestStatsRow(package.StoreId);
                 Singleton<AdManager>.Instance.PreloadEvent(row.placementid);
                 UITimerLabel timer = button.gameObject.GetComponent<UITimerLabel>();
                 // The timer is added once and reused, so a reload does not stack timer components.
                 if (timer == null)
                     timer = button.gameObject.AddComponent<UITimerLabel>();
-                timer.SetupTimer(GamePrepareManager.Instance.ChestManager.ChestTime(m.StoreId), button.lb_sub, string.Empty);
+                timer.SetupTimer(GamePrepareManager.Instance.ChestManager.ChestTime(package.StoreId), button.lb_sub, string.Empty);
             }
         }
 

@@ -241,8 +241,8 @@ public class LeaderBoard : UIBoard
 	/// </summary>
 	public void ShowScorePanel()
 	{
-		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool obj) {
-			if(!obj) {
+		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool opened) {
+			if(!opened) {
 				infoPanel.cachedGameObject.SetActive(false);
 				scorePanel.cachedGameObject.SetActive(true);
                 loginPanel.cachedGameObject.SetActive(false);
@@ -252,8 +252,8 @@ public class LeaderBoard : UIBoard
 	}
 	public void ShowLoginPanel()
 	{
-		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool obj) {
-			if(!obj) {
+		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool opened) {
+			if(!opened) {
 				infoPanel.cachedGameObject.SetActive(false);
 				scorePanel.cachedGameObject.SetActive(false);
 				loginPanel.cachedGameObject.SetActive(true);
@@ -268,8 +268,8 @@ public class LeaderBoard : UIBoard
 	/// </summary>
 	public void ShowInfoPanel(GameDelegate.VoidDelegate callback)
 	{
-		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool obj) {
-			if(!obj) {
+		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool opened) {
+			if(!opened) {
 				if(callback!=null)
 					callback();
                 infoPanel.cachedGameObject.SetActive(true);

@@ -9,14 +9,14 @@ public class LogoSceneController : MonoBehaviour {
 	/// <summary>
 	/// Removes the debug overlay if one is present.
 	/// </summary>
-	void Set(){
+	void RemoveDebugOverlay(){
 		GameObject debug = GameObject.Find("OnSceneDebug");
 		if(debug != null)
 			Destroy(debug);
 	}
 
 	void Start(){
-		Set();
+		RemoveDebugOverlay();
 		StartCoroutine(WaitToNextScene(0.5f,1));
 	}
 
@@ -26,19 +26,19 @@ public class LogoSceneController : MonoBehaviour {
 	/// </summary>
 	IEnumerator WaitToNextScene(float fadeTime,float stayTime){
 		float t = 0f;
-		float rF = 1/fadeTime;
-		foreach (var tt in logos) {
+		float fadeRate = 1/fadeTime;
+		foreach (var logo in logos) {
 			while(t < 1){
-				t += Time.deltaTime * rF;
-				tt.alpha = Mathf.Lerp(0,1,t);
+				t += Time.deltaTime * fadeRate;
+				logo.alpha = Mathf.Lerp(0,1,t);
 				yield return null;
 			}
 			yield return new WaitForSeconds(stayTime);
 			// Reset so each fade starts again from zero.
 			t = 0f;
 			while(t < 1){
-				t += Time.deltaTime * rF;
-				tt.alpha = 1-Mathf.Lerp(0,1,t);
+				t += Time.deltaTime * fadeRate;
+				logo.alpha = 1-Mathf.Lerp(0,1,t);
 				yield return null;
 			}
 			t = 0f;

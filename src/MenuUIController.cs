@@ -491,10 +491,10 @@ public class MenuUIController : MonoBehaviour
 
             if (id == 0)
             {
-                DateTime nextFailChestTime = GamePrepareManager.Instance.ChestManager.ChestTime("free_chest");
+                DateTime nextFreeChestTime = GamePrepareManager.Instance.ChestManager.ChestTime("free_chest");
                 // The free chest is only offered when its cooldown has run out. Otherwise a paid
                 // package is drawn instead, from index 1 upward.
-                int countdownToNextChest = (int)(nextFailChestTime - DateTime.UtcNow).TotalSeconds;
+                int countdownToNextChest = (int)(nextFreeChestTime - DateTime.UtcNow).TotalSeconds;
 
                 if (countdownToNextChest > 0)
                 {
@@ -914,17 +914,17 @@ public class MenuUIController : MonoBehaviour
         }
     }
 
-    private void UpdateConsumable(int intValue, bool state)
+    private void UpdateConsumable(int idx, bool state)
     {
-        Debug.Log("UpdateConsumable :" + Enum.GetName(typeof (ConsumablesType), consumablesBtnSeq[intValue]) + " state:" + state);
-        board_upgrade.UpdateConsumablesButtonState(intValue, state);
-        GameSave.GetInstance().SetConsumablesState(consumablesBtnSeq[intValue], state, true);
+        Debug.Log("UpdateConsumable :" + Enum.GetName(typeof (ConsumablesType), consumablesBtnSeq[idx]) + " state:" + state);
+        board_upgrade.UpdateConsumablesButtonState(idx, state);
+        GameSave.GetInstance().SetConsumablesState(consumablesBtnSeq[idx], state, true);
 
         // Also moves the selection onto this consumable, so later buy presses act on it.
-        this.currentSelectIdx = intValue;
+        this.currentSelectIdx = idx;
         selectUpgrades = false;
-        Debug.Log("ShowConsumablesContent :" + Enum.GetName(typeof (ConsumablesType), consumablesList[intValue].type) + " state:" + state);
-        board_leader.ShowConsumablesContent(consumablesList[intValue], true);
+        Debug.Log("ShowConsumablesContent :" + Enum.GetName(typeof (ConsumablesType), consumablesList[idx].type) + " state:" + state);
+        board_leader.ShowConsumablesContent(consumablesList[idx], true);
     }
 
     public void SetupChestBoard(bool reload = false)
@@ -980,9 +980,9 @@ public class MenuUIController : MonoBehaviour
                 }
             });
 
-            var logons = new Dictionary<string, object>();
-            logons.Add("locale", GameSave.GetInstance().SelectedLanguage.ToLower());
-            AdManager.Instance.StartEvent("moregames", logons);
+            var eventData = new Dictionary<string, object>();
+            eventData.Add("locale", GameSave.GetInstance().SelectedLanguage.ToLower());
+            AdManager.Instance.StartEvent("moregames", eventData);
 
             // Once the placement starts, the loading popup can no longer be closed, and Back stops
             // the event instead.

@@ -112,10 +112,10 @@ public class SideMenuBoard : UIBoard
         ecMenuFrame.Execute();
     }
 
-    internal void ActiveButton(SideMenuButtonName moreGames, bool isActive)
+    internal void ActiveButton(SideMenuButtonName buttonName, bool isActive)
     {
         // Buttons are looked up by enum value, so the buttons array must follow the enum order.
-        buttons[(int)moreGames].gameObject.SetActive(isActive);
+        buttons[(int)buttonName].gameObject.SetActive(isActive);
     }
 
     internal void ResetFrame()

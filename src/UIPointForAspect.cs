@@ -13,28 +13,28 @@ public class UIPointForAspect : MonoBehaviour
 			Screen.height
 		}));
 		// Float division, so 1920x1080 gives 1.778 rather than the integer 1.
-		float num = (float)Screen.width / (float)Screen.height;
+		float screenRatio = (float)Screen.width / (float)Screen.height;
 		// If no ratio matches, the last entry is used.
-		int num2 = this.targetAspects.Length - 1;
+		int aspectIdx = this.targetAspects.Length - 1;
 		for (int i = 0; i < this.targetAspects.Length; i++)
 		{
 			// The first entry within 0.02 of the screen ratio wins, so list order decides between
 			// close ratios.
-			if (Math.Abs(num - this.targetAspects[i].ratio) < 0.02f)
+			if (Math.Abs(screenRatio - this.targetAspects[i].ratio) < 0.02f)
 			{
-				num2 = i;
+				aspectIdx = i;
 				break;
 			}
 		}
 		// Only x and y are replaced; z keeps its current value.
 		Vector3 localPosition = this.targetTrans.localPosition;
-		localPosition.x = this.targetAspects[num2].point.x;
-		localPosition.y = this.targetAspects[num2].point.y;
+		localPosition.x = this.targetAspects[aspectIdx].point.x;
+		localPosition.y = this.targetAspects[aspectIdx].point.y;
 		this.targetTrans.localPosition = localPosition;
 		Debug.Log(string.Concat(new object[]
 		{
 			"UIPointForAspect ratio:",
-			num,
+			screenRatio,
 			" pos:",
 			this.targetTrans.localPosition.ToString()
 		}));

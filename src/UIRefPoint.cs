@@ -17,12 +17,12 @@ public class UIRefPoint : MonoBehaviour
 
 	public Vector3 FindPoint()
 	{
-		Vector3 zero = Vector3.zero;
+		Vector3 point = Vector3.zero;
 		// A relative value of 0 gives topLeftRef and 1 gives bottomRightRef. With refs at -100 and
 		// 100, 0.25 gives -50 before the offset.
-		zero.x = Mathf.Lerp(this.topLeftRef.localPosition.x, this.bottomRightRef.localPosition.x, this.relative.x) + this.offset.x;
-		zero.y = Mathf.Lerp(this.topLeftRef.localPosition.y, this.bottomRightRef.localPosition.y, this.relative.y) + this.offset.y;
-		return zero;
+		point.x = Mathf.Lerp(this.topLeftRef.localPosition.x, this.bottomRightRef.localPosition.x, this.relative.x) + this.offset.x;
+		point.y = Mathf.Lerp(this.topLeftRef.localPosition.y, this.bottomRightRef.localPosition.y, this.relative.y) + this.offset.y;
+		return point;
 	}
 
 	public Vector3 FindSize()

@@ -13,16 +13,16 @@ public class UITimerLabel : UnityEngine.MonoBehaviour
 		this._expireTime = expireTime;
 		this._defText = defText;
 		// Whole seconds, truncated, so less than one second left counts as expired.
-		int num = (int)(this._expireTime - DateTime.UtcNow).TotalSeconds;
+		int secondsLeft = (int)(this._expireTime - DateTime.UtcNow).TotalSeconds;
 		if (this._delayedCallTween != null)
 		{
 			// Passing false kills the old tween without running its expiry callback.
 			this._delayedCallTween.Kill(false);
 		}
-		if (num > 0)
+		if (secondsLeft > 0)
 		{
 			// The final true ignores Time.timeScale, so the countdown runs in real time.
-			this._delayedCallTween = DOVirtual.DelayedCall((float)num, new TweenCallback(this.HandleChestExpired), true).OnUpdate(delegate()
+			this._delayedCallTween = DOVirtual.DelayedCall((float)secondsLeft, new TweenCallback(this.HandleChestExpired), true).OnUpdate(delegate()
 			{
 				this.HandleOnChestTimeUpdate();
 			});
@@ -33,9 +33,9 @@ public class UITimerLabel : UnityEngine.MonoBehaviour
 
 	private void HandleOnChestTimeUpdate()
 	{
-		int num = (int)(this._expireTime - DateTime.UtcNow).TotalSeconds;
+		int secondsLeft = (int)(this._expireTime - DateTime.UtcNow).TotalSeconds;
 		// 125 seconds shows "02:05". Minutes are not capped, so 3700 seconds shows "61:40".
-		this._timerLabel.text = this.prefix + (num / 60).ToString("00") + ":" + (num % 60).ToString("00");
+		this._timerLabel.text = this.prefix + (secondsLeft / 60).ToString("00") + ":" + (secondsLeft % 60).ToString("00");
 	}
 
 	private void HandleChestExpired()
