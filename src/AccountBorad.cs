@@ -70,21 +70,19 @@ public class AccountBorad : UIBoard
 		tb.repositionNow = true;
 	}
 
-	private void HandleOnGemValueChange(int intValue)
+	private void HandleOnGemValueChange(int value)
 	{
-		int value = intValue;
 		if (gemNumber.CurrentNum != value)
 		{
-			AudioManager.PlayInGameSFX(5);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
 			// Adds the difference from the target rather than from the shown number, so a change
 			// arriving mid-count ends at the new total.
 			gemNumber.Add(value - gemNumber.TargetNum, 0.5f);
 		}
 	}
 
-	private void HandleOnCoinsValueChange(int intValue)
+	private void HandleOnCoinsValueChange(int value)
 	{
-		int value = intValue;
 		if (coinNumber.CurrentNum != value)
 		{
 			PlayAddCoinSFX();
@@ -94,8 +92,7 @@ public class AccountBorad : UIBoard
 
 	private void HandleOnCouponValueChange(int value)
 	{
-		int newValue = value;
-		if (couponNumber == null || couponNumber.CurrentNum != newValue)
+		if (couponNumber == null || couponNumber.CurrentNum != value)
 		{
 			// A missing couponNumber is looked up by its object's name before it is used.
 			if (couponNumber == null)
@@ -103,7 +100,7 @@ public class AccountBorad : UIBoard
 				Debug.Log("Brute Force Solution at AcountBoard!!");
 				couponNumber = GameObject.Find("Coupon_field").GetComponent<PulsateNumber>();
 			}
-			couponNumber.Add(newValue - couponNumber.TargetNum, 0.5f);
+			couponNumber.Add(value - couponNumber.TargetNum, 0.5f);
 		}
 	}
 
@@ -117,7 +114,7 @@ public class AccountBorad : UIBoard
 	{
 		for (int i = 0; i < time; i++)
 		{
-			AudioManager.PlayInGameSFX(5);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
 			yield return new WaitForSeconds(interval);
 		}
 
@@ -131,7 +128,7 @@ public class AccountBorad : UIBoard
 
 	private void OnClickAddCoin()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if (onClickAdd != null)
 		{
 			onClickAdd(IAPManager.PackageType.COIN);
@@ -140,7 +137,7 @@ public class AccountBorad : UIBoard
 
 	private void OnClickAddGem()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if (onClickAdd != null)
 		{
 			onClickAdd(IAPManager.PackageType.GEM);
@@ -149,7 +146,7 @@ public class AccountBorad : UIBoard
 
 	private void StaminaSlot_OnClickAdd()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
 		if (onClickAdd != null)
 		{
 			onClickAdd(IAPManager.PackageType.STAMINA);

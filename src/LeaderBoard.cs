@@ -57,9 +57,7 @@ public class LeaderBoard : UIBoard
     [SerializeField] GameObject facebookCoinRewardSprite;
 
 	/// <summary>
-	/// Ids sent: 0 daily bonus, 1 collection, 2 setting, 3 news, 4 login, 5 buy, 6 relocalize, 7
-	/// G_PLUS, 8 G_PLAY, 9 add friend. They are literals here and only some match ButtonID, so
-	/// listeners must use these numbers.
+	/// Sends the ButtonID of the button as an int; RELOAD when the language changes.
 	/// </summary>
 	public event GameDelegate.IntDelegate OnClickButton;
 
@@ -106,34 +104,34 @@ public class LeaderBoard : UIBoard
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX(6);	
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.SHOP_BUY);	
 		} else {
 			if(OnClickButton!=null)
-				OnClickButton(5);
+				OnClickButton((int)ButtonID.BUY);
 		}
 	}
 	void HandleOnClickLoginBtn (GameObject go, bool state)
 	{
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(4);
+                OnClickButton((int)ButtonID.LOGIN);
         }
 	}
 	void HandleOnClickDailyBonus (GameObject go, bool state)
 	{
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(0);
+                OnClickButton((int)ButtonID.DAILYBONUS);
         }
 	}
 	void HandleOnClickCollection (GameObject go, bool state)
@@ -141,24 +139,24 @@ public class LeaderBoard : UIBoard
 		OnSceneDebug.Log("LeaderBoard.HandleOnClickCollection()");
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(1);
+                OnClickButton((int)ButtonID.COLLECTION);
         }
 	}
 	void HandleOnClickSetting (GameObject go, bool state)
 	{
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
             if(OnClickButton!=null)
-                OnClickButton(2);
+                OnClickButton((int)ButtonID.SETTING);
         }
 	}
 
@@ -179,12 +177,12 @@ public class LeaderBoard : UIBoard
 		OnSceneDebug.Log("LeaderBoard.HandleOnClickNews()");
 		if (state)
 		{
-			AudioManager.PlayInGameSFX(0);					
+			AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);					
 		}
 		else
 		{		
 			if(OnClickButton!=null)
-				OnClickButton(3);
+				OnClickButton((int)ButtonID.NEWS);
 
 		}
 		
@@ -198,12 +196,12 @@ public class LeaderBoard : UIBoard
     {
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
             if (OnClickButton != null)
-                OnClickButton(7);
+                OnClickButton((int)ButtonID.G_PLUS);
         }
     }
 
@@ -211,19 +209,19 @@ public class LeaderBoard : UIBoard
     {
         if (state)
         {
-            AudioManager.PlayInGameSFX(0);
+            AudioManager.PlayInGameSFX(AudioManager.SFXClips.BUTTON_CLICK);
         }
         else
         {
             if (OnClickButton != null)
-                OnClickButton(8);
+                OnClickButton((int)ButtonID.G_PLAY);
         }
     }
 
 	void HandleonClickAddFriend()
 	{
 		if (OnClickButton != null)
-			OnClickButton(9);
+			OnClickButton((int)ButtonID.ADD_FRIEND);
 	}
 
     public bool scoresReady = false;
@@ -243,8 +241,8 @@ public class LeaderBoard : UIBoard
 	/// </summary>
 	public void ShowScorePanel()
 	{
-		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool obj) {
-			if(!obj) {
+		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool opened) {
+			if(!opened) {
 				infoPanel.cachedGameObject.SetActive(false);
 				scorePanel.cachedGameObject.SetActive(true);
                 loginPanel.cachedGameObject.SetActive(false);
@@ -254,8 +252,8 @@ public class LeaderBoard : UIBoard
 	}
 	public void ShowLoginPanel()
 	{
-		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool obj) {
-			if(!obj) {
+		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool opened) {
+			if(!opened) {
 				infoPanel.cachedGameObject.SetActive(false);
 				scorePanel.cachedGameObject.SetActive(false);
 				loginPanel.cachedGameObject.SetActive(true);
@@ -270,8 +268,8 @@ public class LeaderBoard : UIBoard
 	/// </summary>
 	public void ShowInfoPanel(GameDelegate.VoidDelegate callback)
 	{
-		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool obj) {
-			if(!obj) {
+		gate.CloseAndReopen (0.2f, 0.2f, delegate(bool opened) {
+			if(!opened) {
 				if(callback!=null)
 					callback();
                 infoPanel.cachedGameObject.SetActive(true);
@@ -343,13 +341,13 @@ public class LeaderBoard : UIBoard
 	}
 
 	/// <summary>
-	/// Called by NGUI when the language changes; reported as id 6 so the owner can refresh
+	/// Called by NGUI when the language changes; reported as RELOAD so the owner can refresh
 	/// localized text.
 	/// </summary>
 	void OnLocalize()
 	{
 		if(OnClickButton!=null)
-			OnClickButton(6);
+			OnClickButton((int)ButtonID.RELOAD);
 	}
 
 	/// <summary>
@@ -360,8 +358,7 @@ public class LeaderBoard : UIBoard
 	{
 		if (infoPanel.cachedGameObject.activeSelf) {
 			if (currentShowConsumable != null && (int)currentShowConsumable.type == typeVal) {
-				int qty = qtyVal;
-				lb_qty.text = "<x>" + qty;
+				lb_qty.text = "<x>" + qtyVal;
 			}
 		}
 	}
