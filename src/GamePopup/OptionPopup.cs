@@ -130,18 +130,18 @@ namespace GamePopup
                 case OptionBtnIndex.Music:
                     // SwitchGameSettingState returns the new state, which is applied to the button
                     // sprite.
-                    SetButtonState(0, GameSave.GetInstance().SwitchGameSettingState(SettingOption.Music));
-                    callback(id, PopupState.EventTrigged, 0);
+                    SetButtonState((int)OptionBtnIndex.Music, GameSave.GetInstance().SwitchGameSettingState(SettingOption.Music));
+                    callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.Music);
                     break;
 
                 case OptionBtnIndex.SFX:
-                    SetButtonState(1, GameSave.GetInstance().SwitchGameSettingState(SettingOption.SFX));
-                    callback(id, PopupState.EventTrigged, 1);
+                    SetButtonState((int)OptionBtnIndex.SFX, GameSave.GetInstance().SwitchGameSettingState(SettingOption.SFX));
+                    callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.SFX);
                     break;
 
                 case OptionBtnIndex.ControlSwitch:
-                    SetButtonState(2, GameSave.GetInstance().SwitchGameSettingState(SettingOption.ControlSwitch));
-                    callback(id, PopupState.EventTrigged, 2);
+                    SetButtonState((int)OptionBtnIndex.ControlSwitch, GameSave.GetInstance().SwitchGameSettingState(SettingOption.ControlSwitch));
+                    callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.ControlSwitch);
                     break;
 
                 // The FBLogout button toggles between logging out and logging in, depending on the
@@ -157,8 +157,8 @@ namespace GamePopup
                         {
                             FBManager.Logout();
                             // The Facebook button (FBLogout) shows the login state.
-                            SetButtonState(7, false);
-                            callback(id, PopupState.EventTrigged, 7);
+                            SetButtonState((int)OptionBtnIndex.FBLogout, false);
+                            callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.FBLogout);
                         }
                         else
                         {
@@ -183,8 +183,8 @@ namespace GamePopup
                                     GamePrepareManager.Instance.PopupController.CloseByID(loadingId);
                                     // The button counts as logged in only when the result is
                                     // Login.
-                                    SetButtonState(7, intValue == (int)FBManager.FBLoginState.Login);
-                                    callback(id, PopupState.EventTrigged, 8);
+                                    SetButtonState((int)OptionBtnIndex.FBLogout, intValue == (int)FBManager.FBLoginState.Login);
+                                    callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.FBLogin);
                                 });
                         }
                     }
@@ -208,17 +208,17 @@ namespace GamePopup
 
                 case OptionBtnIndex.Notification:
                     // Notification state is shown on its own button, index 11.
-                    SetButtonState(11, GameSave.GetInstance().SwitchGameSettingState(SettingOption.Notification));
-                    callback(id, PopupState.EventTrigged, 11);
+                    SetButtonState((int)OptionBtnIndex.Notification, GameSave.GetInstance().SwitchGameSettingState(SettingOption.Notification));
+                    callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.Notification);
                     break;
 
                 case OptionBtnIndex.Crdits:
-                    callback(id, PopupState.EventTrigged, 3);
+                    callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.Crdits);
                     break;
 
                 case OptionBtnIndex.Languages:
                     {
-                        callback(id, PopupState.EventTrigged, 5);
+                        callback(id, PopupState.EventTrigged, (int)OptionBtnIndex.Languages);
                         break;
                     }
 
@@ -258,9 +258,9 @@ namespace GamePopup
         /// </summary>
         public void SetButtonStates()
         {
-            SetButtonState(0, GameSave.GetInstance().GetGameSettingState(SettingOption.Music));
-            SetButtonState(1, GameSave.GetInstance().GetGameSettingState(SettingOption.SFX));
-            SetButtonState(2, GameSave.GetInstance().GetGameSettingState(SettingOption.ControlSwitch));
+            SetButtonState((int)OptionBtnIndex.Music, GameSave.GetInstance().GetGameSettingState(SettingOption.Music));
+            SetButtonState((int)OptionBtnIndex.SFX, GameSave.GetInstance().GetGameSettingState(SettingOption.SFX));
+            SetButtonState((int)OptionBtnIndex.ControlSwitch, GameSave.GetInstance().GetGameSettingState(SettingOption.ControlSwitch));
         }
 
         private void SetButtonState(int idx, bool state)
