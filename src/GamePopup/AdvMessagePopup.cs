@@ -27,7 +27,7 @@ namespace GamePopup
 		private void BtnOnPress(int intValue, bool pressed)
 		{
 			if(pressed){
-				AudioManager.PlayInGameSFX(1);
+				AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.BACK);
 			}else if(callback != null){
 				callback(id, PopupState.EventTrigged,intValue);
 			}

@@ -86,7 +86,7 @@ namespace GamePopup
 		}
 		public virtual void StartPop()
 		{
-			AudioManager.PlayInGameSFX(2);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.MAX);
 			this.gameObject.SetActive(true);
 			if(callback != null){
 				callback(id, PopupState.Popping, 0);
@@ -113,7 +113,7 @@ namespace GamePopup
 		public virtual void Close()
 		{
             OnSceneDebug.Log("BasicPopup.Close()");
-			AudioManager.PlayInGameSFX(3);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.MIN);
 			if(callback != null){
 				callback(id, PopupState.Closing, 0);
 			}
@@ -129,7 +129,7 @@ namespace GamePopup
 		protected virtual void HandleOnPressClose(GameObject go, bool state)
 		{
 			if(state){
-				AudioManager.PlayInGameSFX(1);
+				AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.BACK);
 			}else if(controller != null){
 				controller.CloseByID(id);
 			}else{

@@ -109,7 +109,7 @@ namespace GamePopup
 
 		private void HandleSelectCollection(int intValue)
 		{
-			AudioManager.PlayInGameSFX(0);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.NEXT);
 			if(callback != null){
 				callback(id, PopupState.EventTrigged,intValue);
 			}

@@ -41,7 +41,7 @@ namespace GamePopup
 		protected virtual void OnPressOK(GameObject go, bool state)
 		{
 			if(state){
-				AudioManager.PlayInGameSFX(0);
+				AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.NEXT);
 			}else if(callback != null){
 				callback(id, PopupState.EventTrigged , 1);
 			}

@@ -32,7 +32,7 @@ namespace GamePopup
 		protected override void HandleOnPressClose(GameObject go, bool state)
 		{
 			if(state){
-				AudioManager.PlayInGameSFX(1);
+				AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.BACK);
 			}else{
 				tweenAlphaGO.SetActive(false);
 				// Closes only through the controller, so a controller is required here.
