@@ -75,7 +75,7 @@ namespace GamePopup
 				// Buttons are only created when the list runs short; the handler is attached only
 				// once, at creation.
 				if(buttonList.Count <= i){
-					uiButton = GameObject.Instantiate(buttonPrefab) as UIButtonStruct;
+					uiButton = GameObject.Instantiate(buttonPrefab);
                     uiButton.transform.SetParent(btnGrid.transform);
                     uiButton.transform.localScale = Vector3.one;
 					

@@ -88,7 +88,7 @@ namespace GamePopup
 				if(i < cellList.Count){
 					cell = cellList[i];
 				}else{
-					cell = GameObject.Instantiate(cellPefabs) as CollectionTableCell;
+					cell = GameObject.Instantiate(cellPefabs);
 					cell.cachedTransform.parent = parent;
 					cell.cachedTransform.localScale = Vector3.one;
 					cell.OnClickSelect = HandleSelectCollection;

@@ -172,7 +172,7 @@ namespace GamePopup
                 PackageTableCell cell;
                 if (cellList.Count <= i)
                 {
-                    cell = Instantiate(cellPefabs) as PackageTableCell;
+                    cell = Instantiate(cellPefabs);
                     cell.cachedTransform.parent = cellParent;
                     cell.cachedTransform.localScale = Vector3.one;
                     // The select handler treats the int it receives as an index into

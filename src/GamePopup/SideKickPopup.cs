@@ -121,7 +121,7 @@ namespace GamePopup
             for (int a = 0; a < sidekickDataList.Length; a++)
             {
                 sidekickIdList.Add(sidekickDataList[a].SideKickID);
-                SideKickTableCell table = GameObject.Instantiate(cellPefabs) as SideKickTableCell;
+                SideKickTableCell table = GameObject.Instantiate(cellPefabs);
                 table.cachedTransform.parent = parent;
                 table.cachedTransform.localScale = Vector3.one;
                 // A cell's index is its position in sidekickDataList, sidekickIdList and cellList.
