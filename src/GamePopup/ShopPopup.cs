@@ -147,7 +147,7 @@ namespace GamePopup
             }
 
             packageDataList = GamePrepareManager.Instance.IAPManager.GetPackageStatsRowList(string.Empty, packageType);
-            bool showSspecialDebu = false;
+            bool showSpecialDeal = false;
             // The special-deal message shows only for the SPECIAL type, and only if at least one row
             // is highlighted.
             if (packageType == IAPManager.PackageType.SPECIAL)
@@ -158,11 +158,11 @@ namespace GamePopup
 
                     if (data.Highlight)
                     {
-                        showSspecialDebu = true;
+                        showSpecialDeal = true;
                     }
                 }
             }
-            go_sdmsg.SetActive(showSspecialDebu);
+            go_sdmsg.SetActive(showSpecialDeal);
 
             Transform cellParent = uiGrid.transform;
             OnSceneDebug.Log("packageDataList.Length=" + packageDataList.Length);

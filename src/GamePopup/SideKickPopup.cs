@@ -121,15 +121,15 @@ namespace GamePopup
             for (int a = 0; a < sidekickDataList.Length; a++)
             {
                 sidekickIdList.Add(sidekickDataList[a].SideKickID);
-                SideKickTableCell table = GameObject.Instantiate(cellPefabs);
-                table.cachedTransform.parent = parent;
-                table.cachedTransform.localScale = Vector3.one;
+                SideKickTableCell cell = GameObject.Instantiate(cellPefabs);
+                cell.cachedTransform.parent = parent;
+                cell.cachedTransform.localScale = Vector3.one;
                 // A cell's index is its position in sidekickDataList, sidekickIdList and cellList.
                 // All three must stay parallel.
-                table.SetupCell(a, sidekickDataList[a]);
-                table.OnClickLevelUp = HandleLevelUpSideKick;
-                table.OnClickSelect = HandleSelectSideKick;
-                cellList[a] = table;
+                cell.SetupCell(a, sidekickDataList[a]);
+                cell.OnClickLevelUp = HandleLevelUpSideKick;
+                cell.OnClickSelect = HandleSelectSideKick;
+                cellList[a] = cell;
 
                 int level = GameSave.GetInstance().GetSidekickLevel(sidekickDataList[a].SideKickID);
                 PriceStatsRow priceRow = GamePrepareManager.Instance.CharacterManager.priceStats.GetRow(sidekickDataList[a].SideKickID);
@@ -138,15 +138,15 @@ namespace GamePopup
                 // either the gem lock or its coin price.
                 if (level == 0)
                 {
-                    table.Selectable = false;
+                    cell.Selectable = false;
                     if (currency == GameCurrency.GEM)
-                        table.Lock(priceRow.Gem);
+                        cell.Lock(priceRow.Gem);
                     else
-                        table.UnLock(currency, priceRow.CostVal);
+                        cell.UnLock(currency, priceRow.CostVal);
                 }
                 else
                 {
-                    table.Selectable = true;
+                    cell.Selectable = true;
                 }
             }
             uiGrid.repositionNow = true;
