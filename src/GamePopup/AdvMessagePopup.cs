@@ -65,12 +65,12 @@ namespace GamePopup
 		{
 			// Every existing button is hidden first, so buttons beyond the new list stay hidden
 			// after a shorter list is applied.
-			string[] array = str.Split(',');
+			string[] labelKeys = str.Split(',');
 			foreach(UIButtonStruct uiButton in buttonList)
 			{
 				uiButton.gameObject.SetActive(false);
 			}
-			for(int i=0; i<array.Length; i++){
+			for(int i=0; i<labelKeys.Length; i++){
 				UIButtonStruct uiButton;
 				// Buttons are only created when the list runs short; the handler is attached only
 				// once, at creation.
@@ -86,24 +86,24 @@ namespace GamePopup
 				}
 				// An empty entry keeps its slot and index but hides the button, e.g. "OK,,CANCEL"
 				// gives visible buttons with indexes 0 and 2.
-				uiButton.gameObject.SetActive(!array[i].IsNullOrEmpty());
+				uiButton.gameObject.SetActive(!labelKeys[i].IsNullOrEmpty());
 
 				uiButton.btn_main.enabled = true;
 
 				uiButton.index = i;
-				uiButton.lb_name.text = Localization.Get(array[i]);
+				uiButton.lb_name.text = Localization.Get(labelKeys[i]);
 			}
 
 			btnGrid.repositionNow = true;
 		}
 		private void SetupIcons(string str, UIAtlas atlas)
 		{
-			string[] array = str.Split(',');
-			if(array.Length <= 0){
+			string[] spriteNames = str.Split(',');
+			if(spriteNames.Length <= 0){
 				return ;
 			}
-			for(int i=0; i<array.Length; i++){
-				UISprite sprite = NGUITools.AddSprite (iconContainer.gameObject, atlas, array[i]);
+			for(int i=0; i<spriteNames.Length; i++){
+				UISprite sprite = NGUITools.AddSprite (iconContainer.gameObject, atlas, spriteNames[i]);
 				sprite.MakePixelPerfect();
 				if(sprite.height > sprite.width){
 					// Fits the longer side to the grid cell and keeps the aspect, e.g. a 40x80

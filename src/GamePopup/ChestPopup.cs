@@ -67,10 +67,10 @@ namespace GamePopup
 			}
 			else if(pPopupData.ContainsKey(POPUP_KEY.BTN_LABLE_LIST)){
 				string btnString = (string)pPopupData[POPUP_KEY.BTN_LABLE_LIST];
-				string[] array = btnString.Split(',');
+				string[] btnLabels = btnString.Split(',');
 				// Only a two-entry list is used, and its first label names the open button.
-				if(array != null && array.Length == 2){
-					openBtnName = array[0];
+				if(btnLabels != null && btnLabels.Length == 2){
+					openBtnName = btnLabels[0];
 				}
 			}
 			if(openChestBtn != null){
@@ -99,16 +99,16 @@ namespace GamePopup
 		}
 		private void SetupIconLabels(string str)
 		{
-			string[] array = str.Split(',');
-			if(array.Length <= 0){
+			string[] labelKeys = str.Split(',');
+			if(labelKeys.Length <= 0){
 				return ;
 			}
 			for(int i=0; i<iconLableList.Length; i++){
-				if(array.Length > i){
+				if(labelKeys.Length > i){
 					iconLableList[i].gameObject.SetActive(true);
-					string val = Localization.Get(array[i]);
+					string val = Localization.Get(labelKeys[i]);
 					// The localized font is applied only when a translation was found.
-					if(val != array[i]){
+					if(val != labelKeys[i]){
 						iconLableList[i].bitmapFont = Localization.GetFont();
 					}
 					iconLableList[i].text = val;
@@ -119,14 +119,14 @@ namespace GamePopup
 
 		}
 		private void SetupIcons(string str){
-			string[] array = str.Split(',');
-			if(array.Length <= 0){
+			string[] spriteNames = str.Split(',');
+			if(spriteNames.Length <= 0){
 				return ;
 			}
 			for(int i=0; i<iconSpriteList.Length; i++){
-				if(array.Length > i){
+				if(spriteNames.Length > i){
 					iconSpriteList[i].gameObject.SetActive(true);
-					iconSpriteList[i].spriteName = array[i];
+					iconSpriteList[i].spriteName = spriteNames[i];
 					iconSpriteList[i].MakePixelPerfect();
 				}else{
 					iconSpriteList[i].gameObject.SetActive(false);

@@ -125,7 +125,7 @@ namespace GamePopup
             hamsterDataList = GamePrepareManager.Instance.CharacterManager.GetHamsterStatsRowList();
             // The sort order comes from the price table, so every HamsterID needs a row there.
             hamsterDataList = hamsterDataList.OrderBy(a => GamePrepareManager.Instance.CharacterManager.priceStats.GetRow(a.HamsterID).SortingOrder).ToArray();
-            var tra = uiGrid.transform;
+            var parent = uiGrid.transform;
             cellList = new HamsterTableCell[hamsterDataList.Length];
             for (var i = 0; i < hamsterDataList.Length; i++)
             {
@@ -137,7 +137,7 @@ namespace GamePopup
                 // aligned.
                 cell.gameObject.SetActive(GamePrepareManager.Instance.CharacterManager.GetCharState(hamsterDataList[i].HamsterID) != CharacterManager.CharState.DISABLE);
 
-                cell.cachedTransform.parent = tra;
+                cell.cachedTransform.parent = parent;
                 cell.cachedTransform.localScale = Vector3.one;
                 cell.SetupCell(i, hamsterDataList[i]);
                 cell.OnClickLevelUp = HandleLevelUpHamster;
@@ -222,12 +222,12 @@ namespace GamePopup
 
         void HandleLevelUpHamster(int intValue)
         {
-            Hashtable p = new Hashtable();
-            p.Add(POPUP_KEY.TYPE, PopupType.UpgradeHamster);
-            p.Add(POPUP_KEY.HAMSTER_DATA, hamsterDataList[intValue]);
-            p.Add(POPUP_KEY.SHOW_BANNER, true);
+            Hashtable popupData = new Hashtable();
+            popupData.Add(POPUP_KEY.TYPE, PopupType.UpgradeHamster);
+            popupData.Add(POPUP_KEY.HAMSTER_DATA, hamsterDataList[intValue]);
+            popupData.Add(POPUP_KEY.SHOW_BANNER, true);
 
-            GamePrepareManager.Instance.PopupController.PopImmediate(p, delegate (int targetId, PopupState state, int returnVal)
+            GamePrepareManager.Instance.PopupController.PopImmediate(popupData, delegate (int targetId, PopupState state, int returnVal)
             {
                 if (state == PopupState.EventTrigged)
                 {

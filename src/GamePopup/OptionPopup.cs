@@ -191,12 +191,12 @@ namespace GamePopup
                     break;
 
                 case OptionBtnIndex.Opening:
-                    Hashtable p = new Hashtable();
-                    p.Add(POPUP_KEY.TYPE, PopupType.Confirm);
-                    p.Add(POPUP_KEY.MSG, "LOAD_OPENING");
-                    p.Add(POPUP_KEY.BTN_LABLE, "Yes");
+                    Hashtable popupData = new Hashtable();
+                    popupData.Add(POPUP_KEY.TYPE, PopupType.Confirm);
+                    popupData.Add(POPUP_KEY.MSG, "LOAD_OPENING");
+                    popupData.Add(POPUP_KEY.BTN_LABLE, "Yes");
 
-                    GamePrepareManager.Instance.PopupController.PopImmediate(p,
+                    GamePrepareManager.Instance.PopupController.PopImmediate(popupData,
                         delegate (int popId, PopupState ps, int pReturnVal)
                         {
                             if (ps == PopupState.EventTrigged)
